@@ -1,6 +1,6 @@
 using ApiModel;
-using SELNONO.APP.Compoent;
-using SELNONO.APP.Domain;
+using GJL.APP.Compoent;
+using GJL.APP.Domain;
 using Microsoft.Net.Helper;
 using System;
 using System.Collections.Generic;
@@ -151,7 +151,7 @@ namespace EvneTix.Controllers
                 {
                     if (ssgs == "到家了")
                     {
-                        if (new JavaScriptSerializer().Deserialize<SELNONO.APP.Domain.City>(HttpUtility.UrlDecode(emp.data)).database.ToLower() == "remy")
+                        if (new JavaScriptSerializer().Deserialize<GJL.APP.Domain.City>(HttpUtility.UrlDecode(emp.data)).database.ToLower() == "remy")
                         {
                             codeMsg = "亲，你输入的姓氏在公司系统里面不存在，请联系开发管理部值班QQ新增";
                         }

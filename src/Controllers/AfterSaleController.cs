@@ -1,5 +1,5 @@
-using SELNONO.APP.Compoent;
-using SELNONO.APP.Domain;
+using GJL.APP.Compoent;
+using GJL.APP.Domain;
 using Microsoft.Net.Helper;
 using System;
 using System.Collections.Generic;

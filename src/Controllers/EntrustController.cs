@@ -1,5 +1,5 @@
-using SELNONO.APP.Compoent;
-using SELNONO.APP.Domain;
+using GJL.APP.Compoent;
+using GJL.APP.Domain;
 using System;
 using System.Threading;
 using System.Web;
@@ -13,12 +13,12 @@ namespace EvneTix.Controllers
         {
             string companyName;
             string citySource = SysLoginDAL.getDataBase(did, out companyName);
-            string dbsource = SELNONO.APP.DBUtility.tool.ParasEncrypt(new SELNONO.APP.Domain.City { database = citySource, dataSource = "", pwd = "", uid = "" });
+            string dbsource = GJL.APP.DBUtility.tool.ParasEncrypt(new GJL.APP.Domain.City { database = citySource, dataSource = "", pwd = "", uid = "" });
             ViewBag.emplid = emplid;
             ViewBag.houseid = houseid;
             ViewBag.city = citySource;
             ViewBag.cityName = string.Format(SettingController.companyFullName, companyName);
-            SELNONO.APP.Domain.FangDetail fangDetail = new SELNONO.APP.Domain.FangDetail();
+            GJL.APP.Domain.FangDetail fangDetail = new GJL.APP.Domain.FangDetail();
             int type = 0;
             if (!string.IsNullOrEmpty(houseid))
             {
@@ -31,9 +31,9 @@ namespace EvneTix.Controllers
             return View();
         }
 
-        public ActionResult AddEntrust(SELNONO.APP.Domain.EntrustInfo eo, string cy)
+        public ActionResult AddEntrust(GJL.APP.Domain.EntrustInfo eo, string cy)
         {
-            string dbsource = SELNONO.APP.DBUtility.tool.ParasEncrypt(new SELNONO.APP.Domain.City { database = cy, dataSource = "", pwd = "", uid = "" });
+            string dbsource = GJL.APP.DBUtility.tool.ParasEncrypt(new GJL.APP.Domain.City { database = cy, dataSource = "", pwd = "", uid = "" });
             string errno = "";
             Reguser regsms = new Reguser { phone = eo.entrustphone, type = "6" };
             UserModel ummodel = SMSDAL.informYzm(regsms, dbsource);
@@ -58,8 +58,8 @@ namespace EvneTix.Controllers
 
         public ActionResult EntrustDetail(string id, string dbname)
         {
-            string dbsource = SELNONO.APP.DBUtility.tool.ParasEncrypt(new SELNONO.APP.Domain.City { database = string.IsNullOrEmpty(dbname) ? "remy" : dbname, dataSource = "", pwd = "", uid = "" });
-            SELNONO.APP.Domain.EntrustDetail eo = EntrustDAL.EntrustDetail(id, dbname, dbsource);
+            string dbsource = GJL.APP.DBUtility.tool.ParasEncrypt(new GJL.APP.Domain.City { database = string.IsNullOrEmpty(dbname) ? "remy" : dbname, dataSource = "", pwd = "", uid = "" });
+            GJL.APP.Domain.EntrustDetail eo = EntrustDAL.EntrustDetail(id, dbname, dbsource);
             ViewBag.eo = eo;
             return View();
         }
@@ -68,7 +68,7 @@ namespace EvneTix.Controllers
         public ActionResult checkphone(string phone, string type, string cy,string cityname,string shortName)
         {
             //首先判断是否能查到该手机号的验证码并且验证码是否过期,如果没有查到或者已经过期，需要重新添加验证码，调用短信接口
-            string dbsource = SELNONO.APP.DBUtility.tool.ParasEncrypt(new SELNONO.APP.Domain.City { database = cy, dataSource = "", pwd = "", uid = "" });
+            string dbsource = GJL.APP.DBUtility.tool.ParasEncrypt(new GJL.APP.Domain.City { database = cy, dataSource = "", pwd = "", uid = "" });
             Reguser regsms = new Reguser();
             regsms.phone = phone;
             regsms.type = "6";

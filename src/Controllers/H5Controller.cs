@@ -1,5 +1,5 @@
-using SELNONO.APP.Compoent;
-using SELNONO.APP.Domain;
+using GJL.APP.Compoent;
+using GJL.APP.Domain;
 using System;
 using System.Web;
 using System.Web.Mvc;
@@ -12,7 +12,7 @@ namespace EvneTix.Controllers
 
         public ActionResult Index(string id, string type, string cy)
         {
-            string dbsource = SELNONO.APP.DBUtility.tool.ParasEncrypt(new SELNONO.APP.Domain.City { database = cy, dataSource = "", pwd = "", uid = "" });
+            string dbsource = GJL.APP.DBUtility.tool.ParasEncrypt(new GJL.APP.Domain.City { database = cy, dataSource = "", pwd = "", uid = "" });
             return View(NewsDAL.getdata(id, type, dbsource));
         }
 

@@ -1,5 +1,5 @@
-using SELNONO.APP.Compoent;
-using SELNONO.APP.DBUtility;
+using GJL.APP.Compoent;
+using GJL.APP.DBUtility;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -43,14 +43,14 @@ namespace EvneTix.Controllers
         //chat app删除账号绑定信息
         public ActionResult delBinding(String uid,String cy)
         {
-             String city = tool.ParasEncrypt(new SELNONO.APP.Domain.City { database=cy,dataSource="",pwd="",uid="" });
+             String city = tool.ParasEncrypt(new GJL.APP.Domain.City { database=cy,dataSource="",pwd="",uid="" });
             int result = CommonDAL.delAppBinding(uid,city);
             return Content(result.ToString());
         }
        //chat app小黑屋
         public ActionResult blackedBinding(String uid, String cy)
         {
-            String city = tool.ParasEncrypt(new SELNONO.APP.Domain.City { database = cy, dataSource = "", pwd = "", uid = "" });
+            String city = tool.ParasEncrypt(new GJL.APP.Domain.City { database = cy, dataSource = "", pwd = "", uid = "" });
             int result = CommonDAL.blackedAppBinding(uid,city);
             return Content(result.ToString());
         }
@@ -73,7 +73,7 @@ namespace EvneTix.Controllers
         public ActionResult regs(string city)
         {
             
-            string txt = tool.ParasEncrypt(new SELNONO.APP.Domain.City { database = city, dataSource="",pwd="",uid="" });
+            string txt = tool.ParasEncrypt(new GJL.APP.Domain.City { database = city, dataSource="",pwd="",uid="" });
             string eo = Request["eo"];//员工代码
             string mc = Request["mc"];//员工名称
             string xz = Request["xz"];//测量或工厂
@@ -91,7 +91,7 @@ namespace EvneTix.Controllers
         //注销账户
         public ActionResult xregs(string city)
         {
-            string txt = tool.ParasEncrypt(new SELNONO.APP.Domain.City { database = city, dataSource="",pwd="",uid="" });
+            string txt = tool.ParasEncrypt(new GJL.APP.Domain.City { database = city, dataSource="",pwd="",uid="" });
             string mc = Request["mc"];//员工名称
             return Json(Common.delErpInfo(mc, txt), JsonRequestBehavior.AllowGet);
 
@@ -109,7 +109,7 @@ namespace EvneTix.Controllers
         public ActionResult emptyBelongs(string no,string city)
         {
 
-            string txt = tool.ParasEncrypt(new SELNONO.APP.Domain.City { database = city, dataSource="",pwd="",uid="" });
+            string txt = tool.ParasEncrypt(new GJL.APP.Domain.City { database = city, dataSource="",pwd="",uid="" });
             int result = CommonDAL.emptyBelongs7(no, txt);
             return Content(result.ToString());
         }
@@ -149,7 +149,7 @@ namespace EvneTix.Controllers
         public ActionResult ForgetSel(string emplacco, string city)
         {
 
-            string txt = tool.ParasEncrypt(new SELNONO.APP.Domain.City { database = city, dataSource="",pwd="",uid="" });
+            string txt = tool.ParasEncrypt(new GJL.APP.Domain.City { database = city, dataSource="",pwd="",uid="" });
 
             try
             { 
@@ -159,7 +159,7 @@ namespace EvneTix.Controllers
             catch (Exception ex)
             {
 
-               new List<SELNONO.APP.Domain.EmployeePwd>();
+               new List<GJL.APP.Domain.EmployeePwd>();
             }
             return Json(CommonDAL.GetForGetPwdSel(emplacco,txt), JsonRequestBehavior.AllowGet);
                 
@@ -167,7 +167,7 @@ namespace EvneTix.Controllers
         public ActionResult ForgetUpd(string emplacco, string idcard, string city)
         {
            
-            string txt = tool.ParasEncrypt(new SELNONO.APP.Domain.City { database = city, dataSource="",pwd="",uid="" });
+            string txt = tool.ParasEncrypt(new GJL.APP.Domain.City { database = city, dataSource="",pwd="",uid="" });
 
             try
             {
@@ -177,7 +177,7 @@ namespace EvneTix.Controllers
             catch (Exception ex)
             {
 
-                new List<SELNONO.APP.Domain.EmployeePwd>();
+                new List<GJL.APP.Domain.EmployeePwd>();
             }
             return Json(CommonDAL.GetForGetPwd(emplacco, idcard, txt), JsonRequestBehavior.AllowGet);
         }
@@ -206,7 +206,7 @@ namespace EvneTix.Controllers
         public ActionResult EmployeeInfor(string Calling_Display, string city)
         {
 
-            String cy = tool.ParasEncrypt(new SELNONO.APP.Domain.City { database = city, dataSource = "", pwd = "", uid = "" });
+            String cy = tool.ParasEncrypt(new GJL.APP.Domain.City { database = city, dataSource = "", pwd = "", uid = "" });
 
             try
             {
@@ -216,7 +216,7 @@ namespace EvneTix.Controllers
             catch (Exception ex)
             {
 
-                new List<SELNONO.APP.Domain.PhoneInfo>();
+                new List<GJL.APP.Domain.PhoneInfo>();
             }
             return Json(XundianDAL.GetPhoneInfo(Calling_Display, city), JsonRequestBehavior.AllowGet);
         }

@@ -1,6 +1,6 @@
 using Microsoft.Net.Helper;
-using SELNONO.APP.Compoent;
-using SELNONO.APP.Domain;
+using GJL.APP.Compoent;
+using GJL.APP.Domain;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.Mvc;
 using System.Data.SqlClient;
-using SELNONO.APP.Compoent;
-using SELNONO.APP.DBUtility;
-using SELNONO.APP.Domain;
+using GJL.APP.Compoent;
+using GJL.APP.DBUtility;
+using GJL.APP.Domain;
 using Microsoft.Net.Helper;
 
 

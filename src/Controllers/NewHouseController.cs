@@ -6,8 +6,8 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using ApiModel;
-using SELNONO.APP.Compoent;
-using SELNONO.APP.Domain;
+using GJL.APP.Compoent;
+using GJL.APP.Domain;
 using Microsoft.Net.Helper;
 
 namespace EvneTix.Controllers
@@ -317,7 +317,7 @@ namespace EvneTix.Controllers
             string cityName;
             //查询城市信息
             string database = SysLoginDAL.getDataBase(did, out cityName);
-            string data = SELNONO.APP.DBUtility.tool.ParasEncrypt(new City { database = database, dataSource = "", pwd = "", uid = "" });
+            string data = GJL.APP.DBUtility.tool.ParasEncrypt(new City { database = database, dataSource = "", pwd = "", uid = "" });
             string resultMsg = string.Empty;
             int resultCode = 0;
             //查询目标步骤并且更新信息

@@ -4,9 +4,9 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using Microsoft.Net.Helper;
-using SELNONO.APP.Compoent;
+using GJL.APP.Compoent;
 using ApiModel;
-using SELNONO.APP.Domain;
+using GJL.APP.Domain;
 
 namespace EvneTix.Controllers
 {

@@ -1,7 +1,7 @@
 using ApiModel;
-using SELNONO.APP.Compoent;
-using SELNONO.APP.DBUtility;
-using SELNONO.APP.Domain;
+using GJL.APP.Compoent;
+using GJL.APP.DBUtility;
+using GJL.APP.Domain;
 using System;
 using System.Collections.Generic;
 using System.Web;

@@ -1,6 +1,6 @@
-using SELNONO.APP.Domain;
-using SELNONO.APP.Compoent;
-using SELNONO.APP.DBUtility;
+using GJL.APP.Domain;
+using GJL.APP.Compoent;
+using GJL.APP.DBUtility;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
-using SELNONO.APP.Compoent;
-using SELNONO.APP.DBUtility;
-using SELNONO.APP.Domain;
+using GJL.APP.Compoent;
+using GJL.APP.DBUtility;
+using GJL.APP.Domain;
 using Microsoft.Net.Helper;
 using System;
 using System.Collections.Generic;
@@ -26,7 +26,7 @@ namespace EvneTix.Controllers
             {
                 try
                 {
-                    empl = SELNONO.APP.Compoent.tool.deSerializerModel(token);
+                    empl = GJL.APP.Compoent.tool.deSerializerModel(token);
                 }
                 catch (Exception)
                 {
@@ -42,7 +42,7 @@ namespace EvneTix.Controllers
                 string result = "0";
                 try
                 {
-                    result = SELNONO.APP.Compoent.XundianDAL.Addxd(empl, more, mdid, mdname, jingdu, weidu, dizhi).ToString();
+                    result = GJL.APP.Compoent.XundianDAL.Addxd(empl, more, mdid, mdname, jingdu, weidu, dizhi).ToString();
                 }
                 catch (Exception)  //参数错误
                 {
@@ -90,7 +90,7 @@ namespace EvneTix.Controllers
             {
                 try
                 {
-                    empl = SELNONO.APP.Compoent.tool.deSerializerModel(token);
+                    empl = GJL.APP.Compoent.tool.deSerializerModel(token);
                 }
                 catch (Exception)
                 {
@@ -106,7 +106,7 @@ namespace EvneTix.Controllers
                 IList<App_XundianModel> result = null;
                 try
                 {
-                    result = SELNONO.APP.Compoent.XundianDAL.Listxz(empl.EmplID.ToString(),empl.data, begintime, endtime,mdid);
+                    result = GJL.APP.Compoent.XundianDAL.Listxz(empl.EmplID.ToString(),empl.data, begintime, endtime,mdid);
                 }
                 catch (Exception ex)
                 {
@@ -142,7 +142,7 @@ namespace EvneTix.Controllers
             {
                 try
                 {
-                    empl = SELNONO.APP.Compoent.tool.deSerializerModel(token);
+                    empl = GJL.APP.Compoent.tool.deSerializerModel(token);
                 }
                 catch (Exception)
                 {
@@ -158,7 +158,7 @@ namespace EvneTix.Controllers
                 App_XundianModel result = null;
                 try
                 {
-                    result = SELNONO.APP.Compoent.XundianDAL.Detailxd(empl.EmplID.ToString(), empl.data,xdid);
+                    result = GJL.APP.Compoent.XundianDAL.Detailxd(empl.EmplID.ToString(), empl.data,xdid);
                 }
                 catch (Exception ex)
                 {
@@ -195,7 +195,7 @@ namespace EvneTix.Controllers
             {
                 try
                 {
-                    empl = SELNONO.APP.Compoent.tool.deSerializerModel(token);
+                    empl = GJL.APP.Compoent.tool.deSerializerModel(token);
                 }
                 catch (Exception)
                 {
@@ -211,7 +211,7 @@ namespace EvneTix.Controllers
                 int result = 0;
                 try
                 {
-                    result = SELNONO.APP.Compoent.XundianDAL.Delxd(empl.EmplID.ToString(), empl.data, xdid);
+                    result = GJL.APP.Compoent.XundianDAL.Delxd(empl.EmplID.ToString(), empl.data, xdid);
                 }
                 catch (Exception ex)
                 {
@@ -256,7 +256,7 @@ namespace EvneTix.Controllers
             {
                 try
                 {
-                    empl = SELNONO.APP.Compoent.tool.deSerializerModel(token);
+                    empl = GJL.APP.Compoent.tool.deSerializerModel(token);
                 }
                 catch (Exception)
                 {
@@ -272,7 +272,7 @@ namespace EvneTix.Controllers
                 IList<MendianDAL> result = null;
                 try
                 {
-                    result = SELNONO.APP.Compoent.XundianDAL.Selectmd(empl.EmplID.ToString(), empl.data,mdname);
+                    result = GJL.APP.Compoent.XundianDAL.Selectmd(empl.EmplID.ToString(), empl.data,mdname);
                 }
                 catch (Exception ex)
                 {

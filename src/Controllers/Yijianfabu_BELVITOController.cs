@@ -7,8 +7,8 @@ using Newtonsoft.Json.Linq;
 using System.Text;
 using Microsoft.Net.Helper;
 using System.Security.Cryptography;
-using SELNONO.APP.Domain;
-using SELNONO.APP.Compoent;
+using GJL.APP.Domain;
+using GJL.APP.Compoent;
 using ApiModel;
 
 

@@ -1,12 +1,12 @@
 using ApiModel;
-using SELNONO.APP.Compoent;
+using GJL.APP.Compoent;
 using System;
 using System.Collections.Generic;
 using System.Web.Mvc;
 using System.Web;
 using Microsoft.Net.Helper;
 using System.Configuration;
-using SELNONO.APP.Domain;
+using GJL.APP.Domain;
 
 
 namespace EvneTix.Controllers
@@ -22,7 +22,7 @@ namespace EvneTix.Controllers
             {
                 try
                 {
-                    empl = SELNONO.APP.Compoent.tool.deSerializerModel(token);
+                    empl = GJL.APP.Compoent.tool.deSerializerModel(token);
                 }
                 catch (Exception)
                 {
@@ -103,7 +103,7 @@ namespace EvneTix.Controllers
             {
                 try
                 {
-                    empl = SELNONO.APP.Compoent.tool.deSerializerModel(token);
+                    empl = GJL.APP.Compoent.tool.deSerializerModel(token);
                 }
                 catch (Exception)
                 {
@@ -170,7 +170,7 @@ namespace EvneTix.Controllers
             {
                 try
                 {
-                    empl = SELNONO.APP.Compoent.tool.deSerializerModel(token);
+                    empl = GJL.APP.Compoent.tool.deSerializerModel(token);
                 }
                 catch (Exception)
                 {
@@ -239,7 +239,7 @@ namespace EvneTix.Controllers
             {
                 try
                 {
-                    empl = SELNONO.APP.Compoent.tool.deSerializerModel(token);
+                    empl = GJL.APP.Compoent.tool.deSerializerModel(token);
                 }
                 catch (Exception)
                 {
