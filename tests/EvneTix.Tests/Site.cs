@@ -58,6 +58,45 @@ namespace EvneTix.Tests
             return s.Deserialize<Dictionary<string, object>>(s.Serialize(((JsonResult)result).Data));
         }
 
+        /// <summary>
+        /// The stand-in services (stubs/standin.py) on 127.0.0.1:8090, as Web.config names them;
+        /// started here unless one runs already. Returns the lines it recorded for a path.
+        /// </summary>
+        public static List<Dictionary<string, object>> Sent(string path)
+        {
+            string log = Path.Combine(FakeServer.Root, "../stubs/standin.log");
+            var list = new List<Dictionary<string, object>>();
+            if (!File.Exists(log)) return list;
+            using (var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                string line;
+                while ((line = reader.ReadLine()) != null)
+                {
+                    var record = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(line);
+                    if ((string)record["path"] == path) list.Add(record);
+                }
+            }
+            return list;
+        }
+
+        public static void Standin()
+        {
+            try
+            {
+                new System.Net.Sockets.TcpClient("127.0.0.1", 8090).Close();
+                return;
+            }
+            catch (System.Net.Sockets.SocketException) { }
+            var start = new System.Diagnostics.ProcessStartInfo("python3", "\"" + Path.Combine(FakeServer.Root, "../stubs/standin.py") + "\" 8090") { UseShellExecute = false };
+            System.Diagnostics.Process.Start(start);
+            for (int i = 0; i < 50; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                try { new System.Net.Sockets.TcpClient("127.0.0.1", 8090).Close(); return; }
+                catch (System.Net.Sockets.SocketException) { }
+            }
+        }
+
         public static int Sql(string sql, object paras = null)
         {
             return GJL.APP.DBUtility.tool.Execute(HttpUtility.UrlDecode(City), sql, paras);
