@@ -26,7 +26,7 @@ nginx -c "$RUN/nginx.conf" -g 'daemon off;' &
 echo $! >"$RUN/nginx.pid"
 # the first request compiles the site; wait for it
 for i in $(seq 1 60); do
-    curl -s -o /dev/null http://127.0.0.1:8080/evnetix/about/privacy && break
+    curl -sf -o /dev/null http://127.0.0.1:8080/evnetix/about/privacy && break
     sleep 1
 done
 echo "site on http://127.0.0.1:8080/"
