@@ -5,6 +5,7 @@ using System.Web.Mvc;
 using System.Data.SqlClient;
 using GJL.APP.Compoent;
 using GJL.APP.DBUtility;
+using tool = GJL.APP.Compoent.tool;
 using GJL.APP.Domain;
 using Microsoft.Net.Helper;
 
