@@ -1,3 +1,4 @@
+using ApiModel;
 using GJL.APP.Compoent;
 using GJL.APP.Domain;
 using Microsoft.Net.Helper;
