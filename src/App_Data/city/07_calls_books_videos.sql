@@ -1,0 +1,71 @@
+-- 双拨（号盾）、预约管理、房源视频
+
+-- 任务类型（新房报备也用）
+CREATE TABLE tasktype (
+    taskid   int PRIMARY KEY,
+    taskname varchar(50) NOT NULL UNIQUE,
+    taskftp  varchar(50) NOT NULL DEFAULT ''    -- 附件目录
+);
+
+-- 审批消息：某任务（taskid）的某单（workid）由 emplid 提交、sprid 审批
+CREATE TABLE proce_news (
+    id         serial PRIMARY KEY,
+    taskid     int NOT NULL,
+    workid     int NOT NULL,
+    emplid     int NOT NULL,
+    sprid      int NOT NULL DEFAULT 0,
+    youxian    int NOT NULL DEFAULT 0,          -- 优先单：不必回访
+    createtime timestamp NOT NULL DEFAULT now()
+);
+
+-- 员工绑定的虚拟号码
+CREATE TABLE virtualphone (
+    emplid          int PRIMARY KEY,
+    calling_display varchar(20) NOT NULL,
+    subid           varchar(50) NOT NULL
+);
+
+-- 双拨通话记录；talk_time 为通话秒数
+CREATE TABLE talk_detail (
+    id              serial PRIMARY KEY,
+    callid          varchar(64) NOT NULL,
+    called_num      varchar(20) NOT NULL,
+    calling_display varchar(20) NOT NULL DEFAULT '',
+    calling_num     varchar(20) NOT NULL DEFAULT '',
+    createtime      timestamp,
+    taskid          int NOT NULL DEFAULT 0,
+    workid          int NOT NULL DEFAULT 0,
+    emplid          int NOT NULL,
+    emplname        varchar(50) NOT NULL DEFAULT '',
+    deptid          int NOT NULL DEFAULT 0,
+    talk_time       int NOT NULL DEFAULT 0,
+    addtime         timestamp NOT NULL DEFAULT now()
+);
+
+ALTER TABLE house ADD COLUMN ownertel1 varchar(20) NOT NULL DEFAULT '';
+ALTER TABLE house ADD COLUMN ownertel2 varchar(20) NOT NULL DEFAULT '';
+ALTER TABLE house ADD COLUMN videoid varchar(64) NOT NULL DEFAULT '';
+ALTER TABLE customer ADD COLUMN phone2 varchar(20) NOT NULL DEFAULT '';
+-- 跟进类型编号（14、135~143 为大客户）与跟进方式（出租、出售、带看、陪看）
+ALTER TABLE genjin ADD COLUMN gjid int NOT NULL DEFAULT 0;
+ALTER TABLE genjin ADD COLUMN gjtype varchar(20) NOT NULL DEFAULT '';
+ALTER TABLE protocol ADD COLUMN custid int NOT NULL DEFAULT 0;
+
+-- 预约：kind 1 预约看房，2 预约转带看，3 大客户报备；sprid 审核人
+CREATE TABLE yuyue (
+    yyid      serial PRIMARY KEY,
+    kind      int NOT NULL DEFAULT 1,
+    emplid    int NOT NULL,
+    custid    int NOT NULL DEFAULT 0,
+    houseinfo varchar(200) NOT NULL DEFAULT '',
+    orderdate date NOT NULL DEFAULT current_date,
+    statu     varchar(20) NOT NULL DEFAULT '未处理',   -- 未处理 已审核 已驳回
+    shixian   varchar(20) NOT NULL DEFAULT '',         -- 已实现 未实现
+    sprid     int NOT NULL DEFAULT 0,
+    addtime   timestamp NOT NULL DEFAULT now()
+);
+
+INSERT INTO tasktype (taskid, taskname, taskftp) VALUES (10, '客源销售', 'kyxs'), (11, '房源探索', 'fyts'), (18, '新增房源', 'xzfy'), (25, '新增客源', 'xzky');
+INSERT INTO companyinfo (name, value) VALUES ('3个100%启用', '1');
+INSERT INTO virtualphone (emplid, calling_display, subid) VALUES (1, '02160000001', 'sub-0001');
+UPDATE house SET ownertel1 = '13900000001' WHERE houseid = 1;

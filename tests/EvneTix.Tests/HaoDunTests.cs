@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using EvneTix.Controllers;
+using Xunit;
+
+namespace EvneTix.Tests
+{
+    /// <summary>Double calls through the call provider's stand-in, and the check whether a call is needed.</summary>
+    public class HaoDunTests
+    {
+        // DoubleCall reads its token with JsonConvert: the phone app sends the login's Employee as JSON.
+        static string EmployeeJson() { return Encoding.UTF8.GetString(Convert.FromBase64String(Site.Token())); }
+
+        static int NewCustomer(string phone)
+        {
+            return (int)Site.Scalar("INSERT INTO customer (custname, phone, deptid) VALUES ('赵六', @phone, 2) RETURNING custid", new { phone });
+        }
+
+        static Dictionary<string, object> Check(string taskname, int workid, string token)
+        {
+            return Site.Json(Site.Make<HaoDunController>().CheckIsHf(workid.ToString(), taskname, token));
+        }
+
+        [Fact]
+        public void DoubleCallRingsTheCustomerAndRecordsTheCall()
+        {
+            Site.Standin();
+            int cust = NewCustomer("13700000011");
+            Site.Sql("INSERT INTO proce_news (taskid, workid, emplid, sprid) VALUES (25, @cust, 2, 1)", new { cust });
+            var r = Site.Json(Site.Make<HaoDunController>().DoubleCall("新增客源", EmployeeJson(), cust.ToString()));
+            Assert.Equal(200, r["code"]);
+            var sent = Site.Sent("/haodun/call").Select(x => (Dictionary<string, object>)x["fields"]).Last(f => (string)f["callee"] == "13700000011");
+            Assert.Equal("sub-0001", sent["subid"]);
+            Assert.Equal("02160000001", Site.Scalar("SELECT calling_display FROM talk_detail WHERE called_num = '13700000011' AND workid = @cust AND emplid = 1", new { cust }));
+        }
+
+        [Fact]
+        public void DoubleCallWithoutAnApprovalMessageIsRefused()
+        {
+            int cust = NewCustomer("13700000012");
+            var r = Site.Json(Site.Make<HaoDunController>().DoubleCall("新增客源", EmployeeJson(), cust.ToString()));
+            Assert.Equal(300, r["code"]);
+            Assert.Equal("审批消息不存在", r["info"]);
+        }
+
+        [Fact]
+        public void CheckIsHfAsksForACallUntilTheCustomerWasCalled()
+        {
+            string token = Site.Token();
+            int cust = NewCustomer("13700000013");
+            var r = Check("新增客源", cust, token);
+            Assert.Equal(200, r["code"]);
+            Assert.Equal(1, ((Dictionary<string, object>)r["data"])["data"]);
+            Assert.Contains("[13800000001]", (string)r["info"]);
+
+            Site.Sql("INSERT INTO talk_detail (callid, called_num, emplid, talk_time) VALUES ('t-1', '13700000013', 1, 30)");
+            Assert.Equal(0, ((Dictionary<string, object>)Check("新增客源", cust, token)["data"])["data"]);
+        }
+
+        [Fact]
+        public void CheckIsHfPassesOtherTasksAndRefusesABadToken()
+        {
+            Assert.Equal(0, ((Dictionary<string, object>)Check("-1", 1, Site.Token())["data"])["data"]);
+            Assert.Equal(-1, Check("新增客源", 1, "bad")["code"]);
+        }
+    }
+}
