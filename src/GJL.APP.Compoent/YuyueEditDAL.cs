@@ -9,9 +9,9 @@ namespace GJL.APP.Compoent
     /// </summary>
     public partial class YuyueEditDAL
     {
-        const string Detail = @"SELECT y.id, c.custname, c.phone AS custphone, y.houseid, y.houseno, y.houseinfo, y.bookmoney, y.type, y.memo,
+        const string Detail = @"SELECT y.yyid AS id, c.custname, c.phone AS custphone, y.houseid, y.houseno, y.houseinfo, y.bookmoney, y.type, y.memo,
             to_char(y.orderdate, 'YYYY-MM-DD') AS orderdate, y.ordertimestart, y.ordertimeend, y.statu, y.auditmemo, e.emplname
-            FROM yuyue y LEFT JOIN customer c ON c.custid = y.customerid LEFT JOIN employee e ON e.emplid = y.emplid WHERE y.id = @id ";
+            FROM yuyue y LEFT JOIN customer c ON c.custid = y.custid LEFT JOIN employee e ON e.emplid = y.emplid WHERE y.yyid = @id ";
 
         public static IList<YyxqModel> Yuyuexiangqing(string yyid, string type, string ca, string data)
         {
@@ -33,7 +33,7 @@ namespace GJL.APP.Compoent
             {
                 return -3;
             }
-            object n = tool.Scalar(data, "SELECT count(*) FROM yuyue WHERE customerid = @c AND houseid = @h AND orderdate >= current_date",
+            object n = tool.Scalar(data, "SELECT count(*) FROM yuyue WHERE custid = @c AND houseid = @h AND orderdate >= current_date",
                 new { c = Convert.ToInt32(customerid), h = Convert.ToInt32(houseid) });
             if (Convert.ToInt32(n) > 0)
             {
@@ -43,8 +43,8 @@ namespace GJL.APP.Compoent
             {
                 return -2;
             }
-            return Convert.ToInt32(tool.Scalar(data, @"INSERT INTO yuyue (emplid, customerid, houseid, houseno, houseinfo, bookmoney, type, memo, orderdate, ordertimestart, ordertimeend, addemplid)
-                VALUES (@emplid, @c, @h, @houseno, @houseinfo, @bookmoney, @type, @memo, @date, @orderdatetimestart, @orderdatetimeend, @addemplid) RETURNING id",
+            return Convert.ToInt32(tool.Scalar(data, @"INSERT INTO yuyue (emplid, custid, houseid, houseno, houseinfo, bookmoney, type, memo, orderdate, ordertimestart, ordertimeend, addemplid)
+                VALUES (@emplid, @c, @h, @houseno, @houseinfo, @bookmoney, @type, @memo, @date, @orderdatetimestart, @orderdatetimeend, @addemplid) RETURNING yyid",
                 new { emplid = Convert.ToInt32(emplid), c = Convert.ToInt32(customerid), h = Convert.ToInt32(houseid), houseno, houseinfo, bookmoney, type = type ?? "",
                       memo = memo ?? "", date, orderdatetimestart, orderdatetimeend, addemplid = Convert.ToInt32(addemplid) }));
         }
@@ -52,14 +52,14 @@ namespace GJL.APP.Compoent
         /// <summary>审批：check 为新状态，yy 为审批说明，te 为回访电话</summary>
         public static int YuyueAudit(string yy, string yyid, string check, string te, string ca, string type, string data)
         {
-            return tool.Execute(data, "UPDATE yuyue SET statu = @check, auditmemo = @yy, audittel = @te WHERE id = @id",
+            return tool.Execute(data, "UPDATE yuyue SET statu = @check, auditmemo = @yy, audittel = @te WHERE yyid = @id",
                 new { check, yy = yy ?? "", te = te ?? "", id = Convert.ToInt32(yyid) });
         }
 
         /// <summary>预约日期顺延</summary>
         public static int Yyrqsy(string yyid, string syrq, string data, string zushou, string type)
         {
-            return tool.Execute(data, "UPDATE yuyue SET orderdate = @d, zushou = @zushou WHERE id = @id",
+            return tool.Execute(data, "UPDATE yuyue SET orderdate = @d, zushou = @zushou WHERE yyid = @id",
                 new { d = Convert.ToDateTime(syrq), zushou = zushou ?? "", id = Convert.ToInt32(yyid) });
         }
     }

@@ -89,8 +89,8 @@ namespace EvneTix.Tests
             Assert.Equal(new ArrayList { "3室", "南向" }, detail["Strs"]);
             Assert.Equal(200, Site.Json(Site.Make<YyMake_ZCController>().YuyueAudit("电话", id, "审批完成", "13600000001", "", "1", token))["code"]);
             Assert.Equal(200, Site.Json(Site.Make<YyMake_ZCController>().Yyrqsy(id, DateTime.Today.AddDays(3).ToString("yyyy-MM-dd"), token, "出售", "1"))["code"]);
-            Assert.Equal("审批完成", Site.Scalar("SELECT statu FROM yuyue WHERE id = @id", new { id = int.Parse(id) }));
-            Assert.Equal(DateTime.Today.AddDays(3), Site.Scalar("SELECT orderdate FROM yuyue WHERE id = @id", new { id = int.Parse(id) }));
+            Assert.Equal("审批完成", Site.Scalar("SELECT statu FROM yuyue WHERE yyid = @id", new { id = int.Parse(id) }));
+            Assert.Equal(DateTime.Today.AddDays(3), Site.Scalar("SELECT orderdate FROM yuyue WHERE yyid = @id", new { id = int.Parse(id) }));
         }
 
         [Fact]

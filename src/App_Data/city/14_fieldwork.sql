@@ -1,4 +1,4 @@
--- 券证、合同、巡店、预约、跟进任务
+-- 券证、合同、巡店、跟进任务（预约表在 07_calls_books_videos.sql）
 CREATE TABLE quanzheng (
     id             serial PRIMARY KEY,
     emplid         int NOT NULL,
@@ -30,27 +30,6 @@ CREATE TABLE xundian (
     weidu    varchar(30) NOT NULL DEFAULT '',
     dizhi    varchar(200) NOT NULL DEFAULT '',
     addtime  timestamp NOT NULL DEFAULT now()
-);
-
-CREATE TABLE yuyue (
-    id             serial PRIMARY KEY,
-    emplid         int NOT NULL,
-    customerid     int NOT NULL,
-    houseid        int NOT NULL,
-    houseno        varchar(50) NOT NULL DEFAULT '',
-    houseinfo      varchar(500) NOT NULL DEFAULT '',
-    bookmoney      varchar(20),
-    type           varchar(20) NOT NULL DEFAULT '',
-    memo           varchar(500) NOT NULL DEFAULT '',
-    orderdate      date NOT NULL,
-    ordertimestart varchar(10) NOT NULL DEFAULT '',
-    ordertimeend   varchar(10) NOT NULL DEFAULT '',
-    statu          varchar(20) NOT NULL DEFAULT '待审批',
-    auditmemo      varchar(500) NOT NULL DEFAULT '',
-    audittel       varchar(50) NOT NULL DEFAULT '',
-    zushou         varchar(20) NOT NULL DEFAULT '',
-    addemplid      int NOT NULL DEFAULT 0,
-    addtime        timestamp NOT NULL DEFAULT now()
 );
 
 -- gjkind：1 房源，2 客源；rwmode：1 电话，2 实地
