@@ -72,7 +72,7 @@ namespace EvneTix
             routes.MapRoute(
               name: "AfterSale",
               url: "AfterSale/{action}/{id}",
-              defaults: new { controller = "AfterSale", action = "Index", id = UrlParameter.Optional }
+              defaults: new { controller = "aftersale", action = "Index", id = UrlParameter.Optional }
           );
             routes.MapRoute(
               name: "hy",
