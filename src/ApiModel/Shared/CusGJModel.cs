@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace ApiModel
+{
+    /// <summary>跟进记录（接口返回）</summary>
+    public class CusGJModel
+    {
+        public string CreateTime { get; set; }
+        public string EmplName { get; set; }
+        public string gjInfo { get; set; }
+        public string mgjInfo { get; set; }
+        public string Mode { get; set; }
+        public List<string> HouseID { get; set; }
+        public List<string> HouseIDs { get; set; }
+    }
+}

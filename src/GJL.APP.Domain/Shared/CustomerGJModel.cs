@@ -1,0 +1,15 @@
+namespace GJL.APP.Domain
+{
+    /// <summary>客源跟进记录</summary>
+    public class CustomerGJModel
+    {
+        public int AutoID { get; set; }
+        public int gjid { get; set; }
+        public string gjType { get; set; }
+        public string gjInfo { get; set; }
+        public string Mode { get; set; }
+        public string HouseID { get; set; }
+        public string EmplName { get; set; }
+        public string CreateTime { get; set; }
+    }
+}
