@@ -42,14 +42,14 @@ CREATE TABLE talk_detail (
     addtime         timestamp NOT NULL DEFAULT now()
 );
 
-ALTER TABLE house ADD COLUMN ownertel1 varchar(20) NOT NULL DEFAULT '';
-ALTER TABLE house ADD COLUMN ownertel2 varchar(20) NOT NULL DEFAULT '';
-ALTER TABLE house ADD COLUMN videoid varchar(64) NOT NULL DEFAULT '';
-ALTER TABLE customer ADD COLUMN phone2 varchar(20) NOT NULL DEFAULT '';
+ALTER TABLE house ADD COLUMN IF NOT EXISTS ownertel1 varchar(20) NOT NULL DEFAULT '';
+ALTER TABLE house ADD COLUMN IF NOT EXISTS ownertel2 varchar(20) NOT NULL DEFAULT '';
+ALTER TABLE house ADD COLUMN IF NOT EXISTS videoid varchar(64) NOT NULL DEFAULT '';
+ALTER TABLE customer ADD COLUMN IF NOT EXISTS phone2 varchar(20) NOT NULL DEFAULT '';
 -- 跟进类型编号（14、135~143 为大客户）与跟进方式（出租、出售、带看、陪看）
-ALTER TABLE genjin ADD COLUMN gjid int NOT NULL DEFAULT 0;
-ALTER TABLE genjin ADD COLUMN gjtype varchar(20) NOT NULL DEFAULT '';
-ALTER TABLE protocol ADD COLUMN custid int NOT NULL DEFAULT 0;
+ALTER TABLE genjin ADD COLUMN IF NOT EXISTS gjid int NOT NULL DEFAULT 0;
+ALTER TABLE genjin ADD COLUMN IF NOT EXISTS gjtype varchar(20) NOT NULL DEFAULT '';
+ALTER TABLE protocol ADD COLUMN IF NOT EXISTS custid int NOT NULL DEFAULT 0;
 
 -- 预约：kind 1 预约看房，2 预约转带看，3 大客户报备；sprid 审核人
 -- 预约（kind：1 预约看房，2 预约转带看，3 大客户报备）

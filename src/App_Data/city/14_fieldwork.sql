@@ -44,8 +44,8 @@ CREATE TABLE genjinrenwu (
     endtime  timestamp NOT NULL DEFAULT now() + interval '3 days'
 );
 
-ALTER TABLE department ADD COLUMN dizhi varchar(200) NOT NULL DEFAULT '';
-ALTER TABLE house ADD COLUMN dealtype varchar(20) NOT NULL DEFAULT '出售';
-ALTER TABLE house ADD COLUMN houseuse varchar(20) NOT NULL DEFAULT '住宅';
+ALTER TABLE department ADD COLUMN IF NOT EXISTS dizhi varchar(200) NOT NULL DEFAULT '';
+ALTER TABLE house ADD COLUMN IF NOT EXISTS dealtype varchar(20) NOT NULL DEFAULT '出售';
+ALTER TABLE house ADD COLUMN IF NOT EXISTS houseuse varchar(20) NOT NULL DEFAULT '住宅';
 
 INSERT INTO contract (contractno, address, buyer, seller) VALUES ('HT0001', '示例花园1栋101', '赵买', '钱卖'), ('HT0002', '示例花园2栋202', '孙买', '李卖');

@@ -5,5 +5,9 @@ namespace GJL.APP.Domain
     {
         public string Birth { get; set; }
         public string CustomerName { get; set; }
+        public int CustID { get; set; }
+        public string Phone { get; set; }
+        public string EmplName { get; set; }
+        public string AddTime { get; set; }
     }
 }

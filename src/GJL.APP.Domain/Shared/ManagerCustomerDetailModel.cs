@@ -6,5 +6,8 @@ namespace GJL.APP.Domain
         public string Birth { get; set; }
         public string CustomerName { get; set; }
         public string EmplName { get; set; }
+        public int CustID { get; set; }
+        public string Phone { get; set; }
+        public string AddTime { get; set; }
     }
 }
