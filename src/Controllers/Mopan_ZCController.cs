@@ -7,6 +7,7 @@ using GJL.APP.Compoent;
 using GJL.APP.DBUtility;
 using GJL.APP.Domain;
 using Microsoft.Net.Helper;
+using tool = GJL.APP.Compoent.tool;
 
 
 namespace EvneTix.Controllers
