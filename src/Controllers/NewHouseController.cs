@@ -390,7 +390,7 @@ namespace EvneTix.Controllers
                 Stream fstream = Request.Files[0].InputStream;
                 if (reportId > 0)
                 {
-                    string localAdd = localPath + @"\NewHouseBill\" + reportId + @"\1.png";
+                    string localAdd = localPath + @"/NewHouseBill/" + reportId + @"/1.png";
                     var tmpImg = Image.FromStream(fstream);
                     try
                     {

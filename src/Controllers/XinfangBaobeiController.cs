@@ -1015,11 +1015,11 @@ namespace EvneTix.Controllers
             ViewBag.bbid = bbid;
             ViewBag.nl = data;
 
-            ViewBag.buildzc = GJL.APP.Compoent.XinfangBaobeiDAL.SelectDZ(data.BuildID.ToString(), token);
+            ViewBag.buildzc = GJL.APP.Compoent.XinfangBaobeiDAL.SelectDZ(data.BuildID.ToString(), model.data);
 
             ViewBag.deptdata = GJL.APP.Compoent.XinfangBaobeiDAL.GetDept(model.data, "0");
 
-            ViewBag.builddata = GJL.APP.Compoent.XinfangBaobeiDAL.GetBuild(data.BuildID, token);
+            ViewBag.builddata = GJL.APP.Compoent.XinfangBaobeiDAL.GetBuild(data.BuildID, model.data);
             string zc = "";
             if (isedit == "1")
             {
@@ -1028,7 +1028,7 @@ namespace EvneTix.Controllers
 
             ViewBag.jbr = GJL.APP.Compoent.XinfangBaobeiDAL.GetEmplAndZc(Convert.ToInt32(bbid), model.data, zc);
             ViewBag.bksj = GJL.APP.Compoent.XinfangBaobeiDAL.GetBKSJ(bbid, model.data);
-            ViewBag.zygw = GJL.APP.Compoent.XinfangBaobeiDAL.GetKfsZygw(data.BuildID, token);
+            ViewBag.zygw = GJL.APP.Compoent.XinfangBaobeiDAL.GetKfsZygw(data.BuildID, model.data);
             ViewBag.isedit = isedit;
             if (isedit == "1")
             {
@@ -1096,14 +1096,14 @@ namespace EvneTix.Controllers
             ViewBag.bbid = bbid;
             ViewBag.nl = data;
 
-            ViewBag.buildzc = GJL.APP.Compoent.XinfangBaobeiDAL.SelectDZ(data.BuildID.ToString(), token);
+            ViewBag.buildzc = GJL.APP.Compoent.XinfangBaobeiDAL.SelectDZ(data.BuildID.ToString(), model.data);
 
             ViewBag.deptdata = GJL.APP.Compoent.XinfangBaobeiDAL.GetDept(model.data, "0");
 
             ViewBag.jbr = GJL.APP.Compoent.XinfangBaobeiDAL.GetEmplAndZc(Convert.ToInt32(bbid), model.data, "签约");
             ViewBag.rginfo = GJL.APP.Compoent.XinfangBaobeiDAL.Selectqy(model.data, Convert.ToInt32(bbid));
 
-            ViewBag.builddata = GJL.APP.Compoent.XinfangBaobeiDAL.GetBuild(data.BuildID, token);
+            ViewBag.builddata = GJL.APP.Compoent.XinfangBaobeiDAL.GetBuild(data.BuildID, model.data);
 
             ViewBag.fjinfo = GJL.APP.Compoent.XinfangBaobeiDAL.GetFjinfo(bbid, model.data,"报备新房认购");
 
@@ -1141,8 +1141,8 @@ namespace EvneTix.Controllers
                 GJL.APP.Domain.TaskType tp = GJL.APP.Compoent.XinfangBaobeiDAL.GetTaskTypeInfo(taskname, model.data);
 
                 int reportId = Convert.ToInt32(bbid);
-                string folderPath = Server.MapPath(string.Format("\\img\\{0}\\{1}\\", tp.TaskFtp, reportId));
-                string imgUrl = Server.MapPath(string.Format("\\img\\{0}\\{1}\\{2}.jpg", tp.TaskFtp, reportId, imgpath));
+                string folderPath = Server.MapPath(string.Format("/img/{0}/{1}/", tp.TaskFtp, reportId));
+                string imgUrl = Server.MapPath(string.Format("/img/{0}/{1}/{2}.jpg", tp.TaskFtp, reportId, imgpath));
 
                 byte[] bitmapData = Convert.FromBase64String(img);
                 if (!System.IO.Directory.Exists(folderPath))

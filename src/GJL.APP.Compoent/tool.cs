@@ -11,7 +11,7 @@ namespace GJL.APP.Compoent
     /// <summary>
     /// 业务层工具：token 还原、日期、HTTP 推送；编码与数据库访问继承自 DBUtility.tool
     /// </summary>
-    public class tool : GJL.APP.DBUtility.tool
+    public partial class tool : GJL.APP.DBUtility.tool
     {
         /// <summary>由 token 还原登录员工；token 无效时抛出异常</summary>
         public static Employee deSerializerModel(string token)
