@@ -3,6 +3,8 @@ namespace ApiModel
     /// <summary>房源列表项</summary>
     public class HouseListModel
     {
+        public int HouseID { get; set; }
+        public string HouseNo { get; set; }
         public int BuildID { get; set; }
         public string BuildName { get; set; }
         public string BuiltArea { get; set; }
@@ -11,8 +13,6 @@ namespace ApiModel
         public string dzname { get; set; }
         public int fang { get; set; }
         public string fhname { get; set; }
-        public int HouseID { get; set; }
-        public string HouseNo { get; set; }
         public string Housetz { get; set; }
         public string Housezx { get; set; }
         public bool isChoose { get; set; }
