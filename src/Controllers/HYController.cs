@@ -503,7 +503,7 @@ namespace EvneTix.Controllers
                                 kind = 0;
                                 ViewBag.bm_StartTime = byStartTimeStr;
                                 ViewBag.bm_EndTime = byEndTimeStr;
-                                IList<Dfdj_Detail> dfdj_detail = DfdjDAL.Get_Dfdj_Detail(category[0].CategoryName, id == 1 ? "个人" : "门店", employee.EmplID.ToString());
+                                IList<Dfdj_Detail> dfdj_detail = DfdjDAL.Get_Dfdj_Detail(category[0].CategoryName, id == 1 ? "个人" : "门店", employee.EmplID.ToString(), employee.data);
                                 ViewBag.dfdj_detail = dfdj_detail;
                                 ViewBag.dfdj_detailCount = dfdj_detail.Count;
                             }
