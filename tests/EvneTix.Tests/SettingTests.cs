@@ -112,7 +112,7 @@ namespace EvneTix.Tests
             var main = Data(Site.Json(Site.Make<MainController>().Info(token)));
             var entrust = (Dictionary<string, object>)main["Entrust"];
             Assert.Equal("客户甲", entrust["Name"]);
-            Assert.Equal(Site.Scalar("SELECT sum(distr) FROM protocol WHERE emplid = 1").ToString().Replace(".00", ""), ((Dictionary<string, object>)main["Show"])["Achievement"]);
+            Assert.Equal(((decimal)Site.Scalar("SELECT sum(distr) FROM protocol WHERE emplid = 1 AND signdate >= date_trunc('month', now())")).ToString("0.##"), ((Dictionary<string, object>)main["Show"])["Achievement"]);
             var notice = (Dictionary<string, object>)main["Notice"];
             Assert.Equal("/notice/show/1", notice["NoticeUrl"]);
 
