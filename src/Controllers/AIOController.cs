@@ -1,5 +1,6 @@
 using GJL.APP.Compoent;
 using GJL.APP.DBUtility;
+using tool = GJL.APP.Compoent.tool;
 using GJL.APP.Domain;
 using System;
 using System.Web;

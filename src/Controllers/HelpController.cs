@@ -1,5 +1,6 @@
 using GJL.APP.Compoent;
 using GJL.APP.DBUtility;
+using tool = GJL.APP.Compoent.tool;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -218,7 +219,7 @@ namespace EvneTix.Controllers
 
                 new List<GJL.APP.Domain.PhoneInfo>();
             }
-            return Json(XundianDAL.GetPhoneInfo(Calling_Display, city), JsonRequestBehavior.AllowGet);
+            return Json(XundianDAL.GetPhoneInfo(Calling_Display, cy), JsonRequestBehavior.AllowGet);
         }
     }
 }

@@ -1,0 +1,15 @@
+using System.Data;
+
+namespace GJL.APP.Compoent
+{
+    public partial class SysLoginDAL
+    {
+        /// <summary>城市编号对应的数据库名，cityName 为城市名（主库）</summary>
+        public static string getDataBase(int id, out string cityName)
+        {
+            DataTable dt = tool.Query(null, "SELECT dbname, cityname FROM syslogin WHERE id = @id", new { id });
+            cityName = dt.Rows.Count > 0 ? (string)dt.Rows[0]["cityname"] : "";
+            return dt.Rows.Count > 0 ? (string)dt.Rows[0]["dbname"] : "";
+        }
+    }
+}
