@@ -30,7 +30,7 @@ namespace EvneTix.Tests
             Assert.Equal("发送成功", ((JsonResult)Site.Make<EntrustController>().checkphone("13911112001", "6", "remy", "", "")).Data);
             string yzm = (string)Site.Scalar("SELECT yzm FROM smsyzm WHERE phone = '13911112001' AND type = '6'");
             Assert.Equal(4, yzm.Length);
-            for (int i = 0; i < 50 && !Site.Sent("/sendsms").Select(Fields).Any(f => (string)f["phone"] == "13911112001"); i++) Thread.Sleep(100);
+            for (int i = 0; i < 50 && !Site.Sent("/sendsms").Select(Fields).Any(f => (string)f["data"] == "yzm:" + yzm); i++) Thread.Sleep(100);
             Assert.Contains(Site.Sent("/sendsms").Select(Fields), f => (string)f["phone"] == "13911112001" && (string)f["data"] == "yzm:" + yzm);
         }
 
