@@ -1,6 +1,6 @@
 -- 08：我的、审批流程、请假、外出报备、出款、工作总结
 -- 几个模块共用的表用 IF NOT EXISTS
-CREATE TABLE IF NOT EXISTS emplpower (
+CREATE TABLE emplpower (
     emplid int NOT NULL,
     module varchar(50) NOT NULL,      -- APP、售后、流程名称
     power  varchar(50) NOT NULL,      -- 巡店、出款确认……

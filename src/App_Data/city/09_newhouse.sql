@@ -75,14 +75,8 @@ CREATE TABLE xf_rengoujbr (
 );
 
 -- 任务类型（附件目录）
-CREATE TABLE IF NOT EXISTS tasktype (
-    taskid   int PRIMARY KEY,
-    taskname varchar(50) NOT NULL,
-    taskftp  varchar(50) NOT NULL DEFAULT ''
-);
 INSERT INTO tasktype (taskid, taskname, taskftp) VALUES
-    (11, '报备新房认购', 'xfrg'), (12, '报备新房签约', 'xfqy'), (16, '报备新房送达', 'xfsd')
-    ON CONFLICT DO NOTHING;
+    (11, '报备新房认购', 'xfrg'), (12, '报备新房签约', 'xfqy'), (16, '报备新房送达', 'xfsd');
 
 -- 报备附件（图片在 img/<taskftp>/<bbid>/<imgpath>.jpg）
 CREATE TABLE xf_fj (

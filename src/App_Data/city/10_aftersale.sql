@@ -1,12 +1,4 @@
--- 售后单、售后步骤与附件；服务（维修）单；房屋勘察；员工权限
-
--- 员工权限：模块（如 APP、售后）下的某项权限；别的模块也用，故 IF NOT EXISTS
-CREATE TABLE IF NOT EXISTS emplpower (
-    emplid int NOT NULL,
-    module varchar(50) NOT NULL,
-    power  varchar(50) NOT NULL,
-    PRIMARY KEY (emplid, module, power)
-);
+-- 售后单、售后步骤与附件；服务（维修）单；房屋勘察
 
 -- 售后单：经办人（shjbr）、按揭专员（ajzy）、按揭送件（ajsw）、权证专员（qzzy）、税务（sw），
 -- 卖方（qfkh）、买方（kfkh）的手机与邮箱，各步骤记下的时间
