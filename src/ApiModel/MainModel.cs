@@ -166,5 +166,7 @@ namespace ApiModel
         public string Content { get; set; }
         public string Url { get; set; }
         public string AddTime { get; set; }
+        public string Category { get; set; }
+        public string Info { get; set; }
     }
 }

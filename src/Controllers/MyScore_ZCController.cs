@@ -1,3 +1,4 @@
+using ApiModel;
 using GJL.APP.Compoent;
 using GJL.APP.Domain;
 using Microsoft.Net.Helper;
@@ -46,7 +47,7 @@ namespace EvneTix.Controllers
                 IList<Housrces_ZC> listfyddm = new List<Housrces_ZC>();
                 IList<TouristsList_ZC> listkedm = new List<TouristsList_ZC>();
                 string count = "";
-                IList<MyDetail> listar = Common.GetMyDetail(employee.EmplID, type, isZP, employee.data, typeinfo, ref listfyddm, ref listkedm, ref count);
+                IList<MyDetail> listar = Common.GetMyDetail(employee.EmplID, type, isZP, employee.data, typeinfo, out listfyddm, out listkedm, out count);
                 if (type == "house")
                 {
                     var dic = new   //房源定调，新，旧，按楼盘，按创建时间

@@ -1,6 +1,7 @@
 using ApiModel;
 using GJL.APP.Compoent;
 using GJL.APP.DBUtility;
+using tool = GJL.APP.Compoent.tool;
 using GJL.APP.Domain;
 using System;
 using System.Collections.Generic;
