@@ -46,9 +46,6 @@ ALTER TABLE house ADD COLUMN IF NOT EXISTS ownertel1 varchar(20) NOT NULL DEFAUL
 ALTER TABLE house ADD COLUMN IF NOT EXISTS ownertel2 varchar(20) NOT NULL DEFAULT '';
 ALTER TABLE house ADD COLUMN IF NOT EXISTS videoid varchar(64) NOT NULL DEFAULT '';
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS phone2 varchar(20) NOT NULL DEFAULT '';
--- 跟进类型编号（14、135~143 为大客户）与跟进方式（出租、出售、带看、陪看）
-ALTER TABLE genjin ADD COLUMN IF NOT EXISTS gjid int NOT NULL DEFAULT 0;
-ALTER TABLE genjin ADD COLUMN IF NOT EXISTS gjtype varchar(20) NOT NULL DEFAULT '';
 ALTER TABLE protocol ADD COLUMN IF NOT EXISTS custid int NOT NULL DEFAULT 0;
 
 -- 预约：kind 1 预约看房，2 预约转带看，3 大客户报备；sprid 审核人

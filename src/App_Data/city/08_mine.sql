@@ -6,11 +6,14 @@ CREATE TABLE emplpower (
     power  varchar(50) NOT NULL,      -- 巡店、出款确认……
     PRIMARY KEY (emplid, module, power)
 );
-CREATE TABLE IF NOT EXISTS parameter (
-    pname  varchar(50) NOT NULL,
-    pvalue varchar(500) NOT NULL DEFAULT ''
+-- 系统参数：按组（kind）取
+CREATE TABLE parameter (
+    id     serial PRIMARY KEY,
+    kind   varchar(50) NOT NULL,
+    pname  varchar(50) NOT NULL DEFAULT '',
+    pvalue varchar(500) NOT NULL DEFAULT '',
+    sort   int NOT NULL DEFAULT 0
 );
--- 客源与房源的关联
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS birth varchar(20) NOT NULL DEFAULT '';
 -- 跟进：类型、方式、带看房源、审批
 ALTER TABLE genjin ADD COLUMN IF NOT EXISTS gjid int NOT NULL DEFAULT 0;
@@ -24,7 +27,7 @@ ALTER TABLE genjin ADD COLUMN IF NOT EXISTS sptime timestamp;
 ALTER TABLE genjin ADD COLUMN IF NOT EXISTS ghrq varchar(20) NOT NULL DEFAULT '';
 
 -- 工作总结
-CREATE TABLE IF NOT EXISTS doc (
+CREATE TABLE doc (
     docid       serial PRIMARY KEY,
     emplid      int NOT NULL,
     emplname    varchar(50) NOT NULL DEFAULT '',
@@ -154,7 +157,7 @@ CREATE TABLE wcbb (
     addtime     timestamp NOT NULL DEFAULT now()
 );
 
-INSERT INTO parameter (pname, pvalue) VALUES ('工作总结', '200');
+INSERT INTO parameter (kind, pname, pvalue) VALUES ('工作总结', '字数', '200');
 INSERT INTO taskproc (name, ftppath) VALUES ('请款', 'qk'), ('请假', 'qj');
 INSERT INTO proce (taskprocid, procename) VALUES (1, '门店请款');
 INSERT INTO proceemp (proceid, step, emplid, opertype) VALUES (1, 1, 2, '审批');

@@ -35,7 +35,7 @@ CREATE TABLE news (
 );
 
 -- 委托：房源、类型；验证码
-ALTER TABLE entrust ADD COLUMN IF NOT EXISTS houseid int NOT NULL DEFAULT 0, ADD COLUMN type varchar(20) NOT NULL DEFAULT '';
+ALTER TABLE entrust ADD COLUMN IF NOT EXISTS houseid int NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS type varchar(20) NOT NULL DEFAULT '';
 CREATE TABLE smsyzm (
     phone     varchar(20) NOT NULL,
     type      varchar(10) NOT NULL,

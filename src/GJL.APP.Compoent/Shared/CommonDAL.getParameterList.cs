@@ -5,10 +5,10 @@ namespace GJL.APP.Compoent
 {
     public partial class CommonDAL
     {
-        /// <summary>系统参数（如“工作总结”的字数）</summary>
-        public static IList<ParameterModel> getParameterList(string name, string data)
+        /// <summary>某一组参数（如“工作总结”“新增客源”）的名称与值</summary>
+        public static IList<ParameterModel> getParameterList(string kind, string data)
         {
-            return tool.QueryList<ParameterModel>(data, "SELECT pname, pvalue FROM parameter WHERE pname = @name", new { name });
+            return tool.QueryList<ParameterModel>(data, "SELECT pname, pvalue FROM parameter WHERE kind = @kind ORDER BY sort, id", new { kind });
         }
     }
 }

@@ -18,7 +18,7 @@ namespace GJL.APP.Compoent
             var paras = new { beginTime = beginTime ?? "", endTime = endTime ?? "", deptId, emplID, size = pageSize, skip = (Math.Max(pageIndex, 1) - 1) * pageSize };
             int total = Convert.ToInt32(tool.Scalar(data, "SELECT count(*) FROM doc d" + where, paras));
             sumPages = (total + pageSize - 1) / pageSize;
-            string select = @"SELECT d.docid, d.emplid, d.emplname, dp.deptname, d.ugc, to_char(d.createtime, 'YYYY.MM.DD') AS ceatetime, d.yelp, d.yelpname,
+            string select = @"SELECT d.docid AS id, d.emplid, d.emplname, dp.deptname, d.ugc, to_char(d.createtime, 'YYYY.MM.DD') AS ceatetime, d.yelp, d.yelpname,
                 to_char(COALESCE(d.ycreatetime, '1900-01-01'), 'YYYY.MM.DD') AS yceatetime FROM doc d LEFT JOIN department dp ON dp.deptid = d.deptid"
                 + where + " ORDER BY d.createtime DESC, d.docid DESC LIMIT @size OFFSET @skip";
             if (seeKind == 2)
