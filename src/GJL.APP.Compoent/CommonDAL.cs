@@ -29,16 +29,16 @@ namespace GJL.APP.Compoent
                 ON CONFLICT (emplid) DO UPDATE SET token = @token, addtime = now()", new { emplid, token });
         }
 
-        /// <summary>待办数（kind：0 主页，1 预约管理，2 我的）</summary>
+        /// <summary>待办数：待我审核和我未处理的预约、进行中的售后步骤、未完成的勘察和跟进任务、待我审批的流程（kind：0 主页，1 预约管理，2 我的）</summary>
         public static MineWaitNumModel getMinWaitingNum(int emplid, int kind, string dutyName, string data)
         {
-            var model = new MineWaitNumModel();
-            foreach (System.Data.DataRow row in tool.Query(data, "SELECT kind, num FROM waitnum WHERE emplid = @emplid", new { emplid }).Rows)
-            {
-                var p = typeof(MineWaitNumModel).GetProperty((string)row["kind"] + "Num");
-                if (p != null) p.SetValue(model, (int)row["num"], null);
-            }
-            return model;
+            return tool.QueryModel<MineWaitNumModel>(data, @"SELECT
+                (SELECT count(*) FROM yuyue WHERE sprid = @emplid AND statu = '未处理') AS yyspnum,
+                (SELECT count(*) FROM yuyue WHERE emplid = @emplid AND statu = '未处理') AS yyglnum,
+                (SELECT count(*) FROM aftersale_bz WHERE emplid = @emplid AND starttime IS NOT NULL AND endtime IS NULL) AS aftersalenum,
+                (SELECT count(*) FROM housekc WHERE emplid = @emplid AND kctime IS NULL) AS kcnum,
+                (SELECT count(*) FROM genjinrenwu WHERE emplid = @emplid AND isfinish = 0) AS houserwnum,
+                (SELECT count(*) FROM procenews WHERE emplid = @emplid AND isdone = 0) AS spnum", new { emplid });
         }
 
         /// <summary>最新一条未回电的委托</summary>

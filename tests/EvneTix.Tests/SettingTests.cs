@@ -109,10 +109,12 @@ namespace EvneTix.Tests
             Site.Sql("INSERT INTO entrust (emplid, name, phone) VALUES (1, '客户甲', '13700000000')");
             Site.Sql("INSERT INTO notice (title, url, emplid) VALUES ('主页通知', '/notice/show/1', 1)");
             Site.Sql("INSERT INTO protocol (emplid, deptid, distr) VALUES (1, 2, 1200)");
+            Site.Sql("INSERT INTO yuyue (emplid, sprid) VALUES (1, 2)");
             var main = Data(Site.Json(Site.Make<MainController>().Info(token)));
             var entrust = (Dictionary<string, object>)main["Entrust"];
             Assert.Equal("客户甲", entrust["Name"]);
             Assert.Equal(((decimal)Site.Scalar("SELECT sum(distr) FROM protocol WHERE emplid = 1 AND signdate >= date_trunc('month', now())")).ToString("0.##"), ((Dictionary<string, object>)main["Show"])["Achievement"]);
+            Assert.Equal(Site.Scalar("SELECT count(*) FROM yuyue WHERE emplid = 1 AND statu = '未处理'"), (long)(int)((Dictionary<string, object>)main["Bubble"])["YYGL"]);
             var notice = (Dictionary<string, object>)main["Notice"];
             Assert.Equal("/notice/show/1", notice["NoticeUrl"]);
 

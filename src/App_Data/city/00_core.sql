@@ -150,18 +150,12 @@ CREATE TABLE ajtx (
     addtime timestamp NOT NULL DEFAULT now()
 );
 
--- 待办：新房报备待确认、预约待审、售后、勘察、房源任务、审批
+-- 新房报备（待确认的计入启动时的提醒）
 CREATE TABLE xf_baobei (
     id      serial PRIMARY KEY,
     emplid  int NOT NULL,
     statu   varchar(20) NOT NULL DEFAULT '待确认',
     addtime timestamp NOT NULL DEFAULT now()
-);
-CREATE TABLE waitnum (
-    emplid int NOT NULL,
-    kind   varchar(20) NOT NULL,   -- YYSP YYGL afterSale Kc HouseRw Sp
-    num    int NOT NULL DEFAULT 0,
-    PRIMARY KEY (emplid, kind)
 );
 
 INSERT INTO companyinfo (name, value) VALUES ('公司名称', '示例地产'), ('400电话', '400-000-0000'), ('ftp', ''), ('版本', '');
