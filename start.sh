@@ -22,7 +22,7 @@ echo $! >"$RUN/standin.pid"
 fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:9000 >"$RUN/fastcgi.log" 2>&1 &
 echo $! >"$RUN/fastcgi.pid"
 sed -e "s#RUN#$RUN#g" -e "s#SRC#$ROOT/src#g" "$ROOT/nginx.conf" >"$RUN/nginx.conf"
-nginx -c "$RUN/nginx.conf" -g 'daemon off;' &
+nginx -c "$RUN/nginx.conf" -g 'daemon off;' >"$RUN/nginx.out" 2>&1 &
 echo $! >"$RUN/nginx.pid"
 # the first request compiles the site; wait for it
 for i in $(seq 1 60); do
