@@ -103,15 +103,8 @@ namespace GJL.APP.Compoent
         /// <summary>银行审批通过；成功时给出买方（kfkh）、卖方（qfkh）的手机</summary>
         public static string afterSaleSubmit(AfterSaleSubmitA07Model info, out string kfkhMess, out string qfkhMess, string data)
         {
-            kfkhMess = qfkhMess = "";
-            string str = finish("A07", info, "UPDATE aftersale SET zstime = now(), ajzyid = @ajzyId WHERE workid = @WorkID", data);
-            if (str == "1")
-            {
-                DataRow row = customers(info.WorkID, data);
-                kfkhMess = (string)row["kfkhphone"];
-                qfkhMess = (string)row["qfkhphone"];
-            }
-            return str;
+            string bankName;
+            return withBank("A07", info, "UPDATE aftersale SET zstime = now(), ajzyid = @ajzyId WHERE workid = @WorkID", out qfkhMess, out kfkhMess, out bankName, data);
         }
 
         public static string afterSaleSubmit(AfterSaleSubmitA08Model info, string data)
@@ -135,6 +128,7 @@ namespace GJL.APP.Compoent
             return withBank("A11", info, "UPDATE aftersale SET fktime = now() WHERE workid = @WorkID", out qfkhMess, out kfkhMess, out bankName, data);
         }
 
+        /// <summary>结束步骤；成功时带出卖方、买方的手机和贷款银行</summary>
         static string withBank(string code, AfterSaleSubmitModel info, string sql, out string qfkhMess, out string kfkhMess, out string bankName, string data)
         {
             qfkhMess = kfkhMess = bankName = "";
@@ -182,15 +176,8 @@ namespace GJL.APP.Compoent
         /// <summary>税务反馈，定下权证专员；成功时给出买方、卖方的手机</summary>
         public static string afterSaleSubmit(AfterSaleSubmitC03Model info, out string kfkhMess, out string qfkhMess, string data)
         {
-            kfkhMess = qfkhMess = "";
-            string str = finish("C03", info, "UPDATE aftersale SET swfktime = now(), swfkresult = coalesce(@Swfkresult, ''), qzzyid = @Qzzyid WHERE workid = @WorkID", data);
-            if (str == "1")
-            {
-                DataRow row = customers(info.WorkID, data);
-                kfkhMess = (string)row["kfkhphone"];
-                qfkhMess = (string)row["qfkhphone"];
-            }
-            return str;
+            string bankName;
+            return withBank("C03", info, "UPDATE aftersale SET swfktime = now(), swfkresult = coalesce(@Swfkresult, ''), qzzyid = @Qzzyid WHERE workid = @WorkID", out qfkhMess, out kfkhMess, out bankName, data);
         }
 
         /// <summary>取证；成功时给出卖方、买方的手机和贷款银行</summary>
