@@ -16,7 +16,7 @@ namespace GJL.APP.Compoent
         /// <summary>查看电话（kind "0" 客源，"1" 房源）：今天次数已达“每日查看电话上限”返回 -1，否则记下这次查看并返回 0</summary>
         public static int LookPhone(int emplid, string kind, string id, string data)
         {
-            if (Common.seePhoneCountToday(emplid, data) >= Common.phoneLimit("每日查看电话上限", data))
+            if (Common.LookPhone(emplid, id, data) == -1)
             {
                 return -1;
             }
