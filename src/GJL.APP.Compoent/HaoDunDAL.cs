@@ -15,13 +15,6 @@ namespace GJL.APP.Compoent
             get { return new Dictionary<string, string> { { "Accept", "application/json" } }; }
         }
 
-        static int ToInt(string s)
-        {
-            int i;
-            int.TryParse(s, out i);
-            return i;
-        }
-
         /// <summary>
         /// 任务单上要拨的电话：房源任务拨业主，客源任务拨客户；房源探索、客源销售的 workid 为跟进编号。deptID 为房客源所属部门
         /// </summary>
@@ -36,7 +29,7 @@ namespace GJL.APP.Compoent
                 case "客源销售": sql = "SELECT c.phone AS tel, c.deptid FROM genjin g JOIN customer c ON c.custid = g.objid WHERE g.id = @id AND g.kind = '客源'"; break;
                 default: return "";
             }
-            var dt = tool.Query(data, sql, new { id = ToInt(workid) });
+            var dt = tool.Query(data, sql, new { id = tool.ToInt(workid) });
             if (dt.Rows.Count == 0) return "";
             deptID = (int)dt.Rows[0]["deptid"];
             return (string)dt.Rows[0]["tel"];
@@ -46,20 +39,20 @@ namespace GJL.APP.Compoent
         public static ProceNewsInfo GetSpInfo(string taskname, string workid, string data)
         {
             return tool.QueryModel<ProceNewsInfo>(data, @"SELECT p.createtime, p.taskid, p.workid FROM proce_news p JOIN tasktype t ON t.taskid = p.taskid
-                WHERE t.taskname = @taskname AND p.workid = @workid ORDER BY p.createtime DESC LIMIT 1", new { taskname, workid = ToInt(workid) }) ?? new ProceNewsInfo();
+                WHERE t.taskname = @taskname AND p.workid = @workid ORDER BY p.createtime DESC LIMIT 1", new { taskname, workid = tool.ToInt(workid) }) ?? new ProceNewsInfo();
         }
 
         /// <summary>员工的虚拟号码与真实号码；未绑定时外显号码为空</summary>
         public static PhoneInfo GetPhoneInfo(string emplid, string data)
         {
             return tool.QueryModel<PhoneInfo>(data, @"SELECT v.calling_display, v.subid, e.phone FROM employee e
-                LEFT JOIN virtualphone v ON v.emplid = e.emplid WHERE e.emplid = @emplid", new { emplid = ToInt(emplid) }) ?? new PhoneInfo();
+                LEFT JOIN virtualphone v ON v.emplid = e.emplid WHERE e.emplid = @emplid", new { emplid = tool.ToInt(emplid) }) ?? new PhoneInfo();
         }
 
         /// <summary>员工编号、姓名、部门；没有时为空对象</summary>
         public static Employee GetEmployeeInfo(string emplid, string data)
         {
-            return tool.QueryModel<Employee>(data, "SELECT emplid, emplname, deptid FROM employee WHERE emplid = @emplid", new { emplid = ToInt(emplid) }) ?? new Employee();
+            return tool.QueryModel<Employee>(data, "SELECT emplid, emplname, deptid FROM employee WHERE emplid = @emplid", new { emplid = tool.ToInt(emplid) }) ?? new Employee();
         }
 
         /// <summary>记下一次双拨</summary>
@@ -68,14 +61,14 @@ namespace GJL.APP.Compoent
             return tool.Execute(data, @"INSERT INTO talk_detail (callid, called_num, calling_display, calling_num, createtime, taskid, workid, emplid, emplname, deptid)
                 VALUES (@CallId, @Called_Num, @Calling_Display, @Calling_Num, @CreateTime, @TaskID, @WorkID, @EmplID, @EmplName, @DeptID)",
                 new { td.CallId, td.Called_Num, Calling_Display = td.Calling_Display ?? "", Calling_Num = td.Calling_Num ?? "", CreateTime = Convert.ToDateTime(td.CreateTime),
-                    TaskID = ToInt(td.TaskID), WorkID = ToInt(td.WorkID), td.EmplID, EmplName = td.EmplName ?? "", DeptID = ToInt(td.DeptID) });
+                    TaskID = tool.ToInt(td.TaskID), WorkID = tool.ToInt(td.WorkID), td.EmplID, EmplName = td.EmplName ?? "", DeptID = tool.ToInt(td.DeptID) });
         }
 
         /// <summary>客源销售（10）、房源探索（11）的跟进：跟进类型、客户、房源</summary>
         public static cs getgj(int taskid, string workid, string data)
         {
             return tool.QueryModel<cs>(data, @"SELECT gjid, CASE WHEN kind = '客源' THEN objid ELSE 0 END AS customerid,
-                CASE WHEN kind = '房源' THEN objid ELSE 0 END AS houseid FROM genjin WHERE id = @id", new { id = ToInt(workid) }) ?? new cs();
+                CASE WHEN kind = '房源' THEN objid ELSE 0 END AS houseid FROM genjin WHERE id = @id", new { id = tool.ToInt(workid) }) ?? new cs();
         }
 
         /// <summary>该任务单是否优先单（优先单不必回访）</summary>
@@ -90,7 +83,7 @@ namespace GJL.APP.Compoent
             string sql = kind == 1
                 ? "SELECT phone AS customertel1, phone2 AS customertel2 FROM customer WHERE custid = @id"
                 : "SELECT ownertel1, ownertel2 FROM house WHERE houseid = @id";
-            return tool.QueryModel<talklogic>(data, sql, new { id = ToInt(id) });
+            return tool.QueryModel<talklogic>(data, sql, new { id = tool.ToInt(id) });
         }
 
         /// <summary>员工与这两个电话最长的一次通话；没有通话时为 null</summary>
@@ -104,7 +97,7 @@ namespace GJL.APP.Compoent
         public static ydf getshenhe(string workid, string data)
         {
             return tool.QueryModel<ydf>(data, "SELECT emplid, sprid FROM proce_news WHERE taskid = 11 AND workid = @workid ORDER BY createtime DESC LIMIT 1",
-                new { workid = ToInt(workid) });
+                new { workid = tool.ToInt(workid) });
         }
 
         /// <summary>
@@ -126,7 +119,7 @@ namespace GJL.APP.Compoent
                         WHERE w.id = @id AND g.kind = '客源' AND g.gjtype = @gjtype"; break;
             }
             string gjtype = kind == 1 ? "出租" : kind == 2 ? "出售" : "带看";
-            return Convert.ToInt32(tool.Scalar(data, sql, new { id = ToInt(workid), gjtype }));
+            return Convert.ToInt32(tool.Scalar(data, sql, new { id = tool.ToInt(workid), gjtype }));
         }
 
         /// <summary>客户的成交数</summary>

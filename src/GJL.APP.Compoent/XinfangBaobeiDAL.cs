@@ -12,12 +12,6 @@ namespace GJL.APP.Compoent
     /// </summary>
     public partial class XinfangBaobeiDAL
     {
-        static int I(string s)
-        {
-            int v;
-            return int.TryParse(s, out v) ? v : 0;
-        }
-
         /// <summary>记一条报备历史；返回写入行数</summary>
         internal static int AddLishi(string data, int bbid, int step, string content, int emplid, string emplname, string pushmsg = "", string dispute = "", string addr = "")
         {
@@ -31,8 +25,8 @@ namespace GJL.APP.Compoent
             string emplids, string deptid, string data, string emplname, string emplnames, string deptname, string isTest, ref string zcphone, string phone,
             string areaname, string zcid, string arrivetime, string wylx, int emplid, string carid)
         {
-            int bid = I(buildid);
-            int zc = I(zcid);
+            int bid = tool.ToInt(buildid);
+            int zc = tool.ToInt(zcid);
             if (zc == 0) zc = Convert.ToInt32(tool.Scalar(data, "SELECT coalesce(min(emplid), 0) FROM xf_zc WHERE buildid = @bid", new { bid }));
             if (zc == 0) return -2;
             zcphone = (string)tool.Scalar(data, "SELECT phone FROM employee WHERE emplid = @zc", new { zc }) ?? "";
@@ -43,7 +37,7 @@ namespace GJL.APP.Compoent
                 new
                 {
                     emplid, bid, buildname = buildname ?? "", cusname1 = cusname1 ?? "", custel1 = custel1 ?? "", cusname2 = cusname2 ?? "", custel2 = custel2 ?? "",
-                    cusname3 = cusname3 ?? "", custel3 = custel3 ?? "", emplids = emplids ?? "", emplnames = emplnames ?? "", phone = phone ?? "", deptid = I(deptid),
+                    cusname3 = cusname3 ?? "", custel3 = custel3 ?? "", emplids = emplids ?? "", emplnames = emplnames ?? "", phone = phone ?? "", deptid = tool.ToInt(deptid),
                     deptname = deptname ?? "", zc, areaname = areaname ?? "", arrivetime = arrivetime ?? "", wylx = wylx ?? "", carid = carid ?? ""
                 }));
             AddLishi(data, id, (int)StepName.toBook, "报备", emplid, emplname);
@@ -54,13 +48,13 @@ namespace GJL.APP.Compoent
         public static int UpdateDaikan(string emplid, string deptid, string emplname, string bbid, string name1, string phone1, string name2, string phone2, string name3, string phone3,
             string data, string bname, string jjrid, string cusname, string isTest, string jjrdeptid)
         {
-            int id = I(bbid);
+            int id = tool.ToInt(bbid);
             int n = tool.Execute(data, @"UPDATE xf_baobei SET cusname1 = coalesce(@name1, cusname1), custel1 = coalesce(@phone1, custel1),
                     cusname2 = coalesce(@name2, cusname2), custel2 = coalesce(@phone2, custel2), cusname3 = coalesce(@name3, cusname3), custel3 = coalesce(@phone3, custel3),
                     step = @step, dktime = now() WHERE id = @id",
                 new { name1, phone1, name2, phone2, name3, phone3, step = (int)StepName.toSee, id });
             if (n == 0) return 0;
-            return AddLishi(data, id, (int)StepName.toSee, "带看", I(emplid), emplname) > 0 ? 1 : -2;
+            return AddLishi(data, id, (int)StepName.toSee, "带看", tool.ToInt(emplid), emplname) > 0 ? 1 : -2;
         }
 
         static void SaveJbr(string data, int bbid, List<Japi_XfJbr> jbrs)
@@ -79,7 +73,7 @@ namespace GJL.APP.Compoent
             string rgxm, string rgtel, string rgidcard, string rgaddr, string qyje, string emplname, string data, string bname, string jjrid, string jjrdeptid, string cusname,
             string isTest, RenGouInfo info, List<Japi_XfJbr> jbrs, ref string msg)
         {
-            int id = I(bbid), fh = I(fhid);
+            int id = tool.ToInt(bbid), fh = tool.ToInt(fhid);
             info = info ?? new RenGouInfo();
             if (fh > 0 && Convert.ToInt32(tool.Scalar(data, "SELECT count(*) FROM xf_rengou WHERE fhid = @fh", new { fh })) > 0)
             {
@@ -90,13 +84,13 @@ namespace GJL.APP.Compoent
                 VALUES (@id, @rgje, @qyje, @dz, @dzname, @dyname, @fh, @fhname, @zdyfh, @rgxm, @rgtel, @rgidcard, @rgaddr, @rgdate, @area, @remark, @emplid)",
                 new
                 {
-                    id, rgje = rgje ?? "", qyje = (qyje ?? "").Trim(), dz = I(dzid), dzname = dzname ?? "", dyname = dyname ?? "", fh, fhname = fhname ?? "", zdyfh = zdyfh ?? "",
+                    id, rgje = rgje ?? "", qyje = (qyje ?? "").Trim(), dz = tool.ToInt(dzid), dzname = dzname ?? "", dyname = dyname ?? "", fh, fhname = fhname ?? "", zdyfh = zdyfh ?? "",
                     rgxm = rgxm ?? "", rgtel = rgtel ?? "", rgidcard = rgidcard ?? "", rgaddr = rgaddr ?? "", rgdate = info.rgdate ?? "", area = info.area ?? "",
-                    remark = info.remark ?? "", emplid = I(emplid)
+                    remark = info.remark ?? "", emplid = tool.ToInt(emplid)
                 });
             SaveJbr(data, id, jbrs);
             tool.Execute(data, "UPDATE xf_baobei SET step = @step WHERE id = @id", new { step = (int)StepName.toSubscribe, id });
-            return AddLishi(data, id, (int)StepName.toSubscribe, "认购 " + rgje, I(emplid), emplname) > 0 ? 1 : -2;
+            return AddLishi(data, id, (int)StepName.toSubscribe, "认购 " + rgje, tool.ToInt(emplid), emplname) > 0 ? 1 : -2;
         }
 
         /// <summary>签约：改认购单 rgid 的内容，记签约金额与时间</summary>
@@ -104,40 +98,40 @@ namespace GJL.APP.Compoent
             string dzid, string dzname, string dyname, string fhid, string fhname, string zdyfh, string rgxm, string rgidcard, string rgaddr, string qyje,
             string bname, string jjrid, string jjrdeptid, string cusname, string isTest, RenGouInfo info, List<Japi_XfJbr> jbrs)
         {
-            int id = I(bbid);
+            int id = tool.ToInt(bbid);
             info = info ?? new RenGouInfo();
             int n = tool.Execute(data, @"UPDATE xf_rengou SET rgje = @rgje, qyje = @qyje, dzid = @dz, dzname = @dzname, dyname = @dyname, fhid = @fh, fhname = @fhname,
                     zdyfh = @zdyfh, rgxm = @rgxm, rgtel = @rgtel, rgidcard = @rgidcard, rgaddr = @rgaddr, remark = @remark, qytime = now()
                 WHERE id = @rgid AND bbid = @id",
                 new
                 {
-                    rgje = rgje ?? "", qyje = qyje ?? "", dz = I(dzid), dzname = dzname ?? "", dyname = dyname ?? "", fh = I(fhid), fhname = fhname ?? "", zdyfh = zdyfh ?? "",
-                    rgxm = rgxm ?? "", rgtel = rgtel ?? "", rgidcard = rgidcard ?? "", rgaddr = rgaddr ?? "", remark = info.remark ?? "", rgid = I(rgid), id
+                    rgje = rgje ?? "", qyje = qyje ?? "", dz = tool.ToInt(dzid), dzname = dzname ?? "", dyname = dyname ?? "", fh = tool.ToInt(fhid), fhname = fhname ?? "", zdyfh = zdyfh ?? "",
+                    rgxm = rgxm ?? "", rgtel = rgtel ?? "", rgidcard = rgidcard ?? "", rgaddr = rgaddr ?? "", remark = info.remark ?? "", rgid = tool.ToInt(rgid), id
                 });
             if (n == 0) return 0;
             SaveJbr(data, id, jbrs);
             tool.Execute(data, "UPDATE xf_baobei SET step = @step WHERE id = @id", new { step = (int)StepName.toSign, id });
-            AddLishi(data, id, (int)StepName.toSign, "签约 " + qyje, I(emplid), emplname);
+            AddLishi(data, id, (int)StepName.toSign, "签约 " + qyje, tool.ToInt(emplid), emplname);
             return n;
         }
 
         /// <summary>楼盘的楼栋</summary>
         public static List<BuildingDz> SelectDZ(string buildid, string data)
         {
-            return tool.QueryList<BuildingDz>(data, "SELECT dzid, dzname FROM xf_dz WHERE buildid = @bid ORDER BY dzid", new { bid = I(buildid) });
+            return tool.QueryList<BuildingDz>(data, "SELECT dzid, dzname FROM xf_dz WHERE buildid = @bid ORDER BY dzid", new { bid = tool.ToInt(buildid) });
         }
 
         /// <summary>楼栋的单元</summary>
         public static List<BuildingDY> SelectDY(string bid, string dzid, string data)
         {
-            return tool.QueryList<BuildingDY>(data, "SELECT DISTINCT dyname FROM xf_fh WHERE buildid = @bid AND dzid = @dz ORDER BY dyname", new { bid = I(bid), dz = I(dzid) });
+            return tool.QueryList<BuildingDY>(data, "SELECT DISTINCT dyname FROM xf_fh WHERE buildid = @bid AND dzid = @dz ORDER BY dyname", new { bid = tool.ToInt(bid), dz = tool.ToInt(dzid) });
         }
 
         /// <summary>单元的房号</summary>
         public static List<BuildingFH> SelectFH(string data, string dyname, string bid, string dzid)
         {
             return tool.QueryList<BuildingFH>(data, "SELECT fhid, fhname FROM xf_fh WHERE buildid = @bid AND dzid = @dz AND dyname = @dyname ORDER BY fhname",
-                new { bid = I(bid), dz = I(dzid), dyname = dyname ?? "" });
+                new { bid = tool.ToInt(bid), dz = tool.ToInt(dzid), dyname = dyname ?? "" });
         }
 
         /// <summary>报备的认购/签约单</summary>
@@ -152,7 +146,7 @@ namespace GJL.APP.Compoent
         /// <summary>报备详情</summary>
         public static List<BaobeiInfoModel_ZC> NewBaobeidetail(string data, string statu, string bbid)
         {
-            return tool.QueryList<BaobeiInfoModel_ZC>(data, "SELECT " + BaobeiColumns + " FROM xf_baobei WHERE id = @id", new { id = I(bbid) });
+            return tool.QueryList<BaobeiInfoModel_ZC>(data, "SELECT " + BaobeiColumns + " FROM xf_baobei WHERE id = @id", new { id = tool.ToInt(bbid) });
         }
 
         static List<string> Imgs(string data, int bbid, int taskid, string ftpdi)
@@ -171,7 +165,7 @@ namespace GJL.APP.Compoent
         /// <summary>报备的认购（11）、签约（12）、送达（16）详情，附该任务的图片；返回对应的模型列表</summary>
         public static IList SelectBblistDetail(string data, string bbid, string kind, string ftpdi)
         {
-            int id = I(bbid), taskid = I(kind);
+            int id = tool.ToInt(bbid), taskid = tool.ToInt(kind);
             if (kind == "11")
             {
                 var list = tool.QueryList<RengouModel_ZC>(data, "SELECT rgje, rgxm, rgtel, fhname, rgtime FROM xf_rengou WHERE bbid = @id", new { id });
@@ -190,10 +184,10 @@ namespace GJL.APP.Compoent
         /// <summary>驻场确认报备（逗号分隔的编号）；返回确认的条数</summary>
         public static int NewBaobeiqueren(string bbids, string emplid, string data)
         {
-            int[] ids = (bbids ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(I).ToArray();
+            int[] ids = (bbids ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(tool.ToInt).ToArray();
             var done = tool.Query(data, "UPDATE xf_baobei SET statu = '已确认' WHERE id = ANY(@ids) AND statu = '待确认' RETURNING id", new { ids });
-            string emplname = (string)tool.Scalar(data, "SELECT emplname FROM employee WHERE emplid = @e", new { e = I(emplid) }) ?? "";
-            foreach (System.Data.DataRow row in done.Rows) AddLishi(data, (int)row["id"], 0, "确认报备", I(emplid), emplname);
+            string emplname = (string)tool.Scalar(data, "SELECT emplname FROM employee WHERE emplid = @e", new { e = tool.ToInt(emplid) }) ?? "";
+            foreach (System.Data.DataRow row in done.Rows) AddLishi(data, (int)row["id"], 0, "确认报备", tool.ToInt(emplid), emplname);
             return done.Rows.Count;
         }
 
@@ -203,7 +197,7 @@ namespace GJL.APP.Compoent
             query = query ?? new BBHistoryInfo();
             return tool.QueryList<Baobeilishi>(data, @"SELECT l.bbid, l.step, l.content, l.emplname, l.addtime FROM xf_bblishi l JOIN xf_baobei b ON b.id = l.bbid
                 WHERE b.emplid = @emplid AND b.buildname LIKE '%' || @buildname || '%' AND b.cusname1 LIKE '%' || @cusname || '%' ORDER BY l.addtime DESC, l.id DESC",
-                new { emplid = I(emplid), buildname = query.buildname ?? "", cusname = query.cusname ?? "" });
+                new { emplid = tool.ToInt(emplid), buildname = query.buildname ?? "", cusname = query.cusname ?? "" });
         }
 
         /// <summary>认购/签约页的报备</summary>
@@ -216,14 +210,14 @@ namespace GJL.APP.Compoent
         /// <summary>id 的下级部门</summary>
         public static IList<DepartmentTreeModel> GetDept(string data, string id)
         {
-            return tool.QueryList<DepartmentTreeModel>(data, "SELECT deptid, deptname, parentid FROM department WHERE parentid = @id ORDER BY sort, deptid", new { id = I(id) });
+            return tool.QueryList<DepartmentTreeModel>(data, "SELECT deptid, deptname, parentid FROM department WHERE parentid = @id ORDER BY sort, deptid", new { id = tool.ToInt(id) });
         }
 
         /// <summary>部门的员工，可按姓名筛选</summary>
         public static IList<EmployeeTreeModel> GetAllEmpl(string data, string deptid, string name)
         {
             return tool.QueryList<EmployeeTreeModel>(data, "SELECT emplid, emplname, deptid FROM employee WHERE deptid = @d AND emplname LIKE '%' || @name || '%' ORDER BY emplid",
-                new { d = I(deptid), name = name ?? "" });
+                new { d = tool.ToInt(deptid), name = name ?? "" });
         }
 
         /// <summary>楼盘</summary>
@@ -244,7 +238,7 @@ namespace GJL.APP.Compoent
         /// <summary>带看时间</summary>
         public static string GetBKSJ(string bbid, string data)
         {
-            object t = tool.Scalar(data, "SELECT dktime FROM xf_baobei WHERE id = @id", new { id = I(bbid) });
+            object t = tool.Scalar(data, "SELECT dktime FROM xf_baobei WHERE id = @id", new { id = tool.ToInt(bbid) });
             return t == null ? "" : ((DateTime)t).ToString("yyyy-MM-dd HH:mm");
         }
 
@@ -257,7 +251,7 @@ namespace GJL.APP.Compoent
         /// <summary>报备某任务的附件</summary>
         public static IList<XfFjInfo> GetFjinfo(string bbid, string data, string taskname)
         {
-            return GetFj(data, I(bbid), GetTaskTypeInfo(taskname, data).TaskID, "/img");
+            return GetFj(data, tool.ToInt(bbid), GetTaskTypeInfo(taskname, data).TaskID, "/img");
         }
 
         static IList<Employee> EmplByDuty(string data, string duty, string emplname)
@@ -289,7 +283,7 @@ namespace GJL.APP.Compoent
         {
             int n = tool.Execute(data, @"INSERT INTO xf_fj (bbid, taskid, taskname, imgname, imgpath, emplid, emplname)
                 VALUES (@bbid, @t, @taskname, @imgname, @imgpath, @e, @emplname)",
-                new { bbid, t = I(taskid), taskname = taskname ?? "", imgname = imgname ?? "", imgpath, e = I(emplid), emplname = emplname ?? "" });
+                new { bbid, t = tool.ToInt(taskid), taskname = taskname ?? "", imgname = imgname ?? "", imgpath, e = tool.ToInt(emplid), emplname = emplname ?? "" });
             return n > 0 ? 200 : 0;
         }
 
@@ -312,7 +306,7 @@ namespace GJL.APP.Compoent
         public static string GetUpdItem(string bbid, string item, string type, string data)
         {
             string table = UpdTable(type, item);
-            return table == null ? "" : (string)tool.Scalar(data, "SELECT " + item + " FROM " + table + " = @id", new { id = I(bbid) }) ?? "";
+            return table == null ? "" : (string)tool.Scalar(data, "SELECT " + item + " FROM " + table + " = @id", new { id = tool.ToInt(bbid) }) ?? "";
         }
 
         /// <summary>改报备某项并记历史；errmsg 为结果说明</summary>
@@ -326,20 +320,20 @@ namespace GJL.APP.Compoent
             }
             string old = GetUpdItem(bbid, item, type, data);
             string[] t = table.Split(new[] { " WHERE " }, StringSplitOptions.None);
-            if (tool.Execute(data, "UPDATE " + t[0] + " SET " + item + " = @value WHERE " + t[1] + " = @id", new { id = I(bbid), value = value ?? "" }) == 0)
+            if (tool.Execute(data, "UPDATE " + t[0] + " SET " + item + " = @value WHERE " + t[1] + " = @id", new { id = tool.ToInt(bbid), value = value ?? "" }) == 0)
             {
                 errmsg = "修改失败";
                 return;
             }
-            string emplname = (string)tool.Scalar(data, "SELECT emplname FROM employee WHERE emplid = @e", new { e = I(emplid) }) ?? "";
-            AddLishi(data, I(bbid), 0, "修改 " + item + "：" + old + " → " + value, I(emplid), emplname);
+            string emplname = (string)tool.Scalar(data, "SELECT emplname FROM employee WHERE emplid = @e", new { e = tool.ToInt(emplid) }) ?? "";
+            AddLishi(data, tool.ToInt(bbid), 0, "修改 " + item + "：" + old + " → " + value, tool.ToInt(emplid), emplname);
             errmsg = "修改成功";
         }
 
         /// <summary>重新生成报备卡号</summary>
         public static int ReMakeCard(string bbid, string data)
         {
-            return tool.Execute(data, "UPDATE xf_baobei SET cardno = @card WHERE id = @id", new { card = CommonTool.GenerateRandomCode(8), id = I(bbid) });
+            return tool.Execute(data, "UPDATE xf_baobei SET cardno = @card WHERE id = @id", new { card = CommonTool.GenerateRandomCode(8), id = tool.ToInt(bbid) });
         }
     }
 }

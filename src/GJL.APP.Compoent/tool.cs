@@ -25,6 +25,14 @@ namespace GJL.APP.Compoent
             return emp;
         }
 
+        /// <summary>转为整数；不是整数时为 0</summary>
+        public static int ToInt(string s)
+        {
+            int i;
+            int.TryParse(s, out i);
+            return i;
+        }
+
         /// <summary>本月 1 号</summary>
         public static DateTime getLastMonthDay()
         {
