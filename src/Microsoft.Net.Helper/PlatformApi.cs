@@ -73,10 +73,10 @@ namespace Microsoft.Net.Helper
             session[name] = entity;
         }
 
-        /// <summary>读取登录信息；没有时为 null</summary>
-        public static T getLoginInfo<T>(HttpRequestBase request, HttpSessionStateBase session, string name)
+        /// <summary>读取登录信息；没有时为空实体（调用方据 EmplName 为空判断身份失效）</summary>
+        public static T getLoginInfo<T>(HttpRequestBase request, HttpSessionStateBase session, string name) where T : new()
         {
-            return session != null && session[name] is T ? (T)session[name] : default(T);
+            return session != null && session[name] is T ? (T)session[name] : new T();
         }
     }
 }

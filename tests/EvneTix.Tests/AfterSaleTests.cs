@@ -42,9 +42,7 @@ namespace EvneTix.Tests
             Assert.Equal("示例花园1-101", ((AfterSaleDetail)view.Model).Address);
             Assert.Contains("进行中的步骤", (string)view.ViewBag.bzlist);
             Assert.Equal("张三", ((Employee)c.Session["apiInfo"]).EmplName);
-            var stale = Site.Make<AfterSaleController>();
-            stale.Session["apiInfo"] = new Employee();
-            Assert.Contains("身份验证失效", ((RedirectResult)stale.Detail(work, "1", null, null)).Url);
+            Assert.Contains("身份验证失效", ((RedirectResult)Site.Make<AfterSaleController>().Detail(work, "1", null, null)).Url);
         }
 
         [Fact]

@@ -21,5 +21,15 @@ namespace EvneTix.Tests
             controller.Index("some-text");
             Assert.Equal("some-text", (string)controller.ViewBag.error);
         }
+
+        [Fact]
+        public void ViewsAreFoundWhateverTheCaseOfTheUrl()
+        {
+            var engine = new AnyCaseViewEngine(FakeServer.Root);
+            var context = Site.Make<HYController>().ControllerContext;
+            Assert.Equal("~/Views/hy/applyshow.cshtml", ((RazorView)engine.FindView(context, "ApplyShow", null, false).View).ViewPath);
+            Assert.Equal("~/Views/hy/index.cshtml", ((RazorView)engine.FindView(context, "Index", null, false).View).ViewPath);
+            Assert.Null(engine.FindView(context, "Nothing", null, false).View);
+        }
     }
 }
