@@ -293,7 +293,7 @@ namespace EvneTix.Controllers
 
                                 if (taskid == 25 || taskid == 10)
                                 {
-                                    GJL.APP.Domain.talklogic t1 = HaoDunDAL.CustomerInfo(1, workid, emp.data);
+                                    GJL.APP.Domain.talklogic t1 = HaoDunDAL.CustomerInfo(1, taskid == 10 ? cusid.ToString() : workid, emp.data);
 
                                     if(t1!=null)
                                     {

@@ -21,7 +21,7 @@ namespace GJL.APP.Compoent
             gjInfo = gjkind == 1
                 ? tool.QueryModel<GjInfo>(data, @"SELECT h.houseid AS id, b.buildname AS name, h.dealtype, h.houseuse FROM house h
                     JOIN build b ON b.buildid = h.buildid WHERE h.houseid = @gid", new { gid })
-                : tool.QueryModel<GjInfo>(data, "SELECT custid AS id, custname AS name FROM customer WHERE custid = @gid", new { gid });
+                : tool.QueryModel<GjInfo>(data, "SELECT custid AS id, custname AS name, dealtype FROM customer WHERE custid = @gid", new { gid });
             gjInfo = gjInfo ?? new GjInfo();
             return list;
         }

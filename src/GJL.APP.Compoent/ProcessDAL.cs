@@ -108,6 +108,10 @@ namespace GJL.APP.Compoent
                 WHERE pe.proceid = @proceID ORDER BY pe.step, pe.id", new { proceID });
         }
 
+        /// <summary>@emplid 的店长：同部门的另一位管理人员（请假、预约的审批人）</summary>
+        internal const string StoreManager = @"(SELECT m.emplid FROM employee m JOIN employee a ON a.deptid = m.deptid
+                    WHERE a.emplid = @emplid AND m.emplid <> a.emplid AND m.dutyname <> '员工' ORDER BY m.emplid LIMIT 1)";
+
         /// <summary>
         /// 请假申请：审批人为 spname（战区总监选定），否则 spid，都为 0 时为申请人本部门的第一位管理人员；成功返回空串
         /// </summary>
@@ -116,8 +120,7 @@ namespace GJL.APP.Compoent
         {
             tool.Execute(data, @"INSERT INTO qjxx (emplid, qjlb, qjqsrq, qjqssj, qjjsrq, qjjssj, qjts, qjsy, spyj, spjg, creatorid, creatorname, spemplid)
                 VALUES (@emplID, @Qjlb, @Qjqsrq, @Qjqssj, @Qjjsrq, @Qjjssj, @Qjts, @Qjsy, @spyj, @spjg, @creatorId, @creatorName,
-                COALESCE(NULLIF(@spname, 0), NULLIF(@spid, 0), (SELECT m.emplid FROM employee m JOIN employee a ON a.deptid = m.deptid
-                    WHERE a.emplid = @emplID AND m.emplid <> a.emplid AND m.dutyname <> '员工' ORDER BY m.emplid LIMIT 1), 0))",
+                COALESCE(NULLIF(@spname, 0), NULLIF(@spid, 0), " + StoreManager + ", 0))",
                 new { emplID, Qjlb, Qjqsrq, Qjqssj = Qjqssj ?? "", Qjjsrq, Qjjssj = Qjjssj ?? "", Qjts, Qjsy = Qjsy ?? "", spyj, spjg, creatorId, creatorName, spname, spid });
             return "";
         }

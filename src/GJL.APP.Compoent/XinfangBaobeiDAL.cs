@@ -162,10 +162,10 @@ namespace GJL.APP.Compoent
             return list;
         }
 
-        /// <summary>报备的认购（11）、签约（12）、送达（16）详情，附该任务的图片；返回对应的模型列表</summary>
+        /// <summary>报备的认购（kind 11）、签约（12）、送达（16）详情，附该任务（按名称）的图片；返回对应的模型列表</summary>
         public static IList SelectBblistDetail(string data, string bbid, string kind, string ftpdi)
         {
-            int id = tool.ToInt(bbid), taskid = tool.ToInt(kind);
+            int id = tool.ToInt(bbid), taskid = GetTaskTypeInfo(kind == "11" ? "报备新房认购" : kind == "12" ? "报备新房签约" : "报备新房送达", data).TaskID;
             if (kind == "11")
             {
                 var list = tool.QueryList<RengouModel_ZC>(data, "SELECT rgje, rgxm, rgtel, fhname, rgtime FROM xf_rengou WHERE bbid = @id", new { id });

@@ -43,16 +43,17 @@ namespace GJL.APP.Compoent
             {
                 return -2;
             }
-            return Convert.ToInt32(tool.Scalar(data, @"INSERT INTO yuyue (emplid, custid, houseid, houseno, houseinfo, bookmoney, type, memo, orderdate, ordertimestart, ordertimeend, addemplid)
-                VALUES (@emplid, @c, @h, @houseno, @houseinfo, @bookmoney, @type, @memo, @date, @orderdatetimestart, @orderdatetimeend, @addemplid) RETURNING yyid",
+            return Convert.ToInt32(tool.Scalar(data, @"INSERT INTO yuyue (emplid, custid, houseid, houseno, houseinfo, bookmoney, type, memo, orderdate, ordertimestart, ordertimeend, addemplid, sprid)
+                VALUES (@emplid, @c, @h, @houseno, @houseinfo, @bookmoney, @type, @memo, @date, @orderdatetimestart, @orderdatetimeend, @addemplid,
+                COALESCE(" + ProcessDAL.StoreManager + @", 0)) RETURNING yyid",
                 new { emplid = Convert.ToInt32(emplid), c = Convert.ToInt32(customerid), h = Convert.ToInt32(houseid), houseno, houseinfo, bookmoney, type = type ?? "",
                       memo = memo ?? "", date, orderdatetimestart, orderdatetimeend, addemplid = Convert.ToInt32(addemplid) }));
         }
 
-        /// <summary>审批：check 为新状态，yy 为审批说明，te 为回访电话</summary>
+        /// <summary>审批：check 为审批结果（审批完成 即 已审核），yy 为审批说明，te 为回访电话</summary>
         public static int YuyueAudit(string yy, string yyid, string check, string te, string ca, string type, string data)
         {
-            return tool.Execute(data, "UPDATE yuyue SET statu = @check, auditmemo = @yy, audittel = @te WHERE yyid = @id",
+            return tool.Execute(data, "UPDATE yuyue SET statu = CASE WHEN @check = '审批完成' THEN '已审核' ELSE @check END, auditmemo = @yy, audittel = @te WHERE yyid = @id",
                 new { check, yy = yy ?? "", te = te ?? "", id = Convert.ToInt32(yyid) });
         }
 

@@ -83,13 +83,15 @@ namespace EvneTix.Tests
             Assert.Equal(200, added["code"]);
             Assert.Equal("已经预约过了", Site.Json(Site.Make<YyMake_ZCController>().AddYuyue(cust.ToString(), "1", "F1", "", "", "1", "", tomorrow, "09:00", "10:00", token))["info"]);
             string id = added["data"].ToString();
+            var approver = Site.Json(Site.Make<BookManagerController>().getBookManagerList(Site.Token("100002"), 1));
+            Assert.Contains(((ArrayList)Row(approver["data"])["dataList"]).Cast<object>(), x => Row(x)["YYID"].ToString() == id);
 
             var detail = Row(List(Site.Json(Site.Make<YyMake_ZCController>().Yuyuexiangqing(id, "1", "", token)))[0]);
             Assert.Equal("预约客", detail["CustName"]);
             Assert.Equal(new ArrayList { "3室", "南向" }, detail["Strs"]);
             Assert.Equal(200, Site.Json(Site.Make<YyMake_ZCController>().YuyueAudit("电话", id, "审批完成", "13600000001", "", "1", token))["code"]);
             Assert.Equal(200, Site.Json(Site.Make<YyMake_ZCController>().Yyrqsy(id, DateTime.Today.AddDays(3).ToString("yyyy-MM-dd"), token, "出售", "1"))["code"]);
-            Assert.Equal("审批完成", Site.Scalar("SELECT statu FROM yuyue WHERE yyid = @id", new { id = int.Parse(id) }));
+            Assert.Equal("已审核", Site.Scalar("SELECT statu FROM yuyue WHERE yyid = @id", new { id = int.Parse(id) }));
             Assert.Equal(DateTime.Today.AddDays(3), Site.Scalar("SELECT orderdate FROM yuyue WHERE yyid = @id", new { id = int.Parse(id) }));
         }
 
@@ -102,6 +104,9 @@ namespace EvneTix.Tests
             Assert.True(((ArrayList)data["NewgenjinRenwuList"]).Cast<object>().All(r => (int)Row(r)["RwMode"] == 2));
             Assert.Equal("示例花园", Row(data["gjInfo"])["Name"]);
             Assert.True((int)Row(data["genjinNum"])["Finished"] >= 1);
+            object cust = Site.Scalar("INSERT INTO customer (custname, emplid, dealtype) VALUES ('跟进客', 1, '求租') RETURNING custid");
+            var customer = Row(Site.Json(Site.Make<MyGenjin_ZCController>().GenjinRenwu(token, cust.ToString(), 2))["data"]);
+            Assert.Equal("求租", Row(customer["gjInfo"])["DealType"]);
             Assert.Equal(100, Site.Json(Site.Make<MyGenjin_ZCController>().GenjinRenwu(token, "x", 1))["code"]);
         }
 

@@ -37,6 +37,16 @@ namespace EvneTix.Tests
         }
 
         [Fact]
+        public void DoubleCallRingsTheOwnerForAHouseExploration()
+        {
+            Site.Standin();
+            int gj = (int)Site.Scalar("INSERT INTO genjin (kind, objid, emplid) VALUES ('房源', 1, 1) RETURNING id");
+            Site.Sql("INSERT INTO proce_news (taskid, workid, emplid, sprid) VALUES (11, @gj, 2, 1)", new { gj });
+            Assert.Equal(200, Site.Json(Site.Make<HaoDunController>().DoubleCall("房源探索", EmployeeJson(), gj.ToString()))["code"]);
+            Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT count(*) FROM talk_detail WHERE called_num = '13900000001' AND workid = @gj", new { gj })));
+        }
+
+        [Fact]
         public void DoubleCallWithoutAnApprovalMessageIsRefused()
         {
             int cust = NewCustomer("13700000012");
@@ -55,8 +65,14 @@ namespace EvneTix.Tests
             Assert.Equal(1, ((Dictionary<string, object>)r["data"])["data"]);
             Assert.Contains("[13800000001]", (string)r["info"]);
 
+            // 客源销售: workid is a big-customer follow-up of that customer, numbered unlike the customer
+            int gj = (int)Site.Scalar(@"WITH g AS (INSERT INTO genjin (kind, objid, emplid, gjid) SELECT '客源', @cust, 1, 14 FROM generate_series(1, 2) RETURNING id)
+                SELECT id FROM g WHERE id <> @cust LIMIT 1", new { cust });
+            Assert.Equal(1, ((Dictionary<string, object>)Check("客源销售", gj, token)["data"])["data"]);
+
             Site.Sql("INSERT INTO talk_detail (callid, called_num, emplid, talk_time) VALUES ('t-1', '13700000013', 1, 30)");
             Assert.Equal(0, ((Dictionary<string, object>)Check("新增客源", cust, token)["data"])["data"]);
+            Assert.Equal(0, ((Dictionary<string, object>)Check("客源销售", gj, token)["data"])["data"]);
         }
 
         [Fact]

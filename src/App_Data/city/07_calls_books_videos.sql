@@ -74,7 +74,7 @@ CREATE TABLE yuyue (
     addtime        timestamp NOT NULL DEFAULT now()
 );
 
-INSERT INTO tasktype (taskid, taskname, taskftp) VALUES (10, '客源销售', 'kyxs'), (18, '新增房源', 'xzfy'), (25, '新增客源', 'xzky');
+INSERT INTO tasktype (taskid, taskname, taskftp) VALUES (10, '客源销售', 'kyxs'), (11, '房源探索', 'fyts'), (18, '新增房源', 'xzfy'), (25, '新增客源', 'xzky');
 INSERT INTO companyinfo (name, value) VALUES ('3个100%启用', '1');
 INSERT INTO virtualphone (emplid, calling_display, subid) VALUES (1, '02160000001', 'sub-0001');
 UPDATE house SET ownertel1 = '13900000001' WHERE houseid = 1;

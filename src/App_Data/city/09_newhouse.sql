@@ -74,9 +74,9 @@ CREATE TABLE xf_rengoujbr (
     bili     varchar(20) NOT NULL DEFAULT ''
 );
 
--- 任务类型（附件目录）
+-- 任务类型（附件目录；按名称查找，11 为房源探索）
 INSERT INTO tasktype (taskid, taskname, taskftp) VALUES
-    (11, '报备新房认购', 'xfrg'), (12, '报备新房签约', 'xfqy'), (16, '报备新房送达', 'xfsd');
+    (13, '报备新房认购', 'xfrg'), (12, '报备新房签约', 'xfqy'), (16, '报备新房送达', 'xfsd');
 
 -- 报备附件（图片在 img/<taskftp>/<bbid>/<imgpath>.jpg）
 CREATE TABLE xf_fj (
