@@ -125,6 +125,7 @@ namespace EvneTix.Controllers
             StreamReader reader = new StreamReader(webResponse.GetResponseStream(), Encoding.GetEncoding(ContentEncoding));
 
             string responseText = reader.ReadToEnd();
+            webResponse.Close();
 
             JObject ja = JObject.Parse(responseText);
             Response.Write(ja["message"]["mmmm"].ToString());
@@ -249,6 +250,7 @@ namespace EvneTix.Controllers
             StreamReader reader = new StreamReader(webResponse.GetResponseStream(), Encoding.GetEncoding(ContentEncoding));
 
             string responseText = reader.ReadToEnd();
+            webResponse.Close();
 
             JObject ja = JObject.Parse(responseText);
             Response.Write(ja["message"]["mmmm"].ToString());

@@ -83,16 +83,16 @@ namespace GJL.APP.Compoent
             return List("b.zcid = @emplid", step, emplid, data, beginDate, endDate, key);
         }
 
-        /// <summary>经纪人的报备列表（旧版接口）</summary>
+        /// <summary>旧版接口：非员工（驻场、经理）的报备列表</summary>
         public static IList<NewHouseModel1> getReportList1(int step, int emplid, string data, string beginDate, string endDate, string key)
         {
-            return getReportList(step, emplid, data, beginDate, endDate, key);
+            return getManagerReportList(step, emplid, data, beginDate, endDate, key);
         }
 
-        /// <summary>驻场的报备列表（旧版接口）</summary>
+        /// <summary>旧版接口：员工（经纪人）的报备列表</summary>
         public static IList<NewHouseModel1> getManagerReportList1(int step, int emplid, string data, string beginDate, string endDate, string key)
         {
-            return getManagerReportList(step, emplid, data, beginDate, endDate, key);
+            return getReportList(step, emplid, data, beginDate, endDate, key);
         }
 
         /// <summary>点按钮：按钮即目标步骤，不是步骤时 stepName 为 0；返回历史说明</summary>

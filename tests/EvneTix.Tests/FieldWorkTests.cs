@@ -40,17 +40,21 @@ namespace EvneTix.Tests
         }
 
         [Fact]
-        public void PublishingReachesEachPortal()
+        public void PublishingReachesEachPortalTimeAfterTime()
         {
             Site.Standin();
-            var anjuke = Site.Make<Yijianfabu_BELVITOController>();
-            anjuke.Yijian_Add("b1", "1001", "", "1", "98", "3-2-1", "150", "5", "2010", "2", "", "", "示例花园三房", "描述", "", "", "1", "", "", "", "1", "", "", "");
-            Assert.Contains(Site.Sent("/1.0/rest/properties/add"), r => ((string)r["body"]).Contains("示例花园三房"));
-            Assert.NotEmpty(((FakeResponse)anjuke.Response).Written.ToString());
+            // each reply is closed, or the connections to the portal run out after a few publishes
+            for (int i = 0; i < 5; i++)
+            {
+                string title = "示例花园三房" + Environment.TickCount, text = "五十八同城的描述" + Environment.TickCount;
+                var anjuke = Site.Make<Yijianfabu_BELVITOController>();
+                anjuke.Yijian_Add("b1", "1001", "", "1", "98", "3-2-1", "150", "5", "2010", "2", "", "", title, "描述", "", "", "1", "", "", "", "1", "", "", "");
+                Assert.Contains(Site.Sent("/1.0/rest/properties/add"), r => ((string)r["body"]).Contains(title));
+                Assert.NotEmpty(((FakeResponse)anjuke.Response).Written.ToString());
 
-            var tongcheng = Site.Make<Yijianfabu_BELVITOController>();
-            tongcheng.Yijian_58("15", "3101", "五十八同城的描述", "", "3000", "2", "1", "1", "", "60", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
-            Assert.Contains(Site.Sent("/1.0/rest/properties/add"), r => ((string)r["body"]).Contains("五十八同城的描述"));
+                Site.Make<Yijianfabu_BELVITOController>().Yijian_58("15", "3101", text, "", "3000", "2", "1", "1", "", "60", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
+                Assert.Contains(Site.Sent("/1.0/rest/properties/add"), r => ((string)r["body"]).Contains(text));
+            }
         }
 
         [Fact]

@@ -26,10 +26,12 @@ namespace EvneTix.Tests
             var mine = Rows(Site.Make<NewHouseController>().getReportList2(0, Token, null, null, "列表甲")).Single();
             Assert.Equal(id, mine["ReportID"]);
             Assert.Equal("2,4,15", mine["Button"]);
-            // getReportList: an 员工 gets the list of reports where he is the resident
-            int asResident = (int)Site.Scalar("INSERT INTO xf_baobei (emplid, buildid, buildname, cusname1, custel1, emplids, zcid, step) VALUES (2, 1, '示例花园', '列表乙', '13700000951', '2', 1, 3) RETURNING id");
+            // the old getReportList shows the agent, and the resident, the same reports
+            Assert.Equal(id, Rows(Site.Make<NewHouseController>().getReportList(0, Token, null, null, "列表甲")).Single()["ReportID"]);
+            Assert.Equal(id, Rows(Site.Make<NewHouseController>().getReportList(0, Site.Token("100901"), null, null, "列表甲")).Single()["ReportID"]);
+            Site.Sql("INSERT INTO xf_baobei (emplid, buildid, buildname, cusname1, custel1, emplids, zcid, step) VALUES (1, 1, '示例花园', '列表乙', '13700000951', '1', 2, 3)");
             var seen = Rows(Site.Make<NewHouseController>().getReportList(2, Token, null, null, "列表乙")).Single();
-            Assert.Equal(2, seen["EmplID"]);
+            Assert.Equal(1, seen["EmplID"]);
             Assert.Contains("列表乙 13700000951", (string)seen["Extras"]);
             Assert.Equal(-1, Site.Json(Site.Make<NewHouseController>().getReportList2(0, "bad", null, null, null))["code"]);
         }
