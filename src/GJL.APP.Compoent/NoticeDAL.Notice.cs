@@ -34,7 +34,7 @@ namespace GJL.APP.Compoent
             {
                 msg = "暂无通知";
             }
-            return tool.QueryList<NewsInfo>(data, "SELECT id, title, content, url, addtime, category" + where + " ORDER BY addtime DESC, id DESC LIMIT @size OFFSET @skip", paras);
+            return tool.QueryList<NewsInfo>(data, "SELECT id, title, content AS info, url, addtime, category" + where + " ORDER BY addtime DESC, id DESC LIMIT @size OFFSET @skip", paras);
         }
     }
 }

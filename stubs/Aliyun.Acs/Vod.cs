@@ -1,8 +1,9 @@
 // Stand-in for the Aliyun VOD .NET SDK (Aliyun.Acs.vod.Model.V20170321), written for this project; not the vendor's code.
-// Requests and responses the web app uses; videos are kept in memory, shared by every client in the process.
+// Requests and responses the web app uses; videos are kept in videos.json beside this file (git-ignored),
+// so that a later process (the site after the tests, or after a restart) still finds them.
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 using System.Web.Script.Serialization;
 using Aliyun.Acs.Core;
@@ -20,16 +21,45 @@ namespace Aliyun.Acs.vod.Model.V20170321
 
     internal static class VodStore
     {
-        private static readonly ConcurrentDictionary<string, StoredVideo> Videos =
-            new ConcurrentDictionary<string, StoredVideo>();
+        private static readonly object Lock = new object();
+        private static readonly string StoreFile = FindStoreFile();
 
-        public static void Add(StoredVideo video) { Videos[video.VideoId] = video; }
+        // stubs/Aliyun.Acs/videos.json, found upwards from the running program (src/ or the tests' bin/)
+        private static string FindStoreFile()
+        {
+            for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string folder = Path.Combine(dir.FullName, "stubs", "Aliyun.Acs");
+                if (Directory.Exists(folder)) return Path.Combine(folder, "videos.json");
+            }
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "videos.json");
+        }
+
+        private static Dictionary<string, StoredVideo> Load()
+        {
+            return File.Exists(StoreFile)
+                ? new JavaScriptSerializer().Deserialize<Dictionary<string, StoredVideo>>(File.ReadAllText(StoreFile))
+                : new Dictionary<string, StoredVideo>();
+        }
+
+        public static void Add(StoredVideo video)
+        {
+            lock (Lock)
+            {
+                Dictionary<string, StoredVideo> videos = Load();
+                videos[video.VideoId] = video;
+                File.WriteAllText(StoreFile, new JavaScriptSerializer().Serialize(videos));
+            }
+        }
 
         public static StoredVideo Find(string videoId)
         {
             StoredVideo video;
-            if (string.IsNullOrEmpty(videoId) || !Videos.TryGetValue(videoId, out video))
-                throw new ServerException("InvalidVideo.NotFound", "The video does not exist: " + videoId);
+            lock (Lock)
+            {
+                if (string.IsNullOrEmpty(videoId) || !Load().TryGetValue(videoId, out video))
+                    throw new ServerException("InvalidVideo.NotFound", "The video does not exist: " + videoId);
+            }
             return video;
         }
 

@@ -19,6 +19,7 @@ namespace EvneTix.Tests
             entrust.Index("1", "1", 1);
             Assert.Equal("remy", (string)entrust.ViewBag.city);
             Assert.Equal("示例地产", (string)entrust.ViewBag.companyShortName);
+            Assert.Equal("示例总部公司", (string)entrust.ViewBag.cityName);
             Assert.Equal(1, (int)entrust.ViewBag.num);
             Assert.Equal("示例花园", ((FangDetail)entrust.ViewBag.fang).BuildName);
         }

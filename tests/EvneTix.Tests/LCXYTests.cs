@@ -54,6 +54,7 @@ namespace EvneTix.Tests
             Assert.Equal(1, topic.nowIsAnswer);
             Assert.Equal(2, topic.nextID);
             Assert.Equal(new[] { "img" }, (string[])lcxy.ViewBag.ContentType);
+            Assert.Equal("/img/lcxy/1.jpg", (string)lcxy.ViewBag.ftp + ((string[])lcxy.ViewBag.TopicContent)[0]);
             var second = (LCXYTopicModel)((ViewResult)lcxy.Detail("2", "2", "")).Model;
             Assert.Equal(0, second.nowIsAnswer);
             Assert.Single((IList<TopicTestModel>)lcxy.ViewBag.list);

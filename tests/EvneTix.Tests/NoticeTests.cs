@@ -34,11 +34,12 @@ namespace EvneTix.Tests
         public void GetByPageFiltersByCategoryAndKeyword()
         {
             Site.Token();
-            Site.Sql("INSERT INTO notice (title, emplid, category) VALUES ('制度更新', 1, '文件'), ('制度二', 1, '公告'), ('活动', 1, '文件')");
+            Site.Sql("INSERT INTO notice (title, content, url, emplid, category) VALUES ('制度更新', '制度正文', '/up/zd.pdf', 1, '文件'), ('制度二', '', '', 1, '公告'), ('活动', '', '/up/hd.pdf', 1, '文件')");
             var controller = Site.Make<NoticeController>(new NameValueCollection { { "px", "1" }, { "cy", "文件" }, { "keyword", "制度" } });
             controller.Index("1", Site.City);
             var list = (IList<NewsInfo>)((JsonResult)controller.getbypage()).Data;
             Assert.Equal(new[] { "制度更新" }, list.Select(n => n.Title).Distinct());
+            Assert.Equal("制度正文", list[0].Info);
         }
 
         [Fact]

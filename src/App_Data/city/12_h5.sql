@@ -143,7 +143,7 @@ INSERT INTO news (type, title, content) VALUES ('1', '示例资讯', '资讯正�
 -- 学院：一个大类，下设一门两节课（第二节带小测）和一张试卷
 INSERT INTO lcxy_category (parentid, title, sort) VALUES (0, '新人入门', 1), (1, '房源基础', 1);
 INSERT INTO lcxy_topic (categoryid, title, text, content, contenttype, sort)
-VALUES (2, '认识房源', '房源是……', '/img/lcxy/1.jpg', 'img', 1), (2, '房源录入', '录入房源……', '', '', 2);
+VALUES (2, '认识房源', '房源是……', '/lcxy/1.jpg', 'img', 1), (2, '房源录入', '录入房源……', '', '', 2);
 INSERT INTO lcxy_test (topicid, question, options, answer) VALUES (2, '录入房源要填楼盘吗', '要|不要', '要');
 INSERT INTO lcxy_exambag (categoryid, title) VALUES (2, '房源基础考试');
 INSERT INTO lcxy_exam (bagid, question, options, answer, score) VALUES (1, '三室两厅是几室', '2|3', '3', 60), (1, '房源归属谁', '经纪人|客户', '经纪人', 40);
