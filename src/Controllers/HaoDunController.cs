@@ -312,7 +312,7 @@ namespace EvneTix.Controllers
 
                                 else if (taskid == 18 || taskid == 11)
                                 {
-                                    string houid = "";
+                                    string houid = workid;
 
                                     if (taskid == 11)
                                     {

@@ -76,6 +76,22 @@ namespace EvneTix.Tests
         }
 
         [Fact]
+        public void CheckIsHfReadsTheOwnerOfTheNewHouseOrOfTheExploredOne()
+        {
+            string token = Site.Token("100002");   // 李四 has made no other call today
+            int house = (int)Site.Scalar("INSERT INTO house (buildid, ownertel1) VALUES (1, '13900000021') RETURNING houseid");
+            // 房源探索: workid is a big-customer follow-up of that house, numbered unlike the house
+            int gj = (int)Site.Scalar(@"WITH g AS (INSERT INTO genjin (kind, objid, emplid, gjid) SELECT '房源', @house, 2, 14 FROM generate_series(1, 2) RETURNING id)
+                SELECT id FROM g WHERE id <> @house LIMIT 1", new { house });
+            Assert.Equal(1, ((Dictionary<string, object>)Check("新增房源", house, token)["data"])["data"]);
+            Site.Sql("INSERT INTO talk_detail (callid, called_num, emplid, talk_time) VALUES ('t-2', '13900000021', 2, 25)");
+            var r = Check("新增房源", house, token);
+            Assert.Equal(0, ((Dictionary<string, object>)r["data"])["data"]);
+            Assert.Equal("", r["info"]);
+            Assert.Equal(0, ((Dictionary<string, object>)Check("房源探索", gj, token)["data"])["data"]);
+        }
+
+        [Fact]
         public void CheckIsHfPassesOtherTasksAndRefusesABadToken()
         {
             Assert.Equal(0, ((Dictionary<string, object>)Check("-1", 1, Site.Token())["data"])["data"]);

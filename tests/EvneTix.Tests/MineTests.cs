@@ -24,6 +24,7 @@ namespace EvneTix.Tests
             Assert.Equal(0, r["code"]);
             Assert.Equal(0, D(D(r["data"])["power"])["XunDian"]);
             Assert.Equal("/img/RCode/1.jpg", D(r["data"])["qrcode"]);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Site.Img, "RCode/1.jpg")));
             Assert.Equal(-1, Site.Json(Mine().Info("bad"))["code"]);
         }
 

@@ -34,7 +34,7 @@ namespace EvneTix.Tests
         public void LoginGivesATokenOrTheRefusal()
         {
             Assert.False(string.IsNullOrEmpty(Site.Token()));
-            var bad = Site.Json(Site.Make<SettingController>().Login("100001", "wrong", "", Site.City, "/img", "img"));
+            var bad = Site.Json(Site.Make<SettingController>().Login("100001", "wrong", "", Site.City, Site.Img, "img"));
             Assert.Equal(0, bad["code"]);
             Assert.Equal("用户名或者密码错误", bad["info"]);
         }
@@ -43,7 +43,7 @@ namespace EvneTix.Tests
         public void LoginWithoutAttendanceIsKeptToNewHouses()
         {
             Site.Sql("DELETE FROM kaoqin WHERE emplid = 2");
-            var r = Site.Json(Site.Make<SettingController>().Login("100002", "abc123", "", Site.City, "/img", "img"));
+            var r = Site.Json(Site.Make<SettingController>().Login("100002", "abc123", "", Site.City, Site.Img, "img"));
             Assert.Equal(200, r["code"]);
             string token = (string)Data(r)["Token"];
             var power = (Dictionary<string, object>)Data(Site.Json(Site.Make<MainController>().Info(token)))["Power"];
@@ -59,7 +59,7 @@ namespace EvneTix.Tests
             Assert.Equal(300, Site.Json(Site.Make<SettingController>().UpdPwd(token, "wrong", "abc456"))["code"]);
             Assert.Equal(300, Site.Json(Site.Make<SettingController>().UpdPwd(token, "abc123", "123456"))["code"]);
             Assert.Equal(200, Site.Json(Site.Make<SettingController>().UpdPwd(token, "abc123", "abc456"))["code"]);
-            Assert.Equal(0, Site.Json(Site.Make<SettingController>().Login("100009", "abc123", "", Site.City, "/img", "img"))["code"]);
+            Assert.Equal(0, Site.Json(Site.Make<SettingController>().Login("100009", "abc123", "", Site.City, Site.Img, "img"))["code"]);
         }
 
         [Fact]

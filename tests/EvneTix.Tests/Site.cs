@@ -31,6 +31,9 @@ namespace EvneTix.Tests
             system.SetValue(null, own);
         }
 
+        /// <summary>The login's picture folder (local): the test's own, never /img at the root.</summary>
+        public static readonly string Img = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "img");
+
         public const string City = "%7b%22dataSource%22%3a%22%22%2c%22uid%22%3a%22%22%2c%22pwd%22%3a%22%22%2c%22database%22%3a%22remy%22%7d";
 
         public static T Make<T>(NameValueCollection form = null) where T : Controller, new()
@@ -46,7 +49,7 @@ namespace EvneTix.Tests
         public static string Token(string account = "100001")
         {
             Sql("INSERT INTO kaoqin (emplid) SELECT emplid FROM employee WHERE emplacco = @a", new { a = account });
-            var r = Json(Make<SettingController>().Login(account, "abc123", "", City, "/img", "img"));
+            var r = Json(Make<SettingController>().Login(account, "abc123", "", City, Img, "img"));
             Assert.Equal(200, r["code"]);
             return (string)((Dictionary<string, object>)r["data"])["Token"];
         }
