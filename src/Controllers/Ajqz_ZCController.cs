@@ -171,13 +171,14 @@ namespace EvneTix.Controllers
                 catch (Exception )
                 {
                     cdz = new List<AjxxModel>();
+                    return Json(PlatformApi.getReturnDataInfo(100, "参数有误", cdz));
                 }
 
                 if (cdz.Count > 0)
                 {
                     for (int i = 0; i < cdz.Count; i++)
                     {
-                        cdz[i].CreateTime = Convert.ToDateTime(cdz[i].CreateTime).ToString("yyyy-MM-dd");
+                        cdz[i].CreateTime = cdz[i].CreateTime == null ? null : Convert.ToDateTime(cdz[i].CreateTime).ToString("yyyy-MM-dd");
                         cdz[i].Zt = cdz[i].Zt == null ? "" : cdz[i].Zt;
                         cdz[i].Wydz = cdz[i].Wydz == null ? "" : cdz[i].Wydz;
                         cdz[i].Dyrmc = cdz[i].Dyrmc == null ? "" : cdz[i].Dyrmc;
@@ -212,7 +213,7 @@ namespace EvneTix.Controllers
             int panduan = 0;
             if (ztrq != "")
             {
-                DateTime dt = DateTime.Now;
+                DateTime dt = DateTime.Today;
                 DateTime ztrq1 = Convert.ToDateTime(ztrq);
                 int i = ztrq1.Subtract(dt).Days;
                 if (i > 0)

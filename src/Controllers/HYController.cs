@@ -242,7 +242,7 @@ namespace EvneTix.Controllers
             IList<UpdateHasApplyModel> updateHasList;
             CommonDAL.getApplyShow(employee.EmplID, employee.DeptID, out kind, 1, out thisMonthTime, out halfYearTime, out yearTime, out championTime, out hasApplyList, employee.DutyName, id, out canApplyDeptList, mid, out updateHasList, employee.data);
             ViewBag.list = updateHasList;
-            UpdateHasApplyModel um = updateHasList.Where(item => item.DeptId != 0).FirstOrDefault();
+            UpdateHasApplyModel um = updateHasList.Where(item => item.DeptId != 0).FirstOrDefault() ?? new UpdateHasApplyModel();
             int bmdeptId = um.DeptId;
             string bmdeptName = um.DeptName;
             ViewBag.bmdeptId = bmdeptId;
@@ -309,9 +309,9 @@ namespace EvneTix.Controllers
                 ViewBag.waitList = waitReceivablesList;
                 ViewBag.pageCount = pageCount;
             }
-            catch
+            catch (Exception ex)
             {
-                zs = "暂无任何PK信息";
+                zs = ex.Message;
             }
             ViewBag.msg = zs;
             return View();

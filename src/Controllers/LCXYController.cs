@@ -165,6 +165,10 @@ namespace EvneTix.Controllers
         public ActionResult addSchedule(int categoryId, int testId)
         {
             var user = PlatformApi.getLoginInfo<Employee>(Request, Session, "apiInfo");
+            if (string.IsNullOrEmpty(user.EmplName))
+            {
+                return Redirect("/error/index?str=身份验证失效");
+            }
             var result = CommonDAL.addSchedule(categoryId, user.EmplID, user.DeptID, testId,user.data);
             return Json(result,JsonRequestBehavior.AllowGet);
         }
@@ -243,6 +247,10 @@ namespace EvneTix.Controllers
         public ActionResult SubmitExam(int categoryId, string examContent, int bagId, string bagTitle)
         {
             var user = PlatformApi.getLoginInfo<Employee>(Request, Session, "apiInfo");
+            if (string.IsNullOrEmpty(user.EmplName))
+            {
+                return Redirect("/error/index?str=身份验证失效");
+            }
             ExamDataModel examData;
             var list = CommonDAL.SubmitExam(user.EmplID, user.DeptID, categoryId, examContent, out examData, bagId, bagTitle,user.data);
             var result = new { examData = examData, List = list };
@@ -290,6 +298,10 @@ namespace EvneTix.Controllers
         public ActionResult addStudyTIme(int minutes)
         {
             var user = PlatformApi.getLoginInfo<Employee>(Request, Session, "apiInfo");
+            if (string.IsNullOrEmpty(user.EmplName))
+            {
+                return Redirect("/error/index?str=身份验证失效");
+            }
             var result = CommonDAL.addStudyTime(user.EmplID, minutes, user.DeptID,user.data);
             return Content(result+"");
         }
@@ -321,6 +333,10 @@ namespace EvneTix.Controllers
         public ActionResult b1Exam(int fenshu,string t1,string t2,string t3,string t4,string t5,int n1,int n2,int n3,int n4,int n5,string OpinionsInfo,int pxplanId)
         {
             var user = PlatformApi.getLoginInfo<Employee>(Request, Session, "apiInfo");
+            if (string.IsNullOrEmpty(user.EmplName))
+            {
+                return Redirect("/error/index?str=身份验证失效");
+            }
             var result = CommonDAL.Exam(fenshu,t1,t2,t3,t4,t5, n1, n2, n3, n4, n5, OpinionsInfo, pxplanId, user.EmplID,user.data);
             return Content(result + "");
         }

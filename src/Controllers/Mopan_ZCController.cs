@@ -59,10 +59,9 @@ namespace EvneTix.Controllers
                     int CompanyId = emp.EmplID;
                     ms = MopanDAL.MPproc_Faqi(CompanyId.ToString(), emp.data, cyids, bmid);
 
-                    // This throws if the DAL returns an empty list. The outer catch then turns
-                    // that into "参数错误" with code -1, so the "操作失败" branch further down is not
-                    // reached for an empty result.
-                    if (ms[0].Id == -3)
+                    // An empty list from the DAL skips this check and is answered by the "操作失败"
+                    // branch further down.
+                    if (ms.Count > 0 && ms[0].Id == -3)
                     {
                         return Json(PlatformApi.getReturnDataInfo(100, "已经发布了一次默盘，请先关闭后再发布！", ""), JsonRequestBehavior.AllowGet);
                     }

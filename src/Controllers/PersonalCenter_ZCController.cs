@@ -251,11 +251,11 @@ namespace EvneTix.Controllers
                 }
                 else
                 {
-                    for (int i = 0; i < DocList.Count; i++)
+                    for (int i = 0; i < TDocList.Count; i++)
                     {
-                        if (DocList[i].YCeateTime == "1900.01.01")
+                        if (TDocList[i].YCeateTime == "1900.01.01")
                         {
-                            DocList[i].YCeateTime = "";
+                            TDocList[i].YCeateTime = "";
                         }
                     }
                     // For any kind other than "1", the team list from the out parameter is
@@ -338,6 +338,7 @@ namespace EvneTix.Controllers
         }
 
 
+        [HttpPost]
         public ActionResult GetGenjinList(string token)
         {
             int flag = 0;

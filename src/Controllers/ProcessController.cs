@@ -234,7 +234,7 @@ namespace EvneTix.Controllers
             if (!String.IsNullOrEmpty(checkphone) && SettingController.isSms == "1")
             {
                 string smsContent = "【" + info.CompanyShortName + "】我是您的专属经纪人" + housename + "，电话" + phone + "，投诉电话" + info.CompanyTel + "。";
-                smsContent = "emplname:" + info.EmplName + ",phone:" + info.Phone + ",checkphone:" + info.CompanyTel;
+                smsContent = "emplname:" + housename + ",phone:" + phone + ",checkphone:" + info.CompanyTel;
                 Thread td = new Thread(SettingController.sendSMS);
                 td.Start(new[] { smsContent, smsType, "SMS_136866938" });
             }
@@ -277,7 +277,9 @@ namespace EvneTix.Controllers
                 }
                 else
                 {
-                    model.Birth = (System.DateTime.Now.Year - Convert.ToDateTime(model.Birth).Year).ToString();
+                    DateTime birth = Convert.ToDateTime(model.Birth);
+                    int age = System.DateTime.Now.Year - birth.Year;
+                    model.Birth = (birth.AddYears(age) > System.DateTime.Now ? age - 1 : age).ToString();
                 }
 
                 ViewBag.model = model;

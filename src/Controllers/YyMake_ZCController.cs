@@ -36,7 +36,6 @@ namespace EvneTix.Controllers
             if (sendmsg == 0)
             {
                 IList<YyxqModel> models = null;
-                List<string> Strs = new List<string>();
                 string v = Common.Getversion(empl.data);
                 try
                 {
@@ -65,6 +64,7 @@ namespace EvneTix.Controllers
                         }
 
                         models[i].telhide = ConfigurationManager.AppSettings["telhide"].ToString();
+                        List<string> Strs = new List<string>();
                         string[] openArr = models[i].houseInfo.Split(',');
                         for (int j = 0; j < openArr.Length; j++)
                         {

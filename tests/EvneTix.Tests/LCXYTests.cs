@@ -93,6 +93,16 @@ namespace EvneTix.Tests
         }
 
         [Fact]
+        public void WritesWithoutALoginGoToTheErrorPage()
+        {
+            var lcxy = Site.Make<LCXYController>();
+            Assert.Equal("/error/index?str=身份验证失效", ((RedirectResult)lcxy.SubmitExam(2, "1:3", 1, "房源基础考试")).Url);
+            Assert.IsType<RedirectResult>(lcxy.addSchedule(2, 2));
+            Assert.IsType<RedirectResult>(lcxy.addStudyTIme(25));
+            Assert.IsType<RedirectResult>(lcxy.b1Exam(90, "", "", "", "", "", 0, 0, 0, 0, 0, "", 1));
+        }
+
+        [Fact]
         public void StudyTimeIsRecorded()
         {
             Employee emp;
