@@ -310,7 +310,7 @@ namespace EvneTix.Controllers
                 catch (Exception)
                 {
                     list = new List<BankAndCompModel>();
-                    var data = new { list, comp };
+                    var data = new { bank, comp };
                     return Json(PlatformApi.getReturnDataInfo(100, "参数有误", data));
                 }
                 if (list.Count > 0)
@@ -331,7 +331,7 @@ namespace EvneTix.Controllers
                 }
                 else
                 {
-                    var data = new { list, comp };
+                    var data = new { bank, comp };
                     return Json(PlatformApi.getReturnDataInfo(100, "没有数据", data));
                 }
 
@@ -1086,7 +1086,7 @@ namespace EvneTix.Controllers
                 else
                 {
                     var data = new { list, comp };
-                    return Json(PlatformApi.getReturnDataInfo(100, "没有数据", data));
+                    return Json(PlatformApi.getReturnDataInfo(100, "没有数据", comp));
                 }
 
             }
