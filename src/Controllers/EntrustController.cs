@@ -37,13 +37,15 @@ namespace EvneTix.Controllers
             string errno = "";
             Reguser regsms = new Reguser { phone = eo.entrustphone, type = "6" };
             UserModel ummodel = SMSDAL.informYzm(regsms, dbsource);
-            if (ummodel == null || (ummodel != null && ummodel.yzm == null))
+            if (ummodel == null || (ummodel != null && ummodel.yzm == null) || Convert.ToDateTime(ummodel.loginTime) < System.DateTime.Now)
             {
                 errno = "请点击发送验证码";
             }
             else if (ummodel.yzm != eo.yzm)
             {
                 errno = "验证码错误";
+                //验证码只能试一次
+                SMSDAL.deleteYzm(regsms, dbsource);
             }
             if (string.IsNullOrEmpty(errno))
             {
@@ -109,7 +111,10 @@ namespace EvneTix.Controllers
             }
             string messgae = "yzm:" + yzm;
             System.Threading.Thread addthread = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(SettingController.sendSMS));
-            addthread.Start(new string[] { messgae, phone, "SMS_TEMPLATE_CODE" });
+            if (isYzm)
+            {
+                addthread.Start(new string[] { messgae, phone, "SMS_TEMPLATE_CODE" });
+            }
             return Json(str, JsonRequestBehavior.AllowGet);
         }
 	}

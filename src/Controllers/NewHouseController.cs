@@ -298,7 +298,7 @@ namespace EvneTix.Controllers
         }
 
         [HttpPost]
-        public ActionResult clickInfo_aio(int kind, int reportId, int did, int loginEmplId, string loginEmplName)
+        public ActionResult clickInfo_aio(int kind, int reportId, int did, int loginEmplId, string loginEmplName, string token)
         {
             #region 确定一些参数
 
@@ -320,15 +320,25 @@ namespace EvneTix.Controllers
             string data = GJL.APP.DBUtility.tool.ParasEncrypt(new City { database = database, dataSource = "", pwd = "", uid = "" });
             string resultMsg = string.Empty;
             int resultCode = 0;
+            //验证token信息：须是该员工在该城市最近一次登录所得
+            Employee emp = CommonDAL.getToken(loginEmplId, token);
+            if (SettingController.isStop != "0")
+            {
+                resultCode = -3;
+            }
+            else if (emp.EmplID == 0 || emp.DataBaseID != did)
+            {
+                resultCode = -1;
+            }
             //查询目标步骤并且更新信息
             int tmpStepName;
             string message = NewHouseDAL.getUpdateInfo(fstep, tstep, out tmpStepName);
-            if (tmpStepName == 0)
+            if (resultCode == 0 && tmpStepName == 0)
             {
                 resultCode = 300;
                 resultMsg = "按钮Code传入错误";
             }
-            else
+            else if (resultCode == 0)
             {
                 //查询楼盘名称，客户姓名，报备人和报备人所在部门Id
                 AioNeedPara para = NewHouseDAL.getAioNeedPara(reportId, data);
@@ -391,15 +401,24 @@ namespace EvneTix.Controllers
                 if (reportId > 0)
                 {
                     string localAdd = localPath + @"/NewHouseBill/" + reportId + @"/1.png";
-                    var tmpImg = Image.FromStream(fstream);
                     try
                     {
                         Employee emp = PlatformApi.getLoginInfo<Employee>(Request, Session, "apiInfo");
                         PlatformApi.storeLoginInfo(2, emp, Response, Session, "apiInfo");
-                        tool.productImage(tmpImg, localAdd, false, emp.data);
+                        //图片只能存到登录时的图片目录下（没有登录信息时 LocalPath 为空，抛出异常）
+                        if (!Path.GetFullPath(localAdd).StartsWith(Path.GetFullPath(emp.LocalPath).TrimEnd('/') + "/"))
+                        {
+                            throw new UnauthorizedAccessException(localAdd);
+                        }
+                        using (var tmpImg = Image.FromStream(fstream))
+                        {
+                            tool.productImage(tmpImg, localAdd, false, emp.data);
+                        }
                     }
                     catch
                     {
+                        resultCode = 300;
+                        resultMsg = "图片保存失败，请重新上传";
                     }
                 }
                 else

@@ -43,12 +43,37 @@ namespace EvneTix.Tests
             Assert.Equal("请点击发送验证码", ((JsonResult)Site.Make<EntrustController>().AddEntrust(eo, "remy")).Data);
             Site.Sql("INSERT INTO smsyzm (phone, type, yzm, logintime) VALUES ('13911112002', '6', '5678', now() + interval '10 minutes')");
             Assert.Equal("验证码错误", ((JsonResult)Site.Make<EntrustController>().AddEntrust(eo, "remy")).Data);
+            Site.Sql("INSERT INTO smsyzm (phone, type, yzm, logintime) VALUES ('13911112002', '6', '5678', now() + interval '10 minutes')");
             eo.yzm = "5678";
             Assert.Equal("", ((JsonResult)Site.Make<EntrustController>().AddEntrust(eo, "remy")).Data);
             Assert.Null(Site.Scalar("SELECT yzm FROM smsyzm WHERE phone = '13911112002'"));
             int id = (int)Site.Scalar("SELECT id FROM entrust WHERE phone = '13911112002' AND emplid = 2 AND houseid = 1");
             Assert.Contains(Site.Sent("/Service1").Select(Fields), f => (string)f["mobile"] == "13800000002" && ((string)f["smsInfo"]).Contains("孙女士")
                 && ((string)f["smsInfo"]).Contains("entrustdetail?id=" + id + "&dbname=remy"));
+        }
+
+        [Fact]
+        public void AddEntrustRefusesAnExpiredOrWronglyTriedCode()
+        {
+            var eo = new EntrustInfo { emplid = 2, houseid = 1, type = "1", entrustname = "钱女士", entrustphone = "13911112004", content = "想卖房", yzm = "2468" };
+            Site.Sql("INSERT INTO smsyzm (phone, type, yzm, logintime) VALUES ('13911112004', '6', '2468', now() - interval '1 minute')");
+            Assert.Equal("请点击发送验证码", ((JsonResult)Site.Make<EntrustController>().AddEntrust(eo, "remy")).Data);
+            Site.Sql("INSERT INTO smsyzm (phone, type, yzm, logintime) VALUES ('13911112004', '6', '1357', now() + interval '10 minutes')");
+            Assert.Equal("验证码错误", ((JsonResult)Site.Make<EntrustController>().AddEntrust(eo, "remy")).Data);
+            eo.yzm = "1357";
+            Assert.Equal("请点击发送验证码", ((JsonResult)Site.Make<EntrustController>().AddEntrust(eo, "remy")).Data);
+            Assert.Null(Site.Scalar("SELECT id FROM entrust WHERE phone = '13911112004'"));
+        }
+
+        [Fact]
+        public void CheckphoneTextsNoNewMessageWhileTheCodeIsValid()
+        {
+            Site.Standin();
+            Site.Sql("INSERT INTO smsyzm (phone, type, yzm, logintime) VALUES ('13911112005', '6', '8642', now() + interval '10 minutes')");
+            int sent = Site.Sent("/sendsms").Count(s => (string)Fields(s)["phone"] == "13911112005");
+            Assert.Equal("发送成功", ((JsonResult)Site.Make<EntrustController>().checkphone("13911112005", "6", "remy", "", "")).Data);
+            for (int i = 0; i < 30 && Site.Sent("/sendsms").Count(s => (string)Fields(s)["phone"] == "13911112005") == sent; i++) Thread.Sleep(100);
+            Assert.Equal(sent, Site.Sent("/sendsms").Count(s => (string)Fields(s)["phone"] == "13911112005"));
         }
 
         [Fact]

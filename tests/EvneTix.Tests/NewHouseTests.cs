@@ -58,25 +58,36 @@ namespace EvneTix.Tests
             Site.Standin();
             string cus = "一体机" + System.Environment.TickCount;
             int id = XinfangBaobeiTests.Report(cus);
-            Assert.Equal(0, Site.Json(Site.Make<NewHouseController>().clickInfo_aio(2, id, 1, 1, "张三"))["code"]);
+            Assert.Equal(-1, Site.Json(Site.Make<NewHouseController>().clickInfo_aio(2, id, 1, 1, "张三", null))["code"]);
+            Assert.Equal(-1, Site.Json(Site.Make<NewHouseController>().clickInfo_aio(2, id, 1, 2, "李四", Site.Token()))["code"]);
+            Assert.Equal(1, Site.Scalar("SELECT step FROM xf_baobei WHERE id = @id", new { id }));
+            Assert.Equal(0, Site.Json(Site.Make<NewHouseController>().clickInfo_aio(2, id, 1, 1, "张三", Site.Token()))["code"]);
             Assert.Equal(3, Site.Scalar("SELECT step FROM xf_baobei WHERE id = @id", new { id }));
             Assert.Contains(Site.Sent("/jpush/push").Select(s => (Dictionary<string, object>)s["fields"]), f => (string)f["message"] == "您在【示例花园】报备的客户【" + cus + "】已带看" && (string)f["step"] == "1");
-            Assert.Equal("报备ID传入错误", Site.Json(Site.Make<NewHouseController>().clickInfo_aio(2, 0, 1, 1, "张三"))["info"]);
+            Assert.Equal("报备ID传入错误", Site.Json(Site.Make<NewHouseController>().clickInfo_aio(2, 0, 1, 1, "张三", Site.Token()))["info"]);
         }
 
         [Fact]
         public void UploadImageSavesTheVisitPicture()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "nh" + System.Guid.NewGuid().ToString("N"));
+            var emp = GJL.APP.Compoent.tool.deSerializerModel(Token);
+            string dir = emp.LocalPath, other = Path.Combine(Path.GetTempPath(), "nh" + System.Guid.NewGuid().ToString("N"));
             var png = new MemoryStream();
             new System.Drawing.Bitmap(2, 2).Save(png, System.Drawing.Imaging.ImageFormat.Png);
-            png.Position = 0;
             var c = new NewHouseController();
-            c.ControllerContext = new ControllerContext(new FileContext(png), new RouteData(), c);
-            c.Session["apiInfo"] = GJL.APP.Compoent.tool.deSerializerModel(Token);
+            c.ControllerContext = new ControllerContext(new FileContext(new MemoryStream(png.ToArray())), new RouteData(), c);
+            c.Session["apiInfo"] = emp;
             Assert.Equal(0, Site.Json(c.uploadImage(7, dir))["code"]);
             Assert.True(File.Exists(Path.Combine(dir, "NewHouseBill/7/1.png")));
-            Directory.Delete(dir, true);
+            Directory.Delete(Path.Combine(dir, "NewHouseBill"), true);
+            // only into the login's picture folder, and only with a login
+            c.ControllerContext = new ControllerContext(new FileContext(new MemoryStream(png.ToArray())), new RouteData(), c);
+            c.Session["apiInfo"] = emp;
+            Assert.Equal(300, Site.Json(c.uploadImage(7, other))["code"]);
+            Assert.False(Directory.Exists(other));
+            c.ControllerContext = new ControllerContext(new FileContext(new MemoryStream(png.ToArray())), new RouteData(), c);
+            Assert.Equal(300, Site.Json(c.uploadImage(7, dir))["code"]);
+            Assert.False(Directory.Exists(Path.Combine(dir, "NewHouseBill")));
             c = new NewHouseController();
             c.ControllerContext = new ControllerContext(new FileContext(new MemoryStream(png.ToArray())), new RouteData(), c);
             Assert.Equal("报备订单ID必须大于0", Site.Json(c.uploadImage(0, dir))["info"]);
