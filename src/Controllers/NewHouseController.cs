@@ -280,7 +280,7 @@ namespace EvneTix.Controllers
                             }
                         }
                     }
-                    if (step == 4)
+                    if (step == 4 && resultCode == 0)
                     {
                         string[] tmpArray = emplId.Split(',');
                         foreach (string t in tmpArray)

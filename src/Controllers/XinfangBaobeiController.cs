@@ -119,7 +119,9 @@ namespace EvneTix.Controllers
                 }
                 catch (System.Exception ex)
                 {
-                    return Json(Microsoft.Net.Helper.PlatformApi.getReturnDataInfo(100, "数据有误！", ""));
+                    //报备已存入（如通知专员失败）时仍报成功，以免重复报备
+                    if (data <= 0)
+                        return Json(Microsoft.Net.Helper.PlatformApi.getReturnDataInfo(100, "数据有误！", ""));
                 }
 
                 if (data > 0)
@@ -1149,9 +1151,11 @@ namespace EvneTix.Controllers
                 {
                     System.IO.Directory.CreateDirectory(folderPath);
                 }
-                System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(new System.IO.MemoryStream(bitmapData));
-                //保存图片
-                bmp.Save(imgUrl);
+                using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(new System.IO.MemoryStream(bitmapData)))
+                {
+                    //保存图片
+                    bmp.Save(imgUrl);
+                }
                 flag = GJL.APP.Compoent.XinfangBaobeiDAL.AddFj(reportId, tp.TaskID.ToString(), taskname, imgname, imgpath, model.EmplID.ToString(), model.EmplName, model.data);
 
             }
