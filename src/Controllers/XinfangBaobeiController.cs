@@ -89,13 +89,13 @@ namespace EvneTix.Controllers
                             }
                             if (isSeeAll != "1")
                             {
-                                if (!String.IsNullOrEmpty(custel1))
+                                if (custel1.Length >= 7)
                                     custel1 = custel1.Substring(0, 3) + "****" + custel1.Substring(7);
 
-                                if (!String.IsNullOrEmpty(custel2))
+                                if (custel2.Length >= 7)
                                     custel2 = custel2.Substring(0, 3) + "****" + custel2.Substring(7);
 
-                                if (!String.IsNullOrEmpty(custel3))
+                                if (custel3.Length >= 7)
                                     custel3 = custel3.Substring(0, 3) + "****" + custel3.Substring(7);
                             }
 
@@ -119,7 +119,9 @@ namespace EvneTix.Controllers
                 }
                 catch (System.Exception ex)
                 {
-                    return Json(Microsoft.Net.Helper.PlatformApi.getReturnDataInfo(100, "数据有误！", ""));
+                    //报备已存入（如通知专员失败）时仍报成功，以免重复报备
+                    if (data <= 0)
+                        return Json(Microsoft.Net.Helper.PlatformApi.getReturnDataInfo(100, "数据有误！", ""));
                 }
 
                 if (data > 0)
@@ -1149,9 +1151,11 @@ namespace EvneTix.Controllers
                 {
                     System.IO.Directory.CreateDirectory(folderPath);
                 }
-                System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(new System.IO.MemoryStream(bitmapData));
-                //保存图片
-                bmp.Save(imgUrl);
+                using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(new System.IO.MemoryStream(bitmapData)))
+                {
+                    //保存图片
+                    bmp.Save(imgUrl);
+                }
                 flag = GJL.APP.Compoent.XinfangBaobeiDAL.AddFj(reportId, tp.TaskID.ToString(), taskname, imgname, imgpath, model.EmplID.ToString(), model.EmplName, model.data);
 
             }
