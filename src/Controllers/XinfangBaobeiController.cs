@@ -89,13 +89,13 @@ namespace EvneTix.Controllers
                             }
                             if (isSeeAll != "1")
                             {
-                                if (custel1.Length >= 7)
+                                if (custel1 != null && custel1.Length >= 7)
                                     custel1 = custel1.Substring(0, 3) + "****" + custel1.Substring(7);
 
-                                if (custel2.Length >= 7)
+                                if (custel2 != null && custel2.Length >= 7)
                                     custel2 = custel2.Substring(0, 3) + "****" + custel2.Substring(7);
 
-                                if (custel3.Length >= 7)
+                                if (custel3 != null && custel3.Length >= 7)
                                     custel3 = custel3.Substring(0, 3) + "****" + custel3.Substring(7);
                             }
 
