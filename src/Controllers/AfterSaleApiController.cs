@@ -96,7 +96,7 @@ namespace EvneTix.Controllers
                     ColorList.Add(nmodel);
                 }
             }
-            return Json(PlatformApi.getReturnData(0, new { detail = PlatformApi.ConvertNullToEmpty<AfterSaleDetail>(results), FJList = FJList, ColorList = PlatformApi.ConvertNullToEmptyInList<ApiModel.AfterSaleColorModel>(ColorList) }, ""));
+            return Json(PlatformApi.getReturnData(code, new { detail = PlatformApi.ConvertNullToEmpty<AfterSaleDetail>(results), FJList = FJList, ColorList = PlatformApi.ConvertNullToEmptyInList<ApiModel.AfterSaleColorModel>(ColorList) }, ""));
         }
     }
 }

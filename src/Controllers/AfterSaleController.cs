@@ -3,6 +3,7 @@ using GJL.APP.Domain;
 using Microsoft.Net.Helper;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Web;
 using System.Web.Mvc;
@@ -133,7 +134,7 @@ namespace EvneTix.Controllers
                         {
                             flag = 1;
                         }
-                        if(l_empl.EmplID == info.ShjbrID)
+                        else if(l_empl.EmplID == info.ShjbrID)
                         {
                             flag = 2;
                         }
@@ -144,7 +145,7 @@ namespace EvneTix.Controllers
                         {
                             flag = 1;
                         }
-                        if (l_empl.EmplID == info.AjzyID)
+                        else if (l_empl.EmplID == info.AjzyID)
                         {
                             flag = 2;
                         }
@@ -418,6 +419,24 @@ namespace EvneTix.Controllers
             string str = string.Empty;
             JavaScriptSerializer js = new JavaScriptSerializer();
             Employee l_empl = PlatformApi.getLoginInfo<Employee>(Request, Session, "apiInfo");
+            AfterSaleModel cxmodel;
+            if(SettingController.isStop != "0")
+            {
+                str = "系统升级中，请稍后重试";
+            }
+            else if (string.IsNullOrEmpty(l_empl.EmplName))
+            {
+                str = "身份验证失效";
+            }
+            else if (kind == "A12" ? !CommonDAL.isHavePower("售后", "客户领资料", l_empl.EmplID, l_empl.data)
+                : !AfterSaleDAL.getAfterSaleList(l_empl.EmplID, 0, out cxmodel, l_empl.data).Any(a => a.WorkID == js.Deserialize<AfterSaleSubmitModel>(json).WorkID))
+            {
+                str = "权限不足";
+            }
+            if (!string.IsNullOrEmpty(str))
+            {
+                return Json(str, JsonRequestBehavior.AllowGet);
+            }
             if(kind == "A01")
             {
                 AfterSaleSubmitA01Model info = js.Deserialize<AfterSaleSubmitA01Model>(json);

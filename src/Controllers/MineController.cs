@@ -572,7 +572,7 @@ namespace EvneTix.Controllers
 
             if (code == 0)
             {
-                if (ProcessDAL.CKOperation(emp.EmplID, emp.EmplName, workid, ckrq, ckzh, emp.data,taskname) <= 0)
+                if (!CommonDAL.isHavePower(taskname, "出款确认", emp.EmplID, emp.data) || ProcessDAL.CKOperation(emp.EmplID, emp.EmplName, workid, ckrq, ckzh, emp.data,taskname) <= 0)
                 {
                     remarkStr = "操作失败";
                     code = 300;
@@ -617,7 +617,7 @@ namespace EvneTix.Controllers
 
             if (code == 0)
             {
-                if (ProcessDAL.CKOperation(workid, emp.data,taskname) <= 0)
+                if (!CommonDAL.isHavePower(taskname, "出款撤销", emp.EmplID, emp.data) || ProcessDAL.CKOperation(workid, emp.data,taskname) <= 0)
                 {
                     remarkStr = "操作失败";
                     code = 300;
@@ -954,7 +954,7 @@ namespace EvneTix.Controllers
 
             if (code == 0)
             {
-                if (ProcessDAL.QjsP(qjxxid, spyj, spjg, emp.data) <= 0)
+                if (!ProcessDAL.selSpList(emp.EmplID, emp.data).Any(q => q.ID == qjxxid) || ProcessDAL.QjsP(qjxxid, spyj, spjg, emp.data) <= 0)
                 {
                     remarkStr = "操作失败";
                     code = 300;

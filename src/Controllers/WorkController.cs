@@ -96,6 +96,19 @@ namespace EvneTix.Controllers
         public ActionResult addDoc(string ugc, string yelp, int operateKind, int docId)
         {
             Employee model = PlatformApi.getLoginInfo<Employee>(Request, Session, "apiInfo");
+            string str = string.Empty;
+            if (SettingController.isStop != "0")
+            {
+                str = "系统升级中，请稍后重试";
+            }
+            else if (string.IsNullOrEmpty(model.EmplName))
+            {
+                str = "身份验证失效";
+            }
+            if (!string.IsNullOrEmpty(str))
+            {
+                return Redirect("/error/index?str=" + str);
+            }
             int status = DOCDAL.DocOperate(ugc, model.EmplID, model.EmplName, yelp, model.EmplID, model.EmplName, operateKind
                 , docId, model.data);
             return Json(status, JsonRequestBehavior.AllowGet);

@@ -54,6 +54,8 @@ namespace EvneTix.Tests
             Assert.Equal(0, view.ViewBag.flag);
             Assert.Equal(2, ((ViewResult)Page("100002").Xdetail(work.ToString(), "A01", "77", "/back")).ViewBag.flag);
             Assert.Equal(1, ((ViewResult)Page().Xdetail(work.ToString(), "A07", "77", "/back")).ViewBag.flag);
+            // A02 not started yet: read-only for its mortgage officer too
+            Assert.Equal(1, ((ViewResult)Page("100002").Xdetail(work.ToString(), "A02", "77", "/back")).ViewBag.flag);
             // 客户领资料 (A12) needs the power
             int a12 = Work("A12");
             Assert.Equal(1, ((ViewResult)Page().Xdetail(a12.ToString(), "A12", "77", "/back")).ViewBag.flag);
@@ -96,6 +98,16 @@ namespace EvneTix.Tests
         }
 
         [Fact]
+        public void SubmitNeedsTheLoginAndTheWorksEmployee()
+        {
+            int work = Work("A04");
+            string json = "{\"WorkID\":" + work + "}";
+            Assert.Equal("身份验证失效", ((JsonResult)Site.Make<AfterSaleController>().A01Submit(json, "A04", 0)).Data);
+            Assert.Equal("权限不足", ((JsonResult)Page("100901").A01Submit(json, "A04", 0)).Data);
+            Assert.Equal(1L, Site.Scalar("SELECT count(*) FROM aftersale_bz WHERE workid = @work AND procecode = 'A04' AND endtime IS NULL", new { work }));
+        }
+
+        [Fact]
         public void AppListsMyWorksAndShowsOneWithColours()
         {
             string token = Site.Token();
@@ -103,6 +115,7 @@ namespace EvneTix.Tests
             var rows = (ArrayList)Data(Site.Make<AfterSaleApiController>().getAfterSaleList(token))["rows"];
             Assert.Contains(rows.Cast<Dictionary<string, object>>(), r => (int)r["WorkID"] == work && (string)r["ProceName"] == "进行中的步骤");
             Assert.Equal(-1, Site.Json(Site.Make<AfterSaleApiController>().getAfterSaleList("bad"))["code"]);
+            Assert.Equal(-1, Site.Json(Site.Make<AfterSaleApiController>().getAfterSaleDetail(work, "bad"))["code"]);
 
             var d = Data(Site.Make<AfterSaleApiController>().getAfterSaleDetail(work, token));
             Assert.Equal("买卖双方均按揭", ((Dictionary<string, object>)d["detail"])["Paymode"]);

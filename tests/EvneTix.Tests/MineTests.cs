@@ -103,12 +103,24 @@ namespace EvneTix.Tests
         {
             int id = NewProcess("新房请款", "出款");
             string token = Site.Token();
+            Site.Sql("INSERT INTO emplpower VALUES (1, '新房请款', '出款确认'), (1, '新房请款', '出款撤销') ON CONFLICT DO NOTHING");
             Assert.Equal(0, Site.Json(Mine().CKQR(token, id, "2024-05-06", "工商银行 6222000000000001", "新房请款"))["code"]);
             Assert.Equal("工商银行 6222000000000001", Site.Scalar("SELECT payaccount FROM process WHERE workid = @id", new { id }));
             Assert.Equal(300, Site.Json(Mine().CKQR(token, id, "2024-05-07", "x", "新房请款"))["code"]);
             Assert.Equal(0, Site.Json(Mine().CKCX(token, id, "新房请款"))["code"]);
             Assert.Equal(300, Site.Json(Mine().CKCX(token, id, "新房请款"))["code"]);
             Assert.Equal(-1, Site.Json(Mine().CKCX("bad", id, "新房请款"))["code"]);
+        }
+
+        [Fact]
+        public void PayoutNeedsItsPower()
+        {
+            int id = NewProcess("新房请款", "无权出款");
+            string token = Site.Token("100002");
+            Assert.Equal(300, Site.Json(Mine().CKQR(token, id, "2024-05-06", "x", "新房请款"))["code"]);
+            Site.Sql("UPDATE process SET paydate = '2024-05-06', payaccount = 'y' WHERE workid = @id", new { id });
+            Assert.Equal(300, Site.Json(Mine().CKCX(token, id, "新房请款"))["code"]);
+            Assert.Equal("y", Site.Scalar("SELECT payaccount FROM process WHERE workid = @id", new { id }));
         }
 
         [Fact]
@@ -123,6 +135,7 @@ namespace EvneTix.Tests
             var detail = L(Site.Json(Mine().LeaveDetails(manager, id))["data"])[0];
             Assert.Equal("请假 0803", detail["Qjsy"]);
             Assert.Equal("李四", detail["SpName"]);
+            Assert.Equal(300, Site.Json(Mine().QJSP(token, id, "自己批", "同意"))["code"]);   // only the approver
             Assert.Equal(0, Site.Json(Mine().QJSP(manager, id, "同意", "同意"))["code"]);
             Assert.Equal(300, Site.Json(Mine().QJSP(manager, id, "再改", "拒绝"))["code"]);
             var approvers = L(Site.Json(Mine().selqjspEmp(token))["data"]);

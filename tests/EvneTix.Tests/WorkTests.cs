@@ -35,6 +35,7 @@ namespace EvneTix.Tests
             Site.Token("100002");
             int doc = Status(Logged(me).addDoc("今天带看三组", "", 1, 0));
             Assert.True(doc > 0);
+            Assert.Contains("身份验证失效", ((RedirectResult)Site.Make<WorkController>().addDoc("没登录", "", 1, 0)).Url);
             Assert.Equal(-1, Status(Logged(me).addDoc("再写一次", "", 1, 0)));
             Assert.Equal(1, Status(Logged(me).addDoc("重做的总结", "", 2, doc)));
             Assert.Equal(1, Status(Logged(2).addDoc("", "不错", 3, doc)));
