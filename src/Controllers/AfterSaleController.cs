@@ -22,7 +22,7 @@ namespace EvneTix.Controllers
             }
             else
             {
-                l_empl = CommonDAL.getToken(Convert.ToInt32(emplid), data);
+                l_empl = CommonDAL.getToken(tool.ToInt(emplid), data);
             }
 
             string str = string.Empty;

@@ -21,7 +21,7 @@ namespace EvneTix.Controllers
             Employee model = new Employee();
             if (!string.IsNullOrEmpty(emplid) && !string.IsNullOrEmpty(data))
             {
-                model = CommonDAL.getToken(Convert.ToInt32(emplid), data);
+                model = CommonDAL.getToken(tool.ToInt(emplid), data);
             }
             else
             {
@@ -72,7 +72,7 @@ namespace EvneTix.Controllers
             {
                 return Redirect("/error/index?str=" + status);
             }
-            if (page.ToLower() == "managerwork" || page.ToLower() == "work")
+            if (!string.IsNullOrEmpty(page) && (page.ToLower() == "managerwork" || page.ToLower() == "work"))
             {
                 IList<ParameterModel> list = CommonDAL.getParameterList("工作总结", model.data);
                 ViewBag.leg = list[0].Pvalue;
