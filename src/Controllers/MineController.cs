@@ -159,6 +159,7 @@ namespace EvneTix.Controllers
             catch (Exception e)
             {
                 CommonDAL.WriteLog("首页综合接口：" + e.Message, "/debug.txt");
+                code = 300;
             }
             return Json(PlatformApi.getReturnData(code, mineModel, ""));
         }
@@ -355,7 +356,7 @@ namespace EvneTix.Controllers
                 }
                 catch(Exception e) {
                     CommonDAL.WriteLog(e.Message, "/debug.txt");
-                    return Json(PlatformApi.getReturnData(code, "", ""));
+                    return Json(PlatformApi.getReturnData(300, "", ""));
                 }
             }
             else
