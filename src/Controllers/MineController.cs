@@ -159,6 +159,7 @@ namespace EvneTix.Controllers
             catch (Exception e)
             {
                 CommonDAL.WriteLog("首页综合接口：" + e.Message, "/debug.txt");
+                code = 300;
             }
             return Json(PlatformApi.getReturnData(code, mineModel, ""));
         }
@@ -355,7 +356,7 @@ namespace EvneTix.Controllers
                 }
                 catch(Exception e) {
                     CommonDAL.WriteLog(e.Message, "/debug.txt");
-                    return Json(PlatformApi.getReturnData(code, "", ""));
+                    return Json(PlatformApi.getReturnData(300, "", ""));
                 }
             }
             else
@@ -572,7 +573,7 @@ namespace EvneTix.Controllers
 
             if (code == 0)
             {
-                if (ProcessDAL.CKOperation(emp.EmplID, emp.EmplName, workid, ckrq, ckzh, emp.data,taskname) <= 0)
+                if (!CommonDAL.isHavePower(taskname, "出款确认", emp.EmplID, emp.data) || ProcessDAL.CKOperation(emp.EmplID, emp.EmplName, workid, ckrq, ckzh, emp.data,taskname) <= 0)
                 {
                     remarkStr = "操作失败";
                     code = 300;
@@ -617,7 +618,7 @@ namespace EvneTix.Controllers
 
             if (code == 0)
             {
-                if (ProcessDAL.CKOperation(workid, emp.data,taskname) <= 0)
+                if (!CommonDAL.isHavePower(taskname, "出款撤销", emp.EmplID, emp.data) || ProcessDAL.CKOperation(workid, emp.data,taskname) <= 0)
                 {
                     remarkStr = "操作失败";
                     code = 300;
@@ -954,7 +955,7 @@ namespace EvneTix.Controllers
 
             if (code == 0)
             {
-                if (ProcessDAL.QjsP(qjxxid, spyj, spjg, emp.data) <= 0)
+                if (!ProcessDAL.selSpList(emp.EmplID, emp.data).Any(q => q.ID == qjxxid) || ProcessDAL.QjsP(qjxxid, spyj, spjg, emp.data) <= 0)
                 {
                     remarkStr = "操作失败";
                     code = 300;

@@ -21,7 +21,7 @@ namespace EvneTix.Controllers
             Employee model = new Employee();
             if (!string.IsNullOrEmpty(emplid) && !string.IsNullOrEmpty(data))
             {
-                model = CommonDAL.getToken(Convert.ToInt32(emplid), data);
+                model = CommonDAL.getToken(tool.ToInt(emplid), data);
             }
             else
             {
@@ -72,7 +72,7 @@ namespace EvneTix.Controllers
             {
                 return Redirect("/error/index?str=" + status);
             }
-            if (page.ToLower() == "managerwork" || page.ToLower() == "work")
+            if (!string.IsNullOrEmpty(page) && (page.ToLower() == "managerwork" || page.ToLower() == "work"))
             {
                 IList<ParameterModel> list = CommonDAL.getParameterList("工作总结", model.data);
                 ViewBag.leg = list[0].Pvalue;
@@ -96,6 +96,19 @@ namespace EvneTix.Controllers
         public ActionResult addDoc(string ugc, string yelp, int operateKind, int docId)
         {
             Employee model = PlatformApi.getLoginInfo<Employee>(Request, Session, "apiInfo");
+            string str = string.Empty;
+            if (SettingController.isStop != "0")
+            {
+                str = "系统升级中，请稍后重试";
+            }
+            else if (string.IsNullOrEmpty(model.EmplName))
+            {
+                str = "身份验证失效";
+            }
+            if (!string.IsNullOrEmpty(str))
+            {
+                return Redirect("/error/index?str=" + str);
+            }
             int status = DOCDAL.DocOperate(ugc, model.EmplID, model.EmplName, yelp, model.EmplID, model.EmplName, operateKind
                 , docId, model.data);
             return Json(status, JsonRequestBehavior.AllowGet);
