@@ -1,5 +1,6 @@
 using GJL.APP.Compoent;
 using GJL.APP.DBUtility;
+using Microsoft.Net.Helper;
 using tool = GJL.APP.Compoent.tool;
 using System;
 using System.Collections.Generic;
@@ -44,6 +45,10 @@ namespace EvneTix.Controllers
         //chat app删除账号绑定信息
         public ActionResult delBinding(String uid,String cy)
         {
+            if (string.IsNullOrEmpty(PlatformApi.getLoginInfo<GJL.APP.Domain.Employee>(Request, Session, "apiInfo").EmplName))
+            {
+                return Redirect("/error/index?str=身份验证失效");
+            }
              String city = tool.ParasEncrypt(new GJL.APP.Domain.City { database=cy,dataSource="",pwd="",uid="" });
             int result = CommonDAL.delAppBinding(uid,city);
             return Content(result.ToString());
@@ -51,6 +56,10 @@ namespace EvneTix.Controllers
        //chat app小黑屋
         public ActionResult blackedBinding(String uid, String cy)
         {
+            if (string.IsNullOrEmpty(PlatformApi.getLoginInfo<GJL.APP.Domain.Employee>(Request, Session, "apiInfo").EmplName))
+            {
+                return Redirect("/error/index?str=身份验证失效");
+            }
             String city = tool.ParasEncrypt(new GJL.APP.Domain.City { database = cy, dataSource = "", pwd = "", uid = "" });
             int result = CommonDAL.blackedAppBinding(uid,city);
             return Content(result.ToString());
@@ -92,6 +101,10 @@ namespace EvneTix.Controllers
         //注销账户
         public ActionResult xregs(string city)
         {
+            if (string.IsNullOrEmpty(PlatformApi.getLoginInfo<GJL.APP.Domain.Employee>(Request, Session, "apiInfo").EmplName))
+            {
+                return Redirect("/error/index?str=身份验证失效");
+            }
             string txt = tool.ParasEncrypt(new GJL.APP.Domain.City { database = city, dataSource="",pwd="",uid="" });
             string mc = Request["mc"];//员工名称
             return Json(Common.delErpInfo(mc, txt), JsonRequestBehavior.AllowGet);
@@ -109,6 +122,10 @@ namespace EvneTix.Controllers
         //归属地更改
         public ActionResult emptyBelongs(string no,string city)
         {
+            if (string.IsNullOrEmpty(PlatformApi.getLoginInfo<GJL.APP.Domain.Employee>(Request, Session, "apiInfo").EmplName))
+            {
+                return Redirect("/error/index?str=身份验证失效");
+            }
 
             string txt = tool.ParasEncrypt(new GJL.APP.Domain.City { database = city, dataSource="",pwd="",uid="" });
             int result = CommonDAL.emptyBelongs7(no, txt);
@@ -206,6 +223,10 @@ namespace EvneTix.Controllers
 
         public ActionResult EmployeeInfor(string Calling_Display, string city)
         {
+            if (string.IsNullOrEmpty(PlatformApi.getLoginInfo<GJL.APP.Domain.Employee>(Request, Session, "apiInfo").EmplName))
+            {
+                return Redirect("/error/index?str=身份验证失效");
+            }
 
             String cy = tool.ParasEncrypt(new GJL.APP.Domain.City { database = city, dataSource = "", pwd = "", uid = "" });
 

@@ -269,12 +269,15 @@ namespace EvneTix.Controllers
                     {
                         entity = Common.Login(uid, pwd, Request.UserHostAddress, bid, out result, city, addr);
                         var cityData =(City)new JavaScriptSerializer().Deserialize(HttpUtility.UrlDecode(city), typeof(City)); 
-                        if(cityData.database.ToLower()=="remy")
-                            entity.head = "http://apic.img-host.example/img/Empl/pic/"+entity.EmplID + "/" +entity.EmplID+".jpg";
-                        else if(cityData.database.ToLower()=="cdremy")
-                            entity.head = "http://apic.img-host.example/img/cd/Empl/pic/" + entity.EmplID + "/" + entity.EmplID + ".jpg";
-                        else
-                            entity.head = "http://apic.img-host.example/img/Empl/pic/" + entity.EmplID + "/" + entity.EmplID + ".jpg";
+                        if (entity != null)
+                        {
+                            if(cityData.database.ToLower()=="remy")
+                                entity.head = "http://apic.img-host.example/img/Empl/pic/"+entity.EmplID + "/" +entity.EmplID+".jpg";
+                            else if(cityData.database.ToLower()=="cdremy")
+                                entity.head = "http://apic.img-host.example/img/cd/Empl/pic/" + entity.EmplID + "/" + entity.EmplID + ".jpg";
+                            else
+                                entity.head = "http://apic.img-host.example/img/Empl/pic/" + entity.EmplID + "/" + entity.EmplID + ".jpg";
+                        }
                         if (result == -5)
                         {
                             if (DateTime.Now.ToString("yyyy-MM-dd") == tool.getLastMonthDay().ToString("yyyy-MM-dd") && isTest == "0")

@@ -26,7 +26,12 @@ namespace EvneTix.Tests
             public override HttpRequestBase Request { get { return request; } }
         }
 
-        static HelpController Help(NameValueCollection form = null) { return Site.Make<HelpController>(form); }
+        static HelpController Help(NameValueCollection form = null, bool login = true)
+        {
+            var help = Site.Make<HelpController>(form);
+            if (login) help.Session["apiInfo"] = GJL.APP.Compoent.tool.deSerializerModel(Site.Token());
+            return help;
+        }
 
         static void Employee(string acco)
         {
@@ -63,6 +68,18 @@ namespace EvneTix.Tests
             Assert.Equal("1", ((ContentResult)Help().blackedBinding("120001", "remy")).Content);
             Assert.Equal(1, Site.Scalar("SELECT isblack FROM employee WHERE emplacco = '120001'"));
             Assert.Equal("0", ((ContentResult)Help().delBinding("no-such", "remy")).Content);
+        }
+
+        [Fact]
+        public void StaffToolsNeedALogin()
+        {
+            Employee("120004");
+            var form = new NameValueCollection { { "mc", "钱七" } };
+            foreach (var call in new System.Func<HelpController, ActionResult>[] { h => h.delBinding("120004", "remy"), h => h.blackedBinding("120004", "remy"),
+                h => h.emptyBelongs("120004", "remy"), h => h.xregs("remy"), h => h.EmployeeInfor(null, "remy") })
+                Assert.IsType<RedirectResult>(call(Help(form, false)));
+            Assert.Equal("dev-1", Site.Scalar("SELECT bid FROM employee WHERE emplacco = '120004'"));
+            Assert.Equal(0, Site.Scalar("SELECT isblack FROM employee WHERE emplacco = '120004'"));
         }
 
         [Fact]
