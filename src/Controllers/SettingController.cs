@@ -82,7 +82,7 @@ namespace EvneTix.Controllers
                     {
                         for (int i = 0; i < version.Split('|').Length; i++)
                         {
-                            if (version.Split('|')[i].CompareTo(vers) == 1)
+                            if (new Version(version.Split('|')[i]).CompareTo(new Version(vers)) == 1)
                             {
                                 code = 300;
                                 break;
@@ -124,7 +124,7 @@ namespace EvneTix.Controllers
                     {
                         if (vers != version)
                         {
-                            code = version.CompareTo(vers) == 1 ? 300 : 200;
+                            code = new Version(version).CompareTo(new Version(vers)) == 1 ? 300 : 200;
                             if (code == 200)
                             {
                                 isforce = "0";
@@ -413,7 +413,8 @@ namespace EvneTix.Controllers
             }
             catch (Exception ex)
             {
-                
+                result = 100;
+                resultInfo = ex.Message;
             }
             return this.Json(PlatformApi.getReturnDataInfo(result, resultInfo, entity));
         }

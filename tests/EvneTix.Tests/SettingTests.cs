@@ -23,6 +23,13 @@ namespace EvneTix.Tests
         }
 
         [Fact]
+        public void VersionsCompareAsNumbers()
+        {
+            Assert.Equal(200, Site.Json(Site.Make<SettingController>().Version(2, "10.0.0"))["code"]);
+            Assert.Equal(0, Site.Json(Site.Make<SettingController>().Version(1, "10.0.0"))["code"]);
+        }
+
+        [Fact]
         public void CityListCarriesEachCityAsAnEncodedCity()
         {
             var list = (ArrayList)Site.Json(Site.Make<SettingController>().getCityList())["data"];
@@ -37,6 +44,12 @@ namespace EvneTix.Tests
             var bad = Site.Json(Site.Make<SettingController>().Login("100001", "wrong", "", Site.City, Site.Img, "img"));
             Assert.Equal(0, bad["code"]);
             Assert.Equal("用户名或者密码错误", bad["info"]);
+        }
+
+        [Fact]
+        public void LoginWithoutACityReportsTheError()
+        {
+            Assert.Equal(100, Site.Json(Site.Make<SettingController>().Login("100001", "abc123", "", null, Site.Img, "img"))["code"]);
         }
 
         [Fact]
