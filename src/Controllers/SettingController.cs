@@ -74,7 +74,7 @@ namespace EvneTix.Controllers
                 #region
                 if (!string.IsNullOrEmpty(vers))
                 {
-                    if (version.Contains(vers))
+                    if (version.Split('|').Contains(vers))
                     {
                         version = vers;
                     }
@@ -163,10 +163,11 @@ namespace EvneTix.Controllers
                 try
                 {
                     aly.sendSms(datas[1], datas[0], datas[2], "示例公司");
+                    aly.Close();
                 }
                 catch (Exception ex)
                 {
-
+                    aly.Abort();
                 }
             }
         }
@@ -184,10 +185,11 @@ namespace EvneTix.Controllers
                     {
                         client.SendSMSS(datas[0], datas[1], time, datas[3]);
                     }
+                    client.Close();
                 }
                 catch (Exception ex)
                 {
-
+                    client.Abort();
                 }
             }
         }
@@ -506,7 +508,7 @@ namespace EvneTix.Controllers
                 }
                 catch (Exception ex)
                 {
-
+                    return this.Json(PlatformApi.getReturnDataInfo(100, ex.Message, loginEntity));
                 }
                 #region
                 if (code == -1 && isTest == "0" && isOpenPower=="0")
