@@ -74,7 +74,7 @@ namespace EvneTix.Controllers
                 #region
                 if (!string.IsNullOrEmpty(vers))
                 {
-                    if (version.Contains(vers))
+                    if (version.Split('|').Contains(vers))
                     {
                         version = vers;
                     }
@@ -82,7 +82,7 @@ namespace EvneTix.Controllers
                     {
                         for (int i = 0; i < version.Split('|').Length; i++)
                         {
-                            if (version.Split('|')[i].CompareTo(vers) == 1)
+                            if (new Version(version.Split('|')[i]).CompareTo(new Version(vers)) == 1)
                             {
                                 code = 300;
                                 break;
@@ -124,7 +124,7 @@ namespace EvneTix.Controllers
                     {
                         if (vers != version)
                         {
-                            code = version.CompareTo(vers) == 1 ? 300 : 200;
+                            code = new Version(version).CompareTo(new Version(vers)) == 1 ? 300 : 200;
                             if (code == 200)
                             {
                                 isforce = "0";
@@ -163,10 +163,11 @@ namespace EvneTix.Controllers
                 try
                 {
                     aly.sendSms(datas[1], datas[0], datas[2], "示例公司");
+                    aly.Close();
                 }
                 catch (Exception ex)
                 {
-
+                    aly.Abort();
                 }
             }
         }
@@ -184,10 +185,11 @@ namespace EvneTix.Controllers
                     {
                         client.SendSMSS(datas[0], datas[1], time, datas[3]);
                     }
+                    client.Close();
                 }
                 catch (Exception ex)
                 {
-
+                    client.Abort();
                 }
             }
         }
@@ -269,12 +271,15 @@ namespace EvneTix.Controllers
                     {
                         entity = Common.Login(uid, pwd, Request.UserHostAddress, bid, out result, city, addr);
                         var cityData =(City)new JavaScriptSerializer().Deserialize(HttpUtility.UrlDecode(city), typeof(City)); 
-                        if(cityData.database.ToLower()=="remy")
-                            entity.head = "http://apic.img-host.example/img/Empl/pic/"+entity.EmplID + "/" +entity.EmplID+".jpg";
-                        else if(cityData.database.ToLower()=="cdremy")
-                            entity.head = "http://apic.img-host.example/img/cd/Empl/pic/" + entity.EmplID + "/" + entity.EmplID + ".jpg";
-                        else
-                            entity.head = "http://apic.img-host.example/img/Empl/pic/" + entity.EmplID + "/" + entity.EmplID + ".jpg";
+                        if (entity != null)
+                        {
+                            if(cityData.database.ToLower()=="remy")
+                                entity.head = "http://apic.img-host.example/img/Empl/pic/"+entity.EmplID + "/" +entity.EmplID+".jpg";
+                            else if(cityData.database.ToLower()=="cdremy")
+                                entity.head = "http://apic.img-host.example/img/cd/Empl/pic/" + entity.EmplID + "/" + entity.EmplID + ".jpg";
+                            else
+                                entity.head = "http://apic.img-host.example/img/Empl/pic/" + entity.EmplID + "/" + entity.EmplID + ".jpg";
+                        }
                         if (result == -5)
                         {
                             if (DateTime.Now.ToString("yyyy-MM-dd") == tool.getLastMonthDay().ToString("yyyy-MM-dd") && isTest == "0")
@@ -410,7 +415,8 @@ namespace EvneTix.Controllers
             }
             catch (Exception ex)
             {
-                
+                result = 100;
+                resultInfo = ex.Message;
             }
             return this.Json(PlatformApi.getReturnDataInfo(result, resultInfo, entity));
         }
@@ -502,7 +508,7 @@ namespace EvneTix.Controllers
                 }
                 catch (Exception ex)
                 {
-
+                    return this.Json(PlatformApi.getReturnDataInfo(100, ex.Message, loginEntity));
                 }
                 #region
                 if (code == -1 && isTest == "0" && isOpenPower=="0")
