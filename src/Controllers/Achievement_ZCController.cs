@@ -287,7 +287,7 @@ namespace EvneTix.Controllers
                 if (emp.EmplID != 1)
                 {
                     rws = XundianDAL.LookPhone(emp.EmplID, "0", CustomerID, emp.data);
-                    if (rws == 0)
+                    if (rws <= 0)
                     {
                         if (ConfigurationManager.AppSettings["isCreateRCode"] == "1" && CommonDAL.warn(CustomerID, emp.EmplID, emp.data))
                         {

@@ -72,7 +72,7 @@ namespace EvneTix.Controllers
             }
             int recordCount = 0;
             IList<CustomerListModel> modellist = new List<CustomerListModel>();
-            if (empmodel.DutyName.Substring(0, 2) == "实习")
+            if (status == 0 && empmodel.DutyName.Substring(0, 2) == "实习")
             {
                 if (ctype == 1 || ctype ==3)
                 {

@@ -247,7 +247,7 @@ namespace EvneTix.Controllers
                 main.Notice.NoticeUrl = refer.Url == null ? "" : refer.Url.ToString();
                 main.Notice.ID = refer.ID;
             }
-            if (System.Configuration.ConfigurationManager.AppSettings["kaoqing"] == "0")
+            if (status == 0 && System.Configuration.ConfigurationManager.AppSettings["kaoqing"] == "0")
             {
                 int kaoqin = emp.EmplID;
                 string iskaoqin = CommonDAL.Iskaoqin(kaoqin + "", emp.data);

@@ -147,6 +147,10 @@ namespace EvneTix.Controllers
                         listof.Add(follow);
                     }
                 }
+                if (listOO.Count == 0)
+                {
+                    return Json(PlatformApi.getReturnDataInfo(100, "参数传入有误", ""));
+                }
                 HouseInfo_ZC ho = new HouseInfo_ZC();
                 ho.buildName = listOO[0].buildName;
                 ho.houseNo = listOO[0].houseNo;
@@ -267,6 +271,10 @@ namespace EvneTix.Controllers
                         listof.Add(follow);
                     }
                 }
+                if (listOO.Count == 0)
+                {
+                    return Json(PlatformApi.getReturnDataInfo(100, "参数传入有误", ""));
+                }
                 CusInfo_ZC ho = new CusInfo_ZC();
                 ho.price = listOO[0].price;
                 ho.fangFlat = listOO[0].fangFlat;
@@ -337,7 +345,7 @@ namespace EvneTix.Controllers
             if (status == 0)
             {
                 String type = String.Empty;
-                if (kind == 1)
+                if (kind == 1 || kind == 3)
                 {
                     type = "sale";
                 }
@@ -402,14 +410,17 @@ namespace EvneTix.Controllers
                 bool isJS;
                 string errorMsg = CustGJDAL.spCustomerGenjin(taskname, gjid, spyj, employee.EmplID, employee.EmplName, Request.UserHostAddress, proceesult, out resultDesc, out ljr, out phone, out ip, ghrq, out deptid, out fb_Commission, out emplid, out isJS, employee.data);
 
-                SettingController.PushNotifi(deptid, emplid, fb_Commission, isJS, employee.data);
+                if (string.IsNullOrEmpty(errorMsg))
+                {
+                    SettingController.PushNotifi(deptid, emplid, fb_Commission, isJS, employee.data);
 
-                //短信发送的人员手机号码
-                string smslistphone = ip;
+                    //短信发送的人员手机号码
+                    string smslistphone = ip;
 
-                string result = "emplname:" + employee.EmplName + ",phone:" + employee.Phone + ",checkphone:" + employee.CompanyTel;
-                Thread obj2 = new Thread(new ParameterizedThreadStart(SettingController.sendSMS));
-                obj2.Start(new string[] { result, smslistphone, "SMS_136866938" });
+                    string result = "emplname:" + employee.EmplName + ",phone:" + employee.Phone + ",checkphone:" + employee.CompanyTel;
+                    Thread obj2 = new Thread(new ParameterizedThreadStart(SettingController.sendSMS));
+                    obj2.Start(new string[] { result, smslistphone, "SMS_136866938" });
+                }
 
                 if (string.IsNullOrEmpty(errorMsg))
                 {
@@ -472,6 +483,7 @@ namespace EvneTix.Controllers
                     if (!string.IsNullOrEmpty(isup))
                     {
                         re = -12;
+                        return Json(PlatformApi.getReturnDataInfo(100, isup, ""));
                     }
                     else
                     {

@@ -43,7 +43,7 @@ namespace EvneTix.Controllers
                 }
                 string msg = "";
                 string maxpage = "";
-                IList<NewsInfo> ln = NoticeDAL.getmynotice(null, null,null,null,emplid,null,ref msg,ref maxpage,em.data);
+                IList<NewsInfo> ln = NoticeDAL.getmynotice(null, null,null,null,em.EmplID.ToString(),null,ref msg,ref maxpage,em.data);
                 if (!String.IsNullOrEmpty(msg))
                 {
                     ViewBag.data = null;

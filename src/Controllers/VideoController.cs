@@ -166,6 +166,10 @@ namespace EvneTix.Controllers
             {
                 Video model1 = new Video();
                 RefreshUploadVideoRequest request = new RefreshUploadVideoRequest();
+                if (!Common.IsHouseVideo(videoid, model.data))
+                {
+                    return Json(PlatformApi.getReturnDataInfo(300, "视频不存在", model1));
+                }
                 try
                 {
                     request.Action = "RefreshUploadVideo";
@@ -184,7 +188,7 @@ namespace EvneTix.Controllers
                     result = ex.ToString();
                 }
 
-                return Json(PlatformApi.getReturnDataInfo(200, result, model1));
+                return Json(PlatformApi.getReturnDataInfo(string.IsNullOrEmpty(result) ? 200 : 300, result, model1));
             }
             else
             {

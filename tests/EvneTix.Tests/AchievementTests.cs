@@ -87,8 +87,8 @@ namespace EvneTix.Tests
             try
             {
                 Site.Sql("UPDATE companyinfo SET value = '0' WHERE name = '每日查看电话上限'");
-                // the controller checks -1 only inside its rws == 0 branch: over the limit it still answers 查看成功, but nothing is logged
-                Assert.Equal("查看成功", Site.Json(Site.Make<Achievement_ZCController>().unLockPhone(token, cust.ToString()))["info"]);
+                // over the limit the view is refused and nothing is logged
+                Assert.Equal("查看次数已达今日上限", Site.Json(Site.Make<Achievement_ZCController>().unLockPhone(token, cust.ToString()))["info"]);
                 Assert.Equal(1L, Site.Scalar("SELECT count(*) FROM seephonelog WHERE emplid = 2 AND kind = 0 AND objid = @cust", new { cust }));
             }
             finally

@@ -60,6 +60,7 @@ namespace EvneTix.Tests
             var pub = Data(Site.Json(Site.Make<CustomerController>().getManagerList1(token, "", "", 0, 0, 0, 0, "经理看丙06", 2, 1, 0, 0, 1)));
             Assert.Equal(0, pub["recordCount"]);
             Assert.Equal(100, Site.Json(Site.Make<CustomerController>().getManagerList1(Trainee(), "", "", 0, 0, 0, 0, "", 0, 0, 0, 0, 1))["code"]);
+            Assert.Equal("登录数据有误", Site.Json(Site.Make<CustomerController>().getManagerList1("bad", "", "", 0, 0, 0, 0, "", 0, 0, 0, 0, 0))["info"]);
         }
 
         [Fact]

@@ -65,6 +65,9 @@ namespace EvneTix.Tests
             string token = Site.Token();
             Assert.Equal(200, Site.Json(Site.Make<MyScore_ZCController>().ScAndGL(token, "1", 1))["code"]);
             Assert.Equal(1L, Site.Scalar("SELECT count(*) FROM shoucang WHERE emplid = 1 AND houseid = 1"));
+            int house = (int)Site.Scalar("INSERT INTO house (buildid) VALUES (1) RETURNING houseid");
+            Site.Make<MyScore_ZCController>().ScAndGL(token, house.ToString(), 3);
+            Assert.Equal("sale", Site.Scalar("SELECT dealtype FROM shoucang WHERE emplid = 1 AND houseid = @house", new { house }));
 
             int cust = (int)Site.Scalar("INSERT INTO customer (custname, emplid) VALUES ('关联客', 1) RETURNING custid");
             Assert.Equal(200, Site.Json(Site.Make<MyScore_ZCController>().GLCuster(token, "1", "1", cust + ","))["code"]);
@@ -100,6 +103,8 @@ namespace EvneTix.Tests
             Assert.Equal(200, Site.Json(Site.Make<MyScore_ZCController>().unLockPhone(token, "1"))["code"]);
             Assert.Equal(200, Site.Json(Site.Make<MyScore_ZCController>().AddSeePhoneLog(token, 1))["code"]);
             Assert.True((long)Site.Scalar("SELECT count(*) FROM seephonelog WHERE emplid = 2 AND kind = 1 AND objid = 1") > 0);
+            int sealedHouse = (int)Site.Scalar("INSERT INTO house (buildid, emplid, fengpan) VALUES (1, 1, 1) RETURNING houseid");
+            Assert.Equal("封盘期间业主联系电话禁止查询", Site.Json(Site.Make<MyScore_ZCController>().unLockPhone(token, sealedHouse.ToString()))["info"]);
             try
             {
                 Site.Sql("UPDATE companyinfo SET value = '0' WHERE name = '每日查看电话上限'");

@@ -21,6 +21,9 @@ namespace EvneTix.Tests
             Assert.Contains(list, n => n.Title == "通知页一");
             Assert.DoesNotContain(list, n => n.Title == "别人的通知");
             Assert.NotEqual("0", (string)controller.ViewBag.maxpage);
+            // opened again with the login kept in the session
+            controller.Index(null, null);
+            Assert.Contains((IList<NewsInfo>)controller.ViewBag.data, n => n.Title == "通知页一");
         }
 
         [Fact]

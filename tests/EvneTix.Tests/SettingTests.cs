@@ -123,6 +123,7 @@ namespace EvneTix.Tests
             Assert.Equal(0, Site.Json(Site.Make<MainController>().HasShow(notice["ID"].ToString(), token))["code"]);
             Assert.Equal(1, Site.Scalar("SELECT isshow FROM notice WHERE id = @id", new { id = (int)notice["ID"] }));
             Assert.Equal(-1, Site.Json(Site.Make<MainController>().HasShow("1", "bad"))["code"]);
+            Assert.Equal(-1, Site.Json(Site.Make<MainController>().Info("bad"))["code"]);
         }
 
         [Fact]

@@ -39,7 +39,21 @@ namespace EvneTix.Tests
             var r = Site.Json(Site.Make<VideoController>().RefreshConfig(token, vid));
             Assert.Equal(vid, Data(r)["RequestId"]);
             Assert.False(string.IsNullOrEmpty((string)Data(r)["UploadAddress"]));
-            Assert.Contains("InvalidVideo.NotFound", (string)Site.Json(Site.Make<VideoController>().RefreshConfig(token, "nope"))["info"]);
+            Site.Sql("UPDATE house SET videoid = 'nope' WHERE houseid = @house", new { house });
+            var gone = Site.Json(Site.Make<VideoController>().RefreshConfig(token, "nope"));
+            Assert.Equal(300, gone["code"]);
+            Assert.Contains("InvalidVideo.NotFound", (string)gone["info"]);
+        }
+
+        [Fact]
+        public void RefreshConfigRefusesAVideoOfAnotherCity()
+        {
+            int house;
+            string vid = NewVideo(Site.Token(), out house);
+            var login = Site.Json(Site.Make<SettingController>().Login("100001", "abc123", "", Site.City.Replace("remy", "cdremy"), Site.Img, "img"));
+            var r = Site.Json(Site.Make<VideoController>().RefreshConfig((string)Data(login)["Token"], vid));
+            Assert.Equal(300, r["code"]);
+            Assert.Equal("视频不存在", r["info"]);
         }
 
         [Fact]
