@@ -43,8 +43,10 @@ namespace EvneTix.Controllers
 
 
                     GJL.APP.Domain.Employee emp = JsonConvert.DeserializeObject<GJL.APP.Domain.Employee>(token);
+                    //token 为登录所得 token 的 JSON 原文，其 Base64 须是该员工最近一次登录的 token
+                    if (emp != null) emp = CommonDAL.getToken(emp.EmplID, Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(token)));
 
-                    if (emp != null)
+                    if (emp != null && emp.EmplID > 0)
                     {
 
                         #region 获取的参数字段
@@ -146,6 +148,11 @@ namespace EvneTix.Controllers
                             HaoDunDAL.AddCallInfo(td1, emp.data);
                             ts.Complete();
                         }
+                        else
+                        {
+                            code = 300;
+                            message = "双拨失败：" + rmd.msg;
+                        }
                     }
                     else
                     {
@@ -160,6 +167,8 @@ namespace EvneTix.Controllers
                 {
 
                     CommonTool.Debug("双拨异常：", ex.Message);
+                    code = 300;
+                    message = "双拨失败";
 
                 }
             }

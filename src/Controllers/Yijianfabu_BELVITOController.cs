@@ -128,7 +128,7 @@ namespace EvneTix.Controllers
             webResponse.Close();
 
             JObject ja = JObject.Parse(responseText);
-            Response.Write(ja["message"]["mmmm"].ToString());
+            Response.Write(System.Convert.ToString(ja.SelectToken("message.mmmm")));
 
             return Json(PlatformApi.getReturnDataInfo(100, "retString", ""));
         }
@@ -253,7 +253,7 @@ namespace EvneTix.Controllers
             webResponse.Close();
 
             JObject ja = JObject.Parse(responseText);
-            Response.Write(ja["message"]["mmmm"].ToString());
+            Response.Write(System.Convert.ToString(ja.SelectToken("message.mmmm")));
 
             return Json(PlatformApi.getReturnDataInfo(100, "retString", ""));
         }

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Text;
+using System.Threading;
 using EvneTix.Controllers;
 using Xunit;
 
@@ -53,6 +55,53 @@ namespace EvneTix.Tests
             var r = Site.Json(Site.Make<HaoDunController>().DoubleCall("新增客源", EmployeeJson(), cust.ToString()));
             Assert.Equal(300, r["code"]);
             Assert.Equal("审批消息不存在", r["info"]);
+        }
+
+        [Fact]
+        public void DoubleCallTakesOnlyTheLoginsOwnEmployee()
+        {
+            Site.Standin();
+            int cust = NewCustomer("13700000014");
+            Site.Sql("INSERT INTO proce_news (taskid, workid, emplid, sprid) VALUES (25, @cust, 2, 1)", new { cust });
+            var r = Site.Json(Site.Make<HaoDunController>().DoubleCall("新增客源", "{\"EmplID\":1,\"data\":\"" + Site.City + "\"}", cust.ToString()));
+            Assert.Equal(300, r["code"]);
+            Assert.Equal(0, Convert.ToInt32(Site.Scalar("SELECT count(*) FROM talk_detail WHERE called_num = '13700000014'")));
+        }
+
+        [Fact]
+        public void DoubleCallReportsACallThatWasNotPlaced()
+        {
+            int cust = NewCustomer("13700000015");
+            Site.Sql("INSERT INTO proce_news (taskid, workid, emplid, sprid) VALUES (25, @cust, 2, 1)", new { cust });
+            // a call provider that refuses the call (a code other than 0); then none (nothing listens on port 1)
+            var provider = new HttpListener();
+            provider.Prefixes.Add("http://127.0.0.1:8091/");
+            provider.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    var c = provider.GetContext();
+                    byte[] b = Encoding.UTF8.GetBytes("{\"code\":1001,\"msg\":\"余额不足\"}");
+                    c.Response.OutputStream.Write(b, 0, b.Length);
+                    c.Response.Close();
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            string url = GJL.APP.Compoent.CommonTool.callhaodunurl;
+            try
+            {
+                foreach (string u in new[] { "http://127.0.0.1:8091/haodun/call", "http://127.0.0.1:1/haodun/call" })
+                {
+                    GJL.APP.Compoent.CommonTool.callhaodunurl = u;
+                    Assert.Equal(300, Site.Json(Site.Make<HaoDunController>().DoubleCall("新增客源", EmployeeJson(), cust.ToString()))["code"]);
+                }
+            }
+            finally
+            {
+                GJL.APP.Compoent.CommonTool.callhaodunurl = url;
+                provider.Close();
+            }
         }
 
         [Fact]
