@@ -222,7 +222,7 @@ namespace EvneTix.Controllers
                     if (string.IsNullOrEmpty(modelCD.Birth))
                         modelCD.Birth = "0";
                     else
-                        modelCD.Birth = "" + (DateTime.Now.Year - Convert.ToDateTime(modelCD.Birth).Year);
+                        modelCD.Birth = "" + ((int.Parse(DateTime.Now.ToString("yyyyMMdd")) - int.Parse(Convert.ToDateTime(modelCD.Birth).ToString("yyyyMMdd"))) / 10000);
                     //获取跟进记录
                     ApiModel.CusGJModel cusgjModel;
                     foreach (var cusinfo in customerGJList)

@@ -16,7 +16,7 @@ namespace EvneTix.Tests
         static int Customer(string name, string custtype = "私客", int emplid = 1, string phone = "")
         {
             return (int)Site.Scalar(@"INSERT INTO customer (custname, phone, emplid, deptid, custtype, dealtype, fang, price, area, floor, birth)
-                VALUES (@name, @phone, @emplid, 2, @custtype, '求购', 3, 1200000, 90, 8, '1990-05-01') RETURNING custid", new { name, phone, emplid, custtype });
+                VALUES (@name, @phone, @emplid, 2, @custtype, '求购', 3, 1200000, 90, 8, '1990-01-01') RETURNING custid", new { name, phone, emplid, custtype });
         }
 
         static string Trainee()
