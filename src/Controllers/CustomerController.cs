@@ -222,7 +222,7 @@ namespace EvneTix.Controllers
                     if (string.IsNullOrEmpty(modelCD.Birth))
                         modelCD.Birth = "0";
                     else
-                        modelCD.Birth = "" + ((int.Parse(DateTime.Now.ToString("yyyyMMdd")) - int.Parse(Convert.ToDateTime(modelCD.Birth).ToString("yyyyMMdd"))) / 10000);
+                        modelCD.Birth = "" + tool.GetAge(modelCD.Birth);
                     //获取跟进记录
                     ApiModel.CusGJModel cusgjModel;
                     foreach (var cusinfo in customerGJList)

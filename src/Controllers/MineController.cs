@@ -255,7 +255,7 @@ namespace EvneTix.Controllers
                     {
                         GsrInfo gIfo = ProcessDAL.getSpInfo(procenewsid, 0, taskname, pagekind, emp.data);
                         gIfo = PlatformApi.ConvertNullToEmpty<GsrInfo>(gIfo);
-                        gIfo.Birth = gIfo.Birth.Length > 0 ? ((int.Parse(DateTime.Now.ToString("yyyyMMdd")) - int.Parse(Convert.ToDateTime(gIfo.Birth).ToString("yyyyMMdd"))) / 10000).ToString() : "0";
+                        gIfo.Birth = gIfo.Birth.Length > 0 ? tool.GetAge(gIfo.Birth).ToString() : "0";
                         gIfo.telhide = System.Configuration.ConfigurationManager.AppSettings["telhide"].ToString();
                         return Json(PlatformApi.getReturnData(code, gIfo, ""));
                     }
@@ -503,7 +503,7 @@ namespace EvneTix.Controllers
                 if (!string.IsNullOrEmpty(mcd.CustomerName))
                 {
 
-                        mcd.Birth = string.IsNullOrEmpty(mcd.Birth) ? "0" : ((int.Parse(DateTime.Now.ToString("yyyyMMdd")) - int.Parse(Convert.ToDateTime(mcd.Birth).ToString("yyyyMMdd"))) / 10000).ToString();
+                        mcd.Birth = string.IsNullOrEmpty(mcd.Birth) ? "0" : tool.GetAge(mcd.Birth).ToString();
                     foreach (var item in cgm)
                     {
                         CusGJModel cm = new CusGJModel();

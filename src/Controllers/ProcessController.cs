@@ -277,9 +277,7 @@ namespace EvneTix.Controllers
                 }
                 else
                 {
-                    DateTime birth = Convert.ToDateTime(model.Birth);
-                    int age = System.DateTime.Now.Year - birth.Year;
-                    model.Birth = (birth.AddYears(age) > System.DateTime.Now ? age - 1 : age).ToString();
+                    model.Birth = GJL.APP.Compoent.tool.GetAge(model.Birth).ToString();
                 }
 
                 ViewBag.model = model;

@@ -33,6 +33,14 @@ namespace GJL.APP.Compoent
             return i;
         }
 
+        /// <summary>按生日算的周岁：今年生日未到时少一岁</summary>
+        public static int GetAge(string birth)
+        {
+            DateTime b = Convert.ToDateTime(birth);
+            int age = DateTime.Now.Year - b.Year;
+            return b.AddYears(age) > DateTime.Now ? age - 1 : age;
+        }
+
         /// <summary>本月 1 号</summary>
         public static DateTime getLastMonthDay()
         {
