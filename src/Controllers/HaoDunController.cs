@@ -483,7 +483,7 @@ namespace EvneTix.Controllers
                                 if (taskid == 25)
                                 {
 
-                                    if (HaoDunDAL.checkxz(cusid, emp.data) > 1)
+                                    if (HaoDunDAL.checkxz(Convert.ToInt32(workid), emp.data) > 1)
                                     {
                                         status = 0;
                                     }

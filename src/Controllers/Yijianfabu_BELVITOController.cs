@@ -115,17 +115,20 @@ namespace EvneTix.Controllers
                 requestWriter.Dispose();
             }
 
-            HttpWebResponse webResponse = (HttpWebResponse)request.GetResponse();
-            string ContentEncoding = webResponse.ContentEncoding;
-            if (ContentEncoding == null || ContentEncoding.Length < 1)
+            string responseText;
+            using (HttpWebResponse webResponse = (HttpWebResponse)request.GetResponse())
             {
-                ContentEncoding = "UTF-8";
+                string ContentEncoding = webResponse.ContentEncoding;
+                if (ContentEncoding == null || ContentEncoding.Length < 1)
+                {
+                    ContentEncoding = "UTF-8";
+                }
+
+                using (StreamReader reader = new StreamReader(webResponse.GetResponseStream(), Encoding.GetEncoding(ContentEncoding)))
+                {
+                    responseText = reader.ReadToEnd();
+                }
             }
-
-            StreamReader reader = new StreamReader(webResponse.GetResponseStream(), Encoding.GetEncoding(ContentEncoding));
-
-            string responseText = reader.ReadToEnd();
-            webResponse.Close();
 
             JObject ja = JObject.Parse(responseText);
             Response.Write(System.Convert.ToString(ja.SelectToken("message.mmmm")));
@@ -240,17 +243,20 @@ namespace EvneTix.Controllers
                 requestWriter.Dispose();
             }
 
-            HttpWebResponse webResponse = (HttpWebResponse)request.GetResponse();
-            string ContentEncoding = webResponse.ContentEncoding;
-            if (ContentEncoding == null || ContentEncoding.Length < 1)
+            string responseText;
+            using (HttpWebResponse webResponse = (HttpWebResponse)request.GetResponse())
             {
-                ContentEncoding = "UTF-8";
+                string ContentEncoding = webResponse.ContentEncoding;
+                if (ContentEncoding == null || ContentEncoding.Length < 1)
+                {
+                    ContentEncoding = "UTF-8";
+                }
+
+                using (StreamReader reader = new StreamReader(webResponse.GetResponseStream(), Encoding.GetEncoding(ContentEncoding)))
+                {
+                    responseText = reader.ReadToEnd();
+                }
             }
-
-            StreamReader reader = new StreamReader(webResponse.GetResponseStream(), Encoding.GetEncoding(ContentEncoding));
-
-            string responseText = reader.ReadToEnd();
-            webResponse.Close();
 
             JObject ja = JObject.Parse(responseText);
             Response.Write(System.Convert.ToString(ja.SelectToken("message.mmmm")));

@@ -122,6 +122,11 @@ namespace EvneTix.Tests
             Site.Sql("INSERT INTO talk_detail (callid, called_num, emplid, talk_time) VALUES ('t-1', '13700000013', 1, 30)");
             Assert.Equal(0, ((Dictionary<string, object>)Check("新增客源", cust, token)["data"])["data"]);
             Assert.Equal(0, ((Dictionary<string, object>)Check("客源销售", gj, token)["data"])["data"]);
+
+            // a new customer already followed up twice needs no call
+            int followed = NewCustomer("13700000016");
+            Site.Sql("INSERT INTO genjin (kind, objid, emplid) VALUES ('客源', @followed, 1), ('客源', @followed, 1)", new { followed });
+            Assert.Equal(0, ((Dictionary<string, object>)Check("新增客源", followed, token)["data"])["data"]);
         }
 
         [Fact]
