@@ -420,10 +420,7 @@ namespace EvneTix.Controllers
                     string result = "emplname:" + employee.EmplName + ",phone:" + employee.Phone + ",checkphone:" + employee.CompanyTel;
                     Thread obj2 = new Thread(new ParameterizedThreadStart(SettingController.sendSMS));
                     obj2.Start(new string[] { result, smslistphone, "SMS_136866938" });
-                }
 
-                if (string.IsNullOrEmpty(errorMsg))
-                {
                     return Json(PlatformApi.getReturnDataInfo(200, "操作成功", ""));
                 }
                 else
