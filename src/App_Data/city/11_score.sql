@@ -1,4 +1,4 @@
--- 15：我的业绩、完善房客源、个人中心（收藏、关联、看电话、工作总结、首勘）
+-- 我的业绩、完善房客源、个人中心（收藏、关联、看电话、工作总结、首勘）
 
 -- 房源详情用到的字段
 ALTER TABLE house ADD COLUMN IF NOT EXISTS houseno     varchar(50) NOT NULL DEFAULT '';
@@ -26,14 +26,11 @@ ALTER TABLE customer ADD COLUMN IF NOT EXISTS lastname  varchar(50) NOT NULL DEF
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS cclass    varchar(20) NOT NULL DEFAULT '';  -- 二手房、新房……
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS source    varchar(20) NOT NULL DEFAULT '';  -- 开发……
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS isnewinto int NOT NULL DEFAULT 0;
-ALTER TABLE customer ADD COLUMN IF NOT EXISTS price     varchar(50) NOT NULL DEFAULT '';
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS fangflat  varchar(50) NOT NULL DEFAULT '';
-ALTER TABLE customer ADD COLUMN IF NOT EXISTS dealtype  varchar(20) NOT NULL DEFAULT '求购';
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS custz     varchar(200) NOT NULL DEFAULT ''; -- 特征
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS xqtype    varchar(50) NOT NULL DEFAULT '';  -- 需求类型
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS xqarea    varchar(100) NOT NULL DEFAULT ''; -- 需求区域
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS housezx   varchar(20) NOT NULL DEFAULT '';
-ALTER TABLE customer ADD COLUMN IF NOT EXISTS area      varchar(50) NOT NULL DEFAULT '';
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS age       int NOT NULL DEFAULT 0;
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS sex       varchar(10) NOT NULL DEFAULT '';
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS jobs      varchar(50) NOT NULL DEFAULT '';
@@ -87,7 +84,7 @@ CREATE TABLE xingshi (
     name varchar(10) PRIMARY KEY
 );
 
--- 参数（表在 08_mine.sql）：kind 分组，pname/pvalue（工作总结、新增客源、公司参数……）
+-- 参数（表在 04_mine.sql）：kind 分组，pname/pvalue（工作总结、新增客源、公司参数……）
 INSERT INTO companyinfo (name, value) VALUES ('首勘认证', '1'), ('隐号启用', '0'), ('每日查看电话上限', '30'), ('业主每日通话人数', '5')
     ON CONFLICT (name) DO NOTHING;
 INSERT INTO parameter (kind, pname, pvalue) VALUES ('公司参数', '首勘倒计时', '24'), ('新增客源', '客户来源', '开发'), ('新增客源', '客户类别', '二手房');

@@ -1,4 +1,4 @@
--- 券证、合同、巡店、跟进任务（预约表在 07_calls_books_videos.sql）
+-- 券证、合同、巡店、跟进任务（预约表在 03_calls_books_videos.sql）
 CREATE TABLE quanzheng (
     id             serial PRIMARY KEY,
     emplid         int NOT NULL,

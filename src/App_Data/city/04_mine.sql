@@ -1,4 +1,4 @@
--- 08：我的、审批流程、请假、外出报备、出款、工作总结
+-- 我的、审批流程、请假、外出报备、出款、工作总结
 -- 几个模块共用的表用 IF NOT EXISTS
 CREATE TABLE emplpower (
     emplid int NOT NULL,
@@ -14,12 +14,7 @@ CREATE TABLE parameter (
     pvalue varchar(500) NOT NULL DEFAULT '',
     sort   int NOT NULL DEFAULT 0
 );
-ALTER TABLE customer ADD COLUMN IF NOT EXISTS birth varchar(20) NOT NULL DEFAULT '';
--- 跟进：类型、方式、带看房源、审批
-ALTER TABLE genjin ADD COLUMN IF NOT EXISTS gjid int NOT NULL DEFAULT 0;
-ALTER TABLE genjin ADD COLUMN IF NOT EXISTS gjtype varchar(50) NOT NULL DEFAULT '';
-ALTER TABLE genjin ADD COLUMN IF NOT EXISTS mode varchar(20) NOT NULL DEFAULT '';
-ALTER TABLE genjin ADD COLUMN IF NOT EXISTS autoid int NOT NULL DEFAULT 0;
+-- 跟进：审批
 ALTER TABLE genjin ADD COLUMN IF NOT EXISTS spstatu varchar(20) NOT NULL DEFAULT '';
 ALTER TABLE genjin ADD COLUMN IF NOT EXISTS spyj varchar(500) NOT NULL DEFAULT '';
 ALTER TABLE genjin ADD COLUMN IF NOT EXISTS spemplid int NOT NULL DEFAULT 0;

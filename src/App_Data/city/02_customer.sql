@@ -1,4 +1,4 @@
--- 客源与聚焦房源（issue 6）
+-- 客源与聚焦房源
 -- 客户：生日、私客/公客、需求
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS birth date;
 ALTER TABLE customer ADD COLUMN IF NOT EXISTS custtype varchar(20) NOT NULL DEFAULT '私客';
