@@ -29,7 +29,7 @@ namespace EvneTix.Controllers
         {
             string token = this.Request["token"];
             GJL.APP.Domain.Employee model = CommonDAL.getToken(Convert.ToInt32(this.Request["emplid"]), token);
-            PlatformApi.storeLoginInfo<GJL.APP.Domain.Employee>(2, model, this.Response, base.Session,"apiInfo");
+            PlatformApi.storeLoginInfo<GJL.APP.Domain.Employee>((int)PlatformApi.PlantFormType.手机版, model, this.Response, base.Session,"apiInfo");
 
             ViewBag.mbinfo = HBDAL.GetMbInfo(model.data);
 

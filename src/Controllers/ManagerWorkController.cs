@@ -42,7 +42,7 @@ namespace EvneTix.Controllers
             }
             if (!string.IsNullOrEmpty(emplid) && !string.IsNullOrEmpty(data))
             {
-                PlatformApi.storeLoginInfo<Employee>(2, emp, Response, Session, "apiInfo");
+                PlatformApi.storeLoginInfo<Employee>((int)PlatformApi.PlantFormType.手机版, emp, Response, Session, "apiInfo");
             }
 
             int sumPages;

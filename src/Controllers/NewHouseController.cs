@@ -114,7 +114,7 @@ namespace EvneTix.Controllers
 
                     #endregion
                 }
-                if (step == 2 || step == 3)
+                if (step == (int)ReportListType.toSee || step == (int)ReportListType.toSubscribe)
                 {
                     foreach (var i in returnList)
                     {
@@ -176,7 +176,7 @@ namespace EvneTix.Controllers
                     list = NewHouseDAL.getManagerReportList(step, emp.EmplID, emp.data, beginDate, endDate, key);
                 }
 
-                if (step == 2 || step == 3)
+                if (step == (int)ReportListType.toSee || step == (int)ReportListType.toSubscribe)
                 {
                     foreach (var i in list)
                     {
@@ -243,7 +243,7 @@ namespace EvneTix.Controllers
                 {
                     //获得极光推送的消息
                     string pushMessage = NewHouseDAL.getJJRPushInfo(buildName, cusName, ((StepName)tmpStepName).ToString());
-                    if (button == 4)
+                    if (button == (int)StepName.dispute)
                     {
                         //当点击争议按钮时需要判断争议内容是否为空
                         if (string.IsNullOrEmpty(data))
@@ -280,7 +280,7 @@ namespace EvneTix.Controllers
                             }
                         }
                     }
-                    if (step == 4 && resultCode == 0)
+                    if (step == (int)StepName.dispute && resultCode == 0)
                     {
                         string[] tmpArray = emplId.Split(',');
                         foreach (string t in tmpArray)
@@ -404,7 +404,7 @@ namespace EvneTix.Controllers
                     try
                     {
                         Employee emp = PlatformApi.getLoginInfo<Employee>(Request, Session, "apiInfo");
-                        PlatformApi.storeLoginInfo(2, emp, Response, Session, "apiInfo");
+                        PlatformApi.storeLoginInfo((int)PlatformApi.PlantFormType.手机版, emp, Response, Session, "apiInfo");
                         //图片只能存到登录时的图片目录下（没有登录信息时 LocalPath 为空，抛出异常）
                         if (!Path.GetFullPath(localAdd).StartsWith(Path.GetFullPath(emp.LocalPath).TrimEnd('/') + "/"))
                         {

@@ -39,7 +39,7 @@ namespace EvneTix.Controllers
             {
                 if(!String.IsNullOrEmpty(emplid) || !String.IsNullOrEmpty(data))
                 {
-                    PlatformApi.storeLoginInfo<Employee>(2, em, Response, Session, "apiInfo");
+                    PlatformApi.storeLoginInfo<Employee>((int)PlatformApi.PlantFormType.手机版, em, Response, Session, "apiInfo");
                 }
                 string msg = "";
                 string maxpage = "";

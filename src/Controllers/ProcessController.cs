@@ -91,7 +91,7 @@ namespace EvneTix.Controllers
                 return Redirect("/error/index?str=" + strStop + "&url=" + Request.Url.AbsolutePath);
             }
 
-            PlatformApi.storeLoginInfo(2, info, Response, Session, "apiInfo");
+            PlatformApi.storeLoginInfo((int)PlatformApi.PlantFormType.手机版, info, Response, Session, "apiInfo");
             int isjl = 0;
             if (!String.IsNullOrEmpty(url))
             {

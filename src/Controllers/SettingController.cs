@@ -410,7 +410,7 @@ namespace EvneTix.Controllers
                     entity.CompanyTel = CommonDAL.getCompanyInfo("400电话", city);
                     entity.Token = GJL.APP.DBUtility.tool.serializerModel(entity);
                 }
-                PlatformApi.storeLoginInfo<Employee>(2, entity, Response, Session, storeName);
+                PlatformApi.storeLoginInfo<Employee>((int)PlatformApi.PlantFormType.手机版, entity, Response, Session, storeName);
                 entity.logintime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             }
             catch (Exception ex)

@@ -42,7 +42,7 @@ namespace EvneTix.Controllers
             }
             if (!string.IsNullOrEmpty(emplid) && !string.IsNullOrEmpty(data))
             {
-                PlatformApi.storeLoginInfo(2, model, Response, Session, "apiInfo");
+                PlatformApi.storeLoginInfo((int)PlatformApi.PlantFormType.手机版, model, Response, Session, "apiInfo");
             }
             int count;
             IList<TeamDOCModel> teamdoc;

@@ -1011,7 +1011,7 @@ namespace EvneTix.Controllers
             {
                 model = GJL.APP.Compoent.CommonDAL.getToken(Convert.ToInt32(eid), token);
             }
-            Microsoft.Net.Helper.PlatformApi.storeLoginInfo<GJL.APP.Domain.Employee>(2, model, Response, Session, "apiInfo");
+            Microsoft.Net.Helper.PlatformApi.storeLoginInfo<GJL.APP.Domain.Employee>((int)Microsoft.Net.Helper.PlatformApi.PlantFormType.手机版, model, Response, Session, "apiInfo");
 
             GJL.APP.Domain.NHReportModel data = GJL.APP.Compoent.XinfangBaobeiDAL.SelectReportInfo(Convert.ToInt32(bbid), model.data);
             ViewBag.bbid = bbid;
@@ -1092,7 +1092,7 @@ namespace EvneTix.Controllers
             {
                 model = GJL.APP.Compoent.CommonDAL.getToken(Convert.ToInt32(eid), token);
             }
-            Microsoft.Net.Helper.PlatformApi.storeLoginInfo<GJL.APP.Domain.Employee>(2, model, Response, Session, "apiInfo");
+            Microsoft.Net.Helper.PlatformApi.storeLoginInfo<GJL.APP.Domain.Employee>((int)Microsoft.Net.Helper.PlatformApi.PlantFormType.手机版, model, Response, Session, "apiInfo");
 
             GJL.APP.Domain.NHReportModel data = GJL.APP.Compoent.XinfangBaobeiDAL.SelectReportInfo(Convert.ToInt32(bbid), model.data);
             ViewBag.bbid = bbid;
@@ -1205,7 +1205,7 @@ namespace EvneTix.Controllers
         public ActionResult GetUpdItem(string bbid, string type, string item)
         {
             GJL.APP.Domain.Employee model = Microsoft.Net.Helper.PlatformApi.getLoginInfo<GJL.APP.Domain.Employee>(Request, Session, "apiInfo");
-            Microsoft.Net.Helper.PlatformApi.storeLoginInfo<GJL.APP.Domain.Employee>(2, model, Response, Session, "apiInfo");
+            Microsoft.Net.Helper.PlatformApi.storeLoginInfo<GJL.APP.Domain.Employee>((int)Microsoft.Net.Helper.PlatformApi.PlantFormType.手机版, model, Response, Session, "apiInfo");
 
             string data = GJL.APP.Compoent.XinfangBaobeiDAL.GetUpdItem(bbid, item, type, model.data);
             return Json(data, JsonRequestBehavior.AllowGet);
@@ -1220,7 +1220,7 @@ namespace EvneTix.Controllers
             string otype = Request["te"];
 
             GJL.APP.Domain.Employee model = Microsoft.Net.Helper.PlatformApi.getLoginInfo<GJL.APP.Domain.Employee>(Request, Session, "apiInfo");
-            Microsoft.Net.Helper.PlatformApi.storeLoginInfo<GJL.APP.Domain.Employee>(2, model, Response, Session, "apiInfo");
+            Microsoft.Net.Helper.PlatformApi.storeLoginInfo<GJL.APP.Domain.Employee>((int)Microsoft.Net.Helper.PlatformApi.PlantFormType.手机版, model, Response, Session, "apiInfo");
 
             GJL.APP.Compoent.XinfangBaobeiDAL.UpdXinfangItem(bbid, ntype, nvalue, model.EmplID.ToString(), otype, model.data, ref errmsg);
             return Json(errmsg, JsonRequestBehavior.AllowGet);
