@@ -478,7 +478,7 @@ namespace EvneTix.Controllers
                 ViewBag.dz_empList = dz_empList;
                 ViewBag.dz_depList = dz_depList;
 
-                string[] roleList = "总监|战区总监|大区经理|区域经理|店长".Split('|').ToArray();
+                string[] roleList = "总监|战区总监|大区经理|区域经理|店长".Split('|');
                 if (id == 2 && !roleList.Contains(employee.DutyName))
                     kind = -8;
                 else

@@ -74,7 +74,7 @@ namespace EvneTix.Controllers
                 }
                 foreach (var i in list)
                 {
-                    i.EmplID = i.EmplID.Split(',')[0].ToString();
+                    i.EmplID = i.EmplID.Split(',')[0];
                 }
                 for (int i = 0; i < list.Count; i++)
                 {
@@ -259,7 +259,7 @@ namespace EvneTix.Controllers
                     if (resultCode == 0)
                     {
                         //更新基础报备表和基础报备历史表
-                        int index = NewHouseDAL.updateClickInfo((int)tmpStepName, step, reportId, pushMessage, emplId,
+                        int index = NewHouseDAL.updateClickInfo(tmpStepName, step, reportId, pushMessage, emplId,
                             deptId, message, emp.EmplID.ToString(), emp.EmplName, data, emp.data,addr);
                         if (index <= 0)
                         {
@@ -269,7 +269,7 @@ namespace EvneTix.Controllers
                         else
                         {
                             //发送极光推送信息
-                            if ((int)step <= 14)
+                            if (step <= 14)
                             {
                                 //除了点击无效按钮的所有按钮发送极光推送
                                 string[] tmpArray = emplId.Split(',');
@@ -349,7 +349,7 @@ namespace EvneTix.Controllers
                     if (resultCode == 0)
                     {
                         //更新基础报备表和基础报备历史表
-                        int index = NewHouseDAL.updateClickInfo((int)tmpStepName, fstep, reportId, pushMessage, para.EmplId,
+                        int index = NewHouseDAL.updateClickInfo(tmpStepName, fstep, reportId, pushMessage, para.EmplId,
                             para.DeptId, message, loginEmplId.ToString(), loginEmplName, string.Empty, data,string.Empty);
                         if (index <= 0)
                         {

@@ -81,7 +81,7 @@ namespace EvneTix.Controllers
                             {
                                 if (item.Split('-')[0] == type)
                                 {
-                                    typeid = item.ToString().Split('-')[1];
+                                    typeid = item.Split('-')[1];
                                     break;
                                 }
                             }
