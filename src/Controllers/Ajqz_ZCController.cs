@@ -309,7 +309,6 @@ namespace EvneTix.Controllers
                 }
                 catch (Exception)
                 {
-                    list = new List<BankAndCompModel>();
                     var data = new { bank, comp };
                     return Json(PlatformApi.getReturnDataInfo(100, "参数有误", data));
                 }
@@ -599,8 +598,7 @@ namespace EvneTix.Controllers
                 }
                 try
                 {
-                    int deptid = databean.EmplID;
-                    list = Ajqz_ZCCDAL.AllPrice(deptid.ToString(), databean.data, lpmc, minpic, maxpic, nowpage, ordertime, orderprice);
+                    list = Ajqz_ZCCDAL.AllPrice(databean.EmplID.ToString(), databean.data, lpmc, minpic, maxpic, nowpage, ordertime, orderprice);
                     for (int i = 0; i < list.Count; i++)
                     {
                         if (list[i].Mj==null)
@@ -1064,8 +1062,6 @@ namespace EvneTix.Controllers
                 }
                 catch (Exception)
                 {
-                    list = new List<BankAndCompModel>();
-                    var data1 = new { list, comp };
                     return Json(PlatformApi.getReturnDataInfo(100, "参数有误", comp));
                 }
                 if (list.Count > 0)
@@ -1085,7 +1081,6 @@ namespace EvneTix.Controllers
                 }
                 else
                 {
-                    var data = new { list, comp };
                     return Json(PlatformApi.getReturnDataInfo(100, "没有数据", comp));
                 }
 

@@ -48,7 +48,6 @@ namespace EvneTix.Controllers
             {
                 //到访区域
                 CommonDAL.GetAreaInfo(0, em.data, out arealist, out metrolist);
-                areaResult result = new areaResult();
                 List<Group> areaList = new List<Group>();
                 List<ChildList> groupList = new List<ChildList>();
                 Group group = new Group();
@@ -175,7 +174,6 @@ namespace EvneTix.Controllers
             {
                 //到访区域
                 CommonDAL.GetAreaInfo(1, em.data, out arealist, out metrolist);
-                areaResult result = new areaResult();
                 List<Group> areaList = new List<Group>();
                 List<ChildList> groupList = new List<ChildList>();
                 Group group = new Group();

@@ -433,7 +433,6 @@ namespace EvneTix.Controllers
             IList<DyStatisticalModel> dyStatistical;
             string lastTime1;
             CommonDAL.getStatisticalList(employee.EmplID, out qyList, out kindFlag, out ydencourageList, out ndencourageList, 2, lastTime, out dyStatistical, out lastTime1, employee.data);
-            System.Web.Script.Serialization.JavaScriptSerializer jss = new System.Web.Script.Serialization.JavaScriptSerializer();
             return Json(new { msg = dyStatistical, lastTime = lastTime1 });
         }
         #endregion

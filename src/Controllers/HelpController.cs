@@ -177,7 +177,6 @@ namespace EvneTix.Controllers
             catch (Exception ex)
             {
 
-               new List<GJL.APP.Domain.EmployeePwd>();
             }
             return Json(CommonDAL.GetForGetPwdSel(emplacco,txt), JsonRequestBehavior.AllowGet);
                 
@@ -195,7 +194,6 @@ namespace EvneTix.Controllers
             catch (Exception ex)
             {
 
-                new List<GJL.APP.Domain.EmployeePwd>();
             }
             return Json(CommonDAL.GetForGetPwd(emplacco, idcard, txt), JsonRequestBehavior.AllowGet);
         }
@@ -238,7 +236,6 @@ namespace EvneTix.Controllers
             catch (Exception ex)
             {
 
-                new List<GJL.APP.Domain.PhoneInfo>();
             }
             return Json(XundianDAL.GetPhoneInfo(Calling_Display, cy), JsonRequestBehavior.AllowGet);
         }

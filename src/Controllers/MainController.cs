@@ -242,15 +242,13 @@ namespace EvneTix.Controllers
                 main.Show.MainFaceImage = SettingController.mainFaceImage;
 
                 //消息通知
-                int teamderpt = emp.EmplID;
-                var refer = NoticeDAL.getcurrentnotice(teamderpt.ToString(),emp.data);
+                var refer = NoticeDAL.getcurrentnotice(emp.EmplID.ToString(),emp.data);
                 main.Notice.NoticeUrl = refer.Url == null ? "" : refer.Url.ToString();
                 main.Notice.ID = refer.ID;
             }
             if (status == 0 && System.Configuration.ConfigurationManager.AppSettings["kaoqing"] == "0")
             {
-                int kaoqin = emp.EmplID;
-                string iskaoqin = CommonDAL.Iskaoqin(kaoqin + "", emp.data);
+                string iskaoqin = CommonDAL.Iskaoqin(emp.EmplID + "", emp.data);
                 if (DateTime.Now.ToString("yyyy-MM-dd") == "2019-02-01" || DateTime.Now.ToString("yyyy-MM-dd") == "2019-02-02")
                 {
                     iskaoqin = "1";

@@ -97,8 +97,7 @@ namespace EvneTix.Controllers
             {
                 rst = list;
             }
-            var rst2 = new { data = rst, sumPages = sumPage };
-            return Json(rst2, JsonRequestBehavior.AllowGet);
+            return Json(new { data = rst, sumPages = sumPage }, JsonRequestBehavior.AllowGet);
         }
 
     }

@@ -790,7 +790,6 @@ namespace EvneTix.Controllers
                 code = -3;
             }
 
-            string leaveid = string.Empty;
             #endregion
             if (code == 0)
             {

@@ -54,10 +54,7 @@ namespace EvneTix.Controllers
                 {
                     int x = 0;
                   
-                    // Despite its name, CompanyId holds emp.EmplID, and it is passed to the DAL as
-                    // a string.
-                    int CompanyId = emp.EmplID;
-                    ms = MopanDAL.MPproc_Faqi(CompanyId.ToString(), emp.data, cyids, bmid);
+                    ms = MopanDAL.MPproc_Faqi(emp.EmplID.ToString(), emp.data, cyids, bmid);
 
                     // An empty list from the DAL skips this check and is answered by the "操作失败"
                     // branch further down.
@@ -149,8 +146,7 @@ namespace EvneTix.Controllers
                     // The incoming dijia value is always overwritten with bj, so both DAL
                     // arguments carry the same value.
                     dijia = bj;
-                    int CompanyId = emp.EmplID;
-                    ms = MopanDAL.MPproc_Mpjilu(CompanyId.ToString(), emp.data, mpid, lp, hx, dz, dy, fh, jm, tn, bj, dijia);
+                    ms = MopanDAL.MPproc_Mpjilu(emp.EmplID.ToString(), emp.data, mpid, lp, hx, dz, dy, fh, jm, tn, bj, dijia);
                 }
                 catch (Exception)
                 {
@@ -224,8 +220,7 @@ namespace EvneTix.Controllers
                 try
                 {
 
-                    int CompanyId = emp.EmplID;
-                    ms = MopanDAL.MPproc_ListB(CompanyId.ToString(), emp.data, mpid);
+                    ms = MopanDAL.MPproc_ListB(emp.EmplID.ToString(), emp.data, mpid);
                 }
                 catch (Exception)
                 {
@@ -287,8 +282,7 @@ namespace EvneTix.Controllers
                 try
                 {
 
-                    int CompanyId = emp.EmplID;
-                    ms = MopanDAL.MPproc_DelListB(CompanyId.ToString(), emp.data, mpid, jiluid);
+                    ms = MopanDAL.MPproc_DelListB(emp.EmplID.ToString(), emp.data, mpid, jiluid);
                 }
                 catch (Exception)
                 {
@@ -353,9 +347,8 @@ namespace EvneTix.Controllers
                 IList<ApiModel.MP_AllYGModel> ms = null;
                 try
                 {
-                    int CompanyId = emp.EmplID;
                 
-                    ms = MopanDAL.MP_AllYG(CompanyId.ToString(), emp.data);
+                    ms = MopanDAL.MP_AllYG(emp.EmplID.ToString(), emp.data);
                     
                 }
                 catch (Exception)
@@ -418,8 +411,7 @@ namespace EvneTix.Controllers
                 try
                 {
 
-                    int CompanyId = emp.EmplID;
-                    ms = MopanDAL.MPproc_ListA(CompanyId.ToString(), emp.data, ygid);
+                    ms = MopanDAL.MPproc_ListA(emp.EmplID.ToString(), emp.data, ygid);
                 }
                 catch (Exception)
                 {
@@ -477,8 +469,7 @@ namespace EvneTix.Controllers
                 try
                 {
                    
-                    int CompanyId = emp.EmplID;
-                    ms = MopanDAL.MP_CloseMP(CompanyId.ToString(), emp.data,mpid);
+                    ms = MopanDAL.MP_CloseMP(emp.EmplID.ToString(), emp.data,mpid);
                 }
                 catch (Exception)
                 {
@@ -539,8 +530,7 @@ namespace EvneTix.Controllers
                 IList<ApiModel.MPproc_QuanxianModel2> ms = null;
                 try
                 {
-                    int CompanyId = emp.EmplID;
-                    ms = MopanDAL.MPproc_Quanxian2(CompanyId.ToString(), emp.data);
+                    ms = MopanDAL.MPproc_Quanxian2(emp.EmplID.ToString(), emp.data);
                 }
                 catch (Exception)
                 {
@@ -599,8 +589,7 @@ namespace EvneTix.Controllers
                 int ms = 0;
                 try
                 {
-                    int CompanyId = emp.EmplID;
-                    ms = MopanDAL.MP_Ygtj(CompanyId.ToString(), emp.data,mpid);
+                    ms = MopanDAL.MP_Ygtj(emp.EmplID.ToString(), emp.data,mpid);
                 }
                 catch (Exception)
                 {
@@ -716,8 +705,6 @@ namespace EvneTix.Controllers
                 {
 
                     
-                    // This is the only call that inlines EmplID instead of using a local variable,
-                    // but the value passed is the same.
                     ms = MopanDAL.MP_Count(emp.EmplID.ToString(), emp.data, mpid);
                 }
                 catch (Exception)

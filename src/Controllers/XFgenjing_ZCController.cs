@@ -49,8 +49,7 @@ namespace EvneTix.Controllers
                 }
                 catch (Exception)
                 {
-                    List<HouseListModel> BB = new List<HouseListModel>();
-                    return this.Json(PlatformApi.getReturnDataInfo(-1, "参数错误", BB));
+                    return this.Json(PlatformApi.getReturnDataInfo(-1, "参数错误", new List<HouseListModel>()));
                 }
 
                 if (result.Count > 0)

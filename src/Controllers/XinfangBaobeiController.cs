@@ -54,18 +54,6 @@ namespace EvneTix.Controllers
                         custel1 = string.IsNullOrEmpty(custel1) ? "" : custel1.Replace("+86", "").Replace("-", "").Replace(" ", "");
                         custel2 = string.IsNullOrEmpty(custel2) ? "" : custel2.Replace("+86", "").Replace("-", "").Replace(" ", "");
                         custel3 = string.IsNullOrEmpty(custel3) ? "" : custel3.Replace("+86", "").Replace("-", "").Replace(" ", "");
-                        ApiModel.JJRReportList query = new ApiModel.JJRReportList();
-                        query.CusName1 = cusname1;
-                        query.CusTel1 = custel1;
-                        query.CusName2 = cusname2;
-                        query.CusTel2 = custel2;
-                        query.CusName3 = cusname3;
-                        query.CusTel3 = custel3;
-                        query.EmplName = "";
-                        query.Phone = "";
-                        query.BuildName = buildid;
-                        query.CreateTime = System.DateTime.Now.ToString("yyyy-MM-dd");
-                        query.ReportID = 0;
 
                         data = GJL.APP.Compoent.XinfangBaobeiDAL.AddBaobei(m.CompanyShortName, buildid, buildname, cusname1, custel1, cusname2, custel2, cusname3, custel3, empldids, m.DeptID.ToString(), m.data, m.EmplName, emplnames, m.DeptName, Controllers.SettingController.isTest, ref token, m.Phone, areaname, zcid, arrivetime, wylx,m.EmplID,carId);
 
@@ -973,8 +961,7 @@ namespace EvneTix.Controllers
                 System.Collections.Generic.IList<ApiModel.Baobeilishi> data = null;
                 try
                 {
-                    int emplid = m.EmplID;
-                    data = GJL.APP.Compoent.XinfangBaobeiDAL.Baobeilishi(emplid.ToString(), type, m.data, query);
+                    data = GJL.APP.Compoent.XinfangBaobeiDAL.Baobeilishi(m.EmplID.ToString(), type, m.data, query);
                     return Json(Microsoft.Net.Helper.PlatformApi.getReturnDataInfo(200, "操作成功！", data));
                 }
                 catch (System.Exception ex)

@@ -18,11 +18,6 @@ namespace GJL.APP.Domain
         public string StoName { get; set; }
     }
 
-    /// <summary>区域筛选的返回</summary>
-    public class areaResult
-    {
-    }
-
     /// <summary>筛选的一组（区域或地铁）</summary>
     public class Group
     {
