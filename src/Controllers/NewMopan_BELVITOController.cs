@@ -188,14 +188,14 @@ namespace EvneTix.Controllers
         /// </summary>
         /// <param name="mpid">墨盘ID</param>
         /// <param name="lp">楼盘原称</param>
-        /// <param name="dz">地址</param>
-        /// <param name="dy">电源</param>
-        /// <param name="fh">户型</param>
-        /// <param name="jm">结帐方式</param>
+        /// <param name="dz">栋座</param>
+        /// <param name="dy">单元</param>
+        /// <param name="fh">房号</param>
+        /// <param name="jm">面积</param>
         /// <param name="tn">销售套餐</param>
-        /// <param name="bj">成交价</param>
+        /// <param name="bj">报价</param>
         /// <param name="dijia">底价(默认为0)</param>
-        /// <param name="hx">最高好县(默认为空)</param>
+        /// <param name="hx">户型(默认为空)</param>
         /// <returns>墨盘记录</returns>
         [HttpPost]
         public ActionResult MP_Mpjilu(string token, string mpid, string lp, string dz, string dy, string fh, string jm, string tn,
@@ -224,43 +224,43 @@ namespace EvneTix.Controllers
 
             if (resultCode == 0)
             {
-                String intt = "0";//"1"表示成功。
+                String result = "0";//"1"表示成功。
                 try
                 {
                     dijia = bj;
-                    intt = MopanDAL_2.MPproc_Mpjilu2(emp.EmplID.ToString(), emp.data, mpid, lp, hx, dz, dy, fh, jm, tn, bj, dijia);
+                    result = MopanDAL_2.MPproc_Mpjilu2(emp.EmplID.ToString(), emp.data, mpid, lp, hx, dz, dy, fh, jm, tn, bj, dijia);
 
                 }
                 catch (Exception ex)
                 {
-                    return Json(PlatformApi.getReturnDataInfo(-1, ex.Message, intt));
+                    return Json(PlatformApi.getReturnDataInfo(-1, ex.Message, result));
                 }
-                if (intt == "-2")
+                if (result == "-2")
                 {
-                    return Json(PlatformApi.getReturnDataInfo(100, "墨盘已经关闭", intt));
+                    return Json(PlatformApi.getReturnDataInfo(100, "墨盘已经关闭", result));
                 }
-                else if (intt == "-1")
+                else if (result == "-1")
                 {
-                    return Json(PlatformApi.getReturnDataInfo(100, "请不要重复提交！", intt));
+                    return Json(PlatformApi.getReturnDataInfo(100, "请不要重复提交！", result));
                 }
-                else if (intt == "-4")
+                else if (result == "-4")
                 {
-                    return Json(PlatformApi.getReturnDataInfo(100, "此房源未非有效房源，不能进行默盘操作！", intt));
+                    return Json(PlatformApi.getReturnDataInfo(100, "此房源未非有效房源，不能进行默盘操作！", result));
                 }
-                else if (intt == "-5")
+                else if (result == "-5")
                 {
-                    return Json(PlatformApi.getReturnDataInfo(100, "墨盘数量已经达到指定的数量！", intt));
+                    return Json(PlatformApi.getReturnDataInfo(100, "墨盘数量已经达到指定的数量！", result));
                 }
-                else if (intt == "-6")
+                else if (result == "-6")
                 {
-                    return Json(PlatformApi.getReturnDataInfo(100, "超出墨盘时间！", intt));
+                    return Json(PlatformApi.getReturnDataInfo(100, "超出墨盘时间！", result));
                 }
-                else if (intt == "1")
+                else if (result == "1")
                 {
-                    return Json(PlatformApi.getReturnDataInfo(200, "操作成功", intt));
+                    return Json(PlatformApi.getReturnDataInfo(200, "操作成功", result));
                 }
                 else
-                    return Json(PlatformApi.getReturnDataInfo(1001, "参数错误", intt));
+                    return Json(PlatformApi.getReturnDataInfo(1001, "参数错误", result));
 
 
             }
