@@ -10,11 +10,9 @@ using System.Web.Profile;
 using System.Web.Security;
 using System.Threading;
 using Aliyun.Acs.Core;
-using Aliyun.Acs.Core.Http;
 using Aliyun.Acs.Core.Profile;
 using Aliyun.Acs.vod.Model.V20170321;
 using System.Transactions;
-using Aliyun.Acs.Core.Auth.Sts;
 using Microsoft.Net.Helper;
 using System.Runtime.Serialization.Json;
 

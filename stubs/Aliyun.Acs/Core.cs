@@ -95,20 +95,3 @@ namespace Aliyun.Acs.Core.Exceptions
             : base(errorCode, errorMessage, requestId) { }
     }
 }
-
-namespace Aliyun.Acs.Core.Http
-{
-    // Only so that ProcessController's `using Aliyun.Acs.Core.Http;` resolves.
-    public enum MethodType { GET, POST, PUT, DELETE }
-}
-
-namespace Aliyun.Acs.Core.Auth.Sts
-{
-    // Only so that ProcessController's `using Aliyun.Acs.Core.Auth.Sts;` resolves.
-    public class BasicSessionCredentials
-    {
-        public string AccessKeyId { get; set; }
-        public string AccessKeySecret { get; set; }
-        public string SecurityToken { get; set; }
-    }
-}
