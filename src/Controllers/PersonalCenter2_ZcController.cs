@@ -44,7 +44,7 @@ namespace EvneTix.Controllers
             if (returncode == 0)
             {
                 IList<ServiceModel> data = ServiceDAL.getServiceList(Convert.ToInt32(empid), Convert.ToInt32(deptid), 2, 1, 20, Convert.ToInt32(nowpage), out recCount,emp.EmplID,emp.data);
-                ab<int, IList<ServiceModel>> m = new ab<int, IList<ServiceModel>>(recCount, data);
+                TotalRows<int, IList<ServiceModel>> m = new TotalRows<int, IList<ServiceModel>>(recCount, data);
                 return Json(PlatformApi.getReturnDataInfo(200, "查询成功", m), JsonRequestBehavior.AllowGet);
             }
             else if (returncode == -1)
@@ -98,7 +98,7 @@ namespace EvneTix.Controllers
             {
                 model = ServiceDAL.getServiceDetail(Convert.ToInt32(fuwuid), kind, out list,emp.data);
             }
-            ac<string, IList<ServiceProcessModel>, ServiceDetailModel> v = new ac<string, IList<ServiceProcessModel>, ServiceDetailModel>(kind, list, model);
+            KindListDetail<string, IList<ServiceProcessModel>, ServiceDetailModel> v = new KindListDetail<string, IList<ServiceProcessModel>, ServiceDetailModel>(kind, list, model);
             return Json(PlatformApi.getReturnData(returncode, v, ""), JsonRequestBehavior.AllowGet);
         }
 
@@ -256,7 +256,7 @@ namespace EvneTix.Controllers
                     {
                         ftp = "/kcpic";
                     }
-                    ad<string, HouseKCDetailModel> m = new ad<string, HouseKCDetailModel>(ftp + "/HouseKC/" + model.HouseKcID + "/1.png", model);
+                    UrlDetail<string, HouseKCDetailModel> m = new UrlDetail<string, HouseKCDetailModel>(ftp + "/HouseKC/" + model.HouseKcID + "/1.png", model);
                     return Json(PlatformApi.getReturnDataInfo(200, "查询成功", m), JsonRequestBehavior.AllowGet);
                 }
                 else

@@ -1,9 +1,9 @@
 namespace Microsoft.Net.Helper
 {
     /// <summary>总数与列表</summary>
-    public class ab<T1, T2>
+    public class TotalRows<T1, T2>
     {
-        public ab(T1 total, T2 rows)
+        public TotalRows(T1 total, T2 rows)
         {
             this.total = total;
             this.rows = rows;
@@ -14,9 +14,9 @@ namespace Microsoft.Net.Helper
     }
 
     /// <summary>类别、列表与详情</summary>
-    public class ac<T1, T2, T3>
+    public class KindListDetail<T1, T2, T3>
     {
-        public ac(T1 kind, T2 list, T3 detail)
+        public KindListDetail(T1 kind, T2 list, T3 detail)
         {
             this.kind = kind;
             this.list = list;
@@ -29,9 +29,9 @@ namespace Microsoft.Net.Helper
     }
 
     /// <summary>图片地址与详情</summary>
-    public class ad<T1, T2>
+    public class UrlDetail<T1, T2>
     {
-        public ad(T1 url, T2 detail)
+        public UrlDetail(T1 url, T2 detail)
         {
             this.url = url;
             this.detail = detail;
