@@ -18,23 +18,23 @@ namespace EvneTix.Controllers
             string city = SysLoginDAL.getDataBase(did, out CNString);
             ViewBag.emplid =emplid;
             ViewBag.city =city;
-            string password = tool.ParasEncrypt(new GJL.APP.Domain.City { database = city, dataSource = "", pwd = "", uid = "" });
-            ViewBag.companyTel = CommonDAL.getCompanyInfo("400电话", password);
+            string dbsource = tool.ParasEncrypt(new GJL.APP.Domain.City { database = city, dataSource = "", pwd = "", uid = "" });
+            ViewBag.companyTel = CommonDAL.getCompanyInfo("400电话", dbsource);
             return View();
         }
 
         public ActionResult AddScore(string cy)
         {
-            string password = tool.ParasEncrypt(new GJL.APP.Domain.City
+            string dbsource = tool.ParasEncrypt(new GJL.APP.Domain.City
             {
                 database = cy,
                 dataSource = "",
                 pwd = "",
                 uid = ""
             });
-            string by = Request["emplid"];
-            string p = Request["score"];
-            string str = AioDAL.AddScore(by, p, password);
+            string emplid = Request["emplid"];
+            string score = Request["score"];
+            string str = AioDAL.AddScore(emplid, score, dbsource);
             return Json(str, JsonRequestBehavior.AllowGet);
         }
         public ActionResult House(string emplid, int did = 2)
@@ -43,23 +43,23 @@ namespace EvneTix.Controllers
             string city = SysLoginDAL.getDataBase(did, out CNString);
             ViewBag.emplid = emplid;
             ViewBag.city = city;
-            string password = tool.ParasEncrypt(new GJL.APP.Domain.City { database = city, dataSource = "", pwd = "", uid = "" });
-            ViewBag.companyTel = CommonDAL.getCompanyInfo("400电话", password);
+            string dbsource = tool.ParasEncrypt(new GJL.APP.Domain.City { database = city, dataSource = "", pwd = "", uid = "" });
+            ViewBag.companyTel = CommonDAL.getCompanyInfo("400电话", dbsource);
             return View();
         }
 
         public ActionResult AddHouseScore(string cy) {
-            string password = tool.ParasEncrypt(new GJL.APP.Domain.City
+            string dbsource = tool.ParasEncrypt(new GJL.APP.Domain.City
             {
                 database = cy,
                 dataSource = "",
                 pwd = "",
                 uid = ""
             });
-            string by = Request["emplid"];
-            string p = Request["score"];
-            string o = Request["memo"];
-            string str = AioDAL.AddHouseScore(by, p, o, password);
+            string emplid = Request["emplid"];
+            string score = Request["score"];
+            string memo = Request["memo"];
+            string str = AioDAL.AddHouseScore(emplid, score, memo, dbsource);
             return Json(str, JsonRequestBehavior.AllowGet);
         }
     }

@@ -66,9 +66,9 @@ namespace EvneTix.Controllers
             List<AfterSaleColorModel> ColorList = new List<AfterSaleColorModel>();
             if (code == 0)
             {
-                IList<AfterSaleBZ> results2;
+                IList<AfterSaleBZ> bzList;
                 IList<FJInfo> fjlist;
-                results = AfterSaleDAL.getAfterSaleDetail(id, out results2, out fjlist, "main", 0, emp.data);
+                results = AfterSaleDAL.getAfterSaleDetail(id, out bzList, out fjlist, "main", 0, emp.data);
                 string FTPstr = emp.Ftp;
                 if (!string.IsNullOrEmpty(emp.Ftp))
                 {
@@ -81,7 +81,7 @@ namespace EvneTix.Controllers
                     model.FjUrl = FTPstr + "/sh/" + id + "/" + info.Xtwjm;
                     FJList.Add(model);
                 }
-                foreach (AfterSaleBZ model in results2)
+                foreach (AfterSaleBZ model in bzList)
                 {
                     AfterSaleColorModel nmodel = new AfterSaleColorModel();
                     nmodel.ProceCode = model.ProceCode;

@@ -257,10 +257,10 @@ namespace EvneTix.Controllers
             {
                 try
                 {
-                    List<AreaModel> List = CommonDAL.GetAreaDistrictList(type, em.data, pid).ToList<AreaModel>();
+                    List<AreaModel> areas = CommonDAL.GetAreaDistrictList(type, em.data, pid).ToList();
                     if (type == 1)
                     {
-                        var list = List.Select(m => new { m.AreaName, m.AreaID }).ToList();
+                        var list = areas.Select(m => new { m.AreaName, m.AreaID }).ToList();
                         ht["code"] = 200;
                         ht["msg"] = "成功";
                         ht["data"] = list;
@@ -268,7 +268,7 @@ namespace EvneTix.Controllers
                     }
                     else
                     {
-                        var list = List.Select(m => new { m.DistrictName, m.DistrictID }).ToList();
+                        var list = areas.Select(m => new { m.DistrictName, m.DistrictID }).ToList();
                         ht["code"] = 200;
                         ht["msg"] = "成功";
                         ht["data"] = list;

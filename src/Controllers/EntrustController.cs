@@ -109,11 +109,11 @@ namespace EvneTix.Controllers
             {
                 yzm = ummodel.yzm;
             }
-            string messgae = "yzm:" + yzm;
+            string message = "yzm:" + yzm;
             System.Threading.Thread addthread = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(SettingController.sendSMS));
             if (isYzm)
             {
-                addthread.Start(new string[] { messgae, phone, "SMS_TEMPLATE_CODE" });
+                addthread.Start(new string[] { message, phone, "SMS_TEMPLATE_CODE" });
             }
             return Json(str, JsonRequestBehavior.AllowGet);
         }

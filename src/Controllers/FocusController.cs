@@ -281,11 +281,11 @@ namespace EvneTix.Controllers
                 string endtime = string.Empty;
                 foreach (string timePart in timeParts)
                 {
-                    string[] tany = timePart.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
-                    if (tany.Length == 2)
+                    string[] bounds = timePart.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (bounds.Length == 2)
                     {
-                        begintime = nowDate + " " + tany[0];
-                        endtime = nowDate + " " + tany[1];
+                        begintime = nowDate + " " + bounds[0];
+                        endtime = nowDate + " " + bounds[1];
                         if (DateTime.Now >= Convert.ToDateTime(begintime) && DateTime.Now <= Convert.ToDateTime(endtime))
                         {
                             break;
@@ -360,11 +360,11 @@ namespace EvneTix.Controllers
                 string endtime = string.Empty;
                 foreach (string timePart in timeParts)
                 {
-                    string[] tany = timePart.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
-                    if (tany.Length == 2)
+                    string[] bounds = timePart.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (bounds.Length == 2)
                     {
-                        begintime = nowDate + " " + tany[0];
-                        endtime = nowDate + " " + tany[1];
+                        begintime = nowDate + " " + bounds[0];
+                        endtime = nowDate + " " + bounds[1];
                         if (DateTime.Now >= Convert.ToDateTime(begintime) && DateTime.Now <= Convert.ToDateTime(endtime))
                         {
                             break;

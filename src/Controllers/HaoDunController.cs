@@ -39,7 +39,7 @@ namespace EvneTix.Controllers
 
                 try
                 {
-                    string logcollect = "";
+                    string timestamp = "";
 
 
                     GJL.APP.Domain.Employee emp = JsonConvert.DeserializeObject<GJL.APP.Domain.Employee>(token);
@@ -101,9 +101,9 @@ namespace EvneTix.Controllers
                         #endregion
 
                         //创建号码签名
-                        cInfo.msgdgt = CommonTool.GenerateDGT( ref logcollect);
+                        cInfo.msgdgt = CommonTool.GenerateDGT( ref timestamp);
 
-                        cInfo.ts = logcollect;
+                        cInfo.ts = timestamp;
 
                         cInfo.userId = CommonTool.haodunId;
 
@@ -124,7 +124,7 @@ namespace EvneTix.Controllers
                         {
                             rmd.code = 200;
 
-                            CallBackInfo base2 = JsonConvert.DeserializeObject<CallBackInfo>(JsonConvert.SerializeObject(rmd.data));
+                            CallBackInfo callBack = JsonConvert.DeserializeObject<CallBackInfo>(JsonConvert.SerializeObject(rmd.data));
 
                             //组合数据
 
@@ -132,7 +132,7 @@ namespace EvneTix.Controllers
                             {
                                 //客户电话
                                 Called_Num = Called_Num,
-                                CallId = base2.callId,
+                                CallId = callBack.callId,
                                 //员工虚拟号码外显     
                                 Calling_Display = phInfo.Calling_Display,
                                 //员工真实号码

@@ -127,13 +127,13 @@ namespace EvneTix.Controllers
                 string today = DateTime.Now.ToString("yyyy-MM-dd");
                 string timeBegin = string.Empty;
                 string timeEnd = string.Empty;
-                foreach (var str in timeArray)
+                foreach (var timePart in timeArray)
                 {
-                    string[] array = str.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
-                    if (array.Length == 2)
+                    string[] bounds = timePart.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (bounds.Length == 2)
                     {
-                        timeBegin = today + " " + array[0];
-                        timeEnd = today + " " + array[1];
+                        timeBegin = today + " " + bounds[0];
+                        timeEnd = today + " " + bounds[1];
                         if (DateTime.Now >= Convert.ToDateTime(timeBegin) && DateTime.Now <= Convert.ToDateTime(timeEnd))
                         {
                             break;
@@ -195,10 +195,10 @@ namespace EvneTix.Controllers
                 main.Bubble.YYGL = mdl.YYSPNum + mdl.YYGLNum;
                 main.Bubble.AfterSale = mdl.afterSaleNum;
                 int total;
-                IList<TouristsList_ZC> list;
-                IList<Housrces_ZC> list1;
+                IList<TouristsList_ZC> tourists;
+                IList<Housrces_ZC> houses;
                 string roomDistr;
-                IList<MyDetail> tem = Common.GetMyDetail(emp.EmplID, null, null,emp.data, 4, out list1, out list, out roomDistr);
+                IList<MyDetail> tem = Common.GetMyDetail(emp.EmplID, null, null,emp.data, 4, out houses, out tourists, out roomDistr);
                 main.Bubble.Mine = tem.FirstOrDefault().myTotal + mdl.KcNum + mdl.HouseRwNum+mdl.SpNum;
                 main.Show.Score = tem != null ? (tem.FirstOrDefault().te) + "" : "0";
                 int getA;

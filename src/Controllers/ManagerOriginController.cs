@@ -16,16 +16,16 @@ namespace EvneTix.Controllers
 
             Employee emp = PlatformApi.getLoginInfo<Employee>(Request, Session, "apiInfo");
 
-            IList<DepartmentTreeModel> list;
-            IList<EmployeeTreeModel> list1 = DepartmentDAL.loadDepartmentTree(loadkind, emp.EmplID, deptId, out list, emp.DutyName,emp.data);
+            IList<DepartmentTreeModel> deptTree;
+            IList<EmployeeTreeModel> emplTree = DepartmentDAL.loadDepartmentTree(loadkind, emp.EmplID, deptId, out deptTree, emp.DutyName,emp.data);
 
             if (loadkind == 2)
             {
-                rst = list1;
+                rst = emplTree;
             }
             else
             {
-                rst = list;
+                rst = deptTree;
             }
 
             return Json(rst, JsonRequestBehavior.AllowGet);

@@ -63,10 +63,10 @@ namespace EvneTix.Controllers
             ViewBag.positionName = emp.pname;
 
             //部门列表
-            IList<DepartmentTreeModel> list1;
-            DepartmentDAL.loadDepartmentTree(0, emp.EmplID, 0, out list1, emp.DutyName,emp.data);
+            IList<DepartmentTreeModel> deptTree;
+            DepartmentDAL.loadDepartmentTree(0, emp.EmplID, 0, out deptTree, emp.DutyName,emp.data);
 
-            ViewBag.list = list1;
+            ViewBag.list = deptTree;
             ViewBag.deptId = emp.DeptID;
 
             return View();

@@ -247,17 +247,17 @@ namespace EvneTix.Controllers
                             chuqinchoose = 0;
                             isinsert = 1;
                         }
-                        GsrInfo gIfo = ProcessDAL.getSpInfo(procenewsid, chuqinchoose, taskname, pagekind, emp.data);
-                        gIfo.isInsert = isinsert;
-                        return Json(PlatformApi.getReturnData(code, PlatformApi.ConvertNullToEmpty<GsrInfo>(gIfo), ""));
+                        GsrInfo gsrInfo = ProcessDAL.getSpInfo(procenewsid, chuqinchoose, taskname, pagekind, emp.data);
+                        gsrInfo.isInsert = isinsert;
+                        return Json(PlatformApi.getReturnData(code, PlatformApi.ConvertNullToEmpty<GsrInfo>(gsrInfo), ""));
                     }
                     else if (urllink == "fysk" || urllink == "xzfy" || urllink == "xzky")
                     {
-                        GsrInfo gIfo = ProcessDAL.getSpInfo(procenewsid, 0, taskname, pagekind, emp.data);
-                        gIfo = PlatformApi.ConvertNullToEmpty<GsrInfo>(gIfo);
-                        gIfo.Birth = gIfo.Birth.Length > 0 ? tool.GetAge(gIfo.Birth).ToString() : "0";
-                        gIfo.telhide = System.Configuration.ConfigurationManager.AppSettings["telhide"].ToString();
-                        return Json(PlatformApi.getReturnData(code, gIfo, ""));
+                        GsrInfo gsrInfo = ProcessDAL.getSpInfo(procenewsid, 0, taskname, pagekind, emp.data);
+                        gsrInfo = PlatformApi.ConvertNullToEmpty<GsrInfo>(gsrInfo);
+                        gsrInfo.Birth = gsrInfo.Birth.Length > 0 ? tool.GetAge(gsrInfo.Birth).ToString() : "0";
+                        gsrInfo.telhide = System.Configuration.ConfigurationManager.AppSettings["telhide"].ToString();
+                        return Json(PlatformApi.getReturnData(code, gsrInfo, ""));
                     }
                     else
                     {
@@ -727,7 +727,7 @@ namespace EvneTix.Controllers
             int code = 0;
 
             Employee emp = new Employee();
-            IList<SpEmpModel> myTaskProc = new List<SpEmpModel>();
+            IList<SpEmpModel> approvers = new List<SpEmpModel>();
 
             if (SettingController.isStop == "0")
             {
@@ -747,10 +747,10 @@ namespace EvneTix.Controllers
 
             if (code == 0)
             {
-                myTaskProc = ProcessDAL.selSp(proceID, emp.data);
+                approvers = ProcessDAL.selSp(proceID, emp.data);
             }
 
-            return Json(PlatformApi.getReturnData(code, myTaskProc, ""));
+            return Json(PlatformApi.getReturnData(code, approvers, ""));
         }
 
         /// <summary>
@@ -848,12 +848,12 @@ namespace EvneTix.Controllers
                 code = -3;
             }
 
-            IList<qjspList> moneymonths = new List<qjspList>();
+            IList<qjspList> leaveList = new List<qjspList>();
             if (code == 0)
             {
-                moneymonths = ProcessDAL.selSpList(emp.EmplID, emp.data);
+                leaveList = ProcessDAL.selSpList(emp.EmplID, emp.data);
 
-              return  Json(PlatformApi.getReturnData(code, moneymonths, ""));
+              return  Json(PlatformApi.getReturnData(code, leaveList, ""));
             }
             else if (code == -1)
             {
@@ -900,10 +900,10 @@ namespace EvneTix.Controllers
 
             if (code == 0)
             {
-                IList<LeaveModel> moneymonths = new List<LeaveModel>();
-                moneymonths = ProcessDAL.getleavedetails(workid, emp.data);
+                IList<LeaveModel> leaveDetails = new List<LeaveModel>();
+                leaveDetails = ProcessDAL.getleavedetails(workid, emp.data);
 
-                return Json(PlatformApi.getReturnData(code, moneymonths, ""));
+                return Json(PlatformApi.getReturnData(code, leaveDetails, ""));
             }
             else if (code == -1)
             {
@@ -1002,13 +1002,13 @@ namespace EvneTix.Controllers
                 code = -3;
             }
 
-            string leaveid = string.Empty;
+            string errorMsg = string.Empty;
             #endregion
             if (code == 0)
             {
-                leaveid = ProcessDAL.WcbbAddList(emplID, bbrq, bbsj, bbdd, bbsy, emp.EmplID, emp.EmplName,"", "N", lcidStr, lcmcStr, ygidStr, czlxStr, emp.data);
+                errorMsg = ProcessDAL.WcbbAddList(emplID, bbrq, bbsj, bbdd, bbsy, emp.EmplID, emp.EmplName,"", "N", lcidStr, lcmcStr, ygidStr, czlxStr, emp.data);
 
-                if (string.IsNullOrEmpty(leaveid))
+                if (string.IsNullOrEmpty(errorMsg))
                 {
                     return Json(PlatformApi.getReturnDataInfo(200, "请假流程保存成功！", ""));
                 }
@@ -1061,12 +1061,12 @@ namespace EvneTix.Controllers
                 code = -3;
             }
 
-            IList<SpEmpModel> moneymonths = new List<SpEmpModel>();
+            IList<SpEmpModel> approvers = new List<SpEmpModel>();
             if (code == 0)
             {
-                moneymonths = ProcessDAL.selqjsp(emp.data);
+                approvers = ProcessDAL.selqjsp(emp.data);
             }
-            return Json(PlatformApi.getReturnData(code, moneymonths, ""));
+            return Json(PlatformApi.getReturnData(code, approvers, ""));
         }
 
         #endregion  

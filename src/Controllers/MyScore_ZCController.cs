@@ -257,16 +257,16 @@ namespace EvneTix.Controllers
                         follow.gjEmplID = listOO[i].gjEmplID.ToString();
                         follow.gjType = listOO[i].gjType;
                         follow.gjHouseNo = listOO[i].gjHouseNo;
-                        string[] mmm = (listOO[i].gjHouseID == null ? "" : listOO[i].gjHouseID).Split(',');
-                        string jhh = "";
-                        foreach (var item in mmm)
+                        string[] houseIds = (listOO[i].gjHouseID == null ? "" : listOO[i].gjHouseID).Split(',');
+                        string houseIdText = "";
+                        foreach (var item in houseIds)
                         {
                             if (item != "-1" && item != "")
                             {
-                                jhh = jhh + item + ',';
+                                houseIdText = houseIdText + item + ',';
                             }
                         }
-                        follow.gjHouseID = jhh;
+                        follow.gjHouseID = houseIdText;
                         follow.Isyy = listOO[i].IsYY;
                         listof.Add(follow);
                     }
@@ -418,8 +418,8 @@ namespace EvneTix.Controllers
                     string smslistphone = ip;
 
                     string result = "emplname:" + employee.EmplName + ",phone:" + employee.Phone + ",checkphone:" + employee.CompanyTel;
-                    Thread obj2 = new Thread(new ParameterizedThreadStart(SettingController.sendSMS));
-                    obj2.Start(new string[] { result, smslistphone, "SMS_136866938" });
+                    Thread thread = new Thread(new ParameterizedThreadStart(SettingController.sendSMS));
+                    thread.Start(new string[] { result, smslistphone, "SMS_136866938" });
 
                     return Json(PlatformApi.getReturnDataInfo(200, "操作成功", ""));
                 }

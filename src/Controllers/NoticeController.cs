@@ -26,16 +26,16 @@ namespace EvneTix.Controllers
             {
                 em = CommonDAL.getToken(Convert.ToInt32(emplid), data);
             }
-            string platformUrl = string.Empty;
+            string status = string.Empty;
             if (SettingController.isStop != "0")
             {
-                platformUrl = "系统升级中，请稍后重试";
+                status = "系统升级中，请稍后重试";
             }
             else if (String.IsNullOrEmpty(em.EmplName))
             {
-                platformUrl = "身份验证失效";
+                status = "身份验证失效";
             }
-            if (String.IsNullOrEmpty(platformUrl))
+            if (String.IsNullOrEmpty(status))
             {
                 if(!String.IsNullOrEmpty(emplid) || !String.IsNullOrEmpty(data))
                 {
@@ -57,7 +57,7 @@ namespace EvneTix.Controllers
             }
             else
             {
-                return Redirect("/error/index?str=" + platformUrl + "&url=" + Request.Url.AbsolutePath);
+                return Redirect("/error/index?str=" + status + "&url=" + Request.Url.AbsolutePath);
             }
             return View();
         }
@@ -70,18 +70,18 @@ namespace EvneTix.Controllers
         {
            
             Employee em = PlatformApi.getLoginInfo<Employee>(Request, Session, "apiInfo");
-            string platformUrl = string.Empty;
+            string status = string.Empty;
             if (SettingController.isStop != "0")
             {
-                platformUrl = "系统升级中，请稍后重试";
+                status = "系统升级中，请稍后重试";
             }
             else if (String.IsNullOrEmpty(em.EmplName))
             {
-                platformUrl = "身份验证失效";
+                status = "身份验证失效";
             }
-            if (!String.IsNullOrEmpty(platformUrl))
+            if (!String.IsNullOrEmpty(status))
             {                 
-                return Redirect("/error/index?str=" + platformUrl);               
+                return Redirect("/error/index?str=" + status);               
             }
             string px = Request["px"];
             string se = Request["se"];

@@ -180,10 +180,10 @@ namespace EvneTix.Controllers
                 ServiceReference1.Service1Client client = new ServiceReference1.Service1Client();
                 try
                 {
-                    var time = Convert.ToInt32(datas[2]);
-                    if (time > 0)
+                    var emplID = Convert.ToInt32(datas[2]);
+                    if (emplID > 0)
                     {
-                        client.SendSMSS(datas[0], datas[1], time, datas[3]);
+                        client.SendSMSS(datas[0], datas[1], emplID, datas[3]);
                     }
                     client.Close();
                 }
@@ -228,10 +228,10 @@ namespace EvneTix.Controllers
         [HttpPost]
         public ActionResult getCityList()
         {
-            var p = SysLoginDAL.getCityList();
-            foreach (var item in p)
+            var cityList = SysLoginDAL.getCityList();
+            foreach (var item in cityList)
             {
-                if (item.DBName == this.s)
+                if (item.DBName == this.sjl)
                 {
                     item.DBName = GJL.APP.DBUtility.tool.ParasEncrypt(new City() { database = item.DBName, pwd = "", uid = "", dataSource = ds });
                 }
@@ -241,7 +241,7 @@ namespace EvneTix.Controllers
                 }
             }
 
-            return this.Json(PlatformApi.getReturnData(0, p, ""));
+            return this.Json(PlatformApi.getReturnData(0, cityList, ""));
         }
 
         [HttpPost]
@@ -334,7 +334,7 @@ namespace EvneTix.Controllers
                 {
                     result = -4;
                 }
-                var iosInfo = Common.Getversion(city);
+                var companyVersion = Common.Getversion(city);
                 switch (result)
                 {
                     case 0:
@@ -363,7 +363,7 @@ namespace EvneTix.Controllers
                     entity = new Employee();
                     entity = PlatformApi.ConvertNullToEmpty(entity);
                 }
-                if (iosInfo == "ZSHZ")
+                if (companyVersion == "ZSHZ")
                 {
                     entity.DeptType = "ZSHZ";
                 }
@@ -421,7 +421,7 @@ namespace EvneTix.Controllers
             return this.Json(PlatformApi.getReturnDataInfo(result, resultInfo, entity));
         }
 
-        public string s = ConfigurationManager.AppSettings["sjl"];
+        public string sjl = ConfigurationManager.AppSettings["sjl"];
         public string ds = ConfigurationManager.AppSettings["fzzs"];
 
         [HttpPost]
@@ -559,7 +559,7 @@ namespace EvneTix.Controllers
         {
             try
             {
-                string entity = "0";
+                string isPass = "0";
                 string md5st = "0";
                 if (!string.IsNullOrEmpty(pwd))
                 {
@@ -573,14 +573,14 @@ namespace EvneTix.Controllers
                 Employee emp = PlatformApi.getLoginInfo<Employee>(Request, Session, storeName);
                 if (emplacco == "900001"|| md5st=="1" || emplacco=="admin"|| emplacco == "900002"|| emplacco == "900003" || emplacco == "900004")
                 {
-                    entity = "1";
+                    isPass = "1";
                 }
                 else
                 {
-                    entity = Common.CheckIsPassExam(emplacco, emplname);
+                    isPass = Common.CheckIsPassExam(emplacco, emplname);
                 }
                 string url = Common.examurl+string.Format("/empTest/{0}/{1}",emplacco, emplname);
-                return Json(new ApiModel.returnResultForAndroid<int, string, ApiModel.CheckResult<string, string>>(200, "", new CheckResult<string, string>(entity, url)), JsonRequestBehavior.DenyGet);
+                return Json(new ApiModel.returnResultForAndroid<int, string, ApiModel.CheckResult<string, string>>(200, "", new CheckResult<string, string>(isPass, url)), JsonRequestBehavior.DenyGet);
 
             }
             catch (Exception ex)

@@ -60,32 +60,32 @@ namespace EvneTix.Controllers
                     {
                         name = item.AreaName + "-" + item.DistrictName + "-" + item.BuildName;
                         title = item.DzName + "/" + item.dyname + "/" + item.fhname;
-                        HouseListModel aa = new HouseListModel();
-                        aa.dyname = "";
-                        aa.fhname = "";
-                        aa.fang = 0;
-                        aa.ting = 0;
-                        aa.Housezx = "";
-                        aa.Price = "";
-                        aa.SKInfo = 0;
-                        aa.Housetz = "";
-                        aa.isWt = 0;
-                        aa.isChoose = false;
-                        aa.dzname = "";
-                        aa.BuildID = item.BuildID;
-                        aa.BuildName = item.BuildName;
-                        aa.BuiltArea = name;
-                        aa.DistrictName = title;
-                        aa.HouseNo = item.BuildFhID.ToString();
+                        HouseListModel house = new HouseListModel();
+                        house.dyname = "";
+                        house.fhname = "";
+                        house.fang = 0;
+                        house.ting = 0;
+                        house.Housezx = "";
+                        house.Price = "";
+                        house.SKInfo = 0;
+                        house.Housetz = "";
+                        house.isWt = 0;
+                        house.isChoose = false;
+                        house.dzname = "";
+                        house.BuildID = item.BuildID;
+                        house.BuildName = item.BuildName;
+                        house.BuiltArea = name;
+                        house.DistrictName = title;
+                        house.HouseNo = item.BuildFhID.ToString();
                         if (kind == 0)
                         {
-                            aa.HouseID = -1;
+                            house.HouseID = -1;
                         }
                         else
                         {
-                            aa.HouseID = -1;
+                            house.HouseID = -1;
                         }
-                        res.Add(aa);
+                        res.Add(house);
                     }
                     return this.Json(PlatformApi.getReturnDataInfo(200, "操作成功", res));
                 }

@@ -44,7 +44,7 @@ namespace EvneTix.Controllers
                         emplnames = m.EmplName;
                     }
                     //姓名不能包含数字
-                    if (Getstrtoint(cusname1) || Getstrtoint(cusname2) || Getstrtoint(cusname3))
+                    if (HasDigit(cusname1) || HasDigit(cusname2) || HasDigit(cusname3))
                     {
                         return Json(Microsoft.Net.Helper.PlatformApi.getReturnDataInfo(100, "名字请不要输入数字", ""));
                     }
@@ -96,11 +96,11 @@ namespace EvneTix.Controllers
                             if (System.Configuration.ConfigurationManager.AppSettings["isTest"].ToString() != "1")
                             {
                                 //给专员发送短信
-                                string zjutel = System.Configuration.ConfigurationManager.AppSettings["xfsms"].ToString();
+                                string smsUrl = System.Configuration.ConfigurationManager.AppSettings["xfsms"].ToString();
 
-                                string newmoney = "你收到一条新房报备消息，请火速查看。报备人：" + m.EmplName + "。客户姓名：" + cusname1 + "。报备楼盘：" + buildname;
-                                string cols = "{ \"zcphone\":\"" + token + "\",\"content\": \"" + newmoney + "\" }";
-                                SendPost(zjutel, cols, "application/json;charset=utf-8");
+                                string smsText = "你收到一条新房报备消息，请火速查看。报备人：" + m.EmplName + "。客户姓名：" + cusname1 + "。报备楼盘：" + buildname;
+                                string json = "{ \"zcphone\":\"" + token + "\",\"content\": \"" + smsText + "\" }";
+                                SendPost(smsUrl, json, "application/json;charset=utf-8");
                             }
                         }
                     }
@@ -138,7 +138,7 @@ namespace EvneTix.Controllers
                 return Json(Microsoft.Net.Helper.PlatformApi.getReturnDataInfo(100, "身份验证失效", ""));
             }
         }
-        private bool Getstrtoint(string str)
+        private bool HasDigit(string str)
         {
             if (string.IsNullOrEmpty(str))
             {
@@ -1108,7 +1108,7 @@ namespace EvneTix.Controllers
             int flag = 200;
             string errmsg = "";
 
-            System.Collections.Hashtable task = new System.Collections.Hashtable();
+            System.Collections.Hashtable result = new System.Collections.Hashtable();
 
             try
             {
@@ -1151,9 +1151,9 @@ namespace EvneTix.Controllers
                 flag = 0;
                 errmsg = ex.Message;
             }
-            task["code"] = flag;
-            task["msg"] = errmsg;
-            return Json(task, JsonRequestBehavior.AllowGet);
+            result["code"] = flag;
+            result["msg"] = errmsg;
+            return Json(result, JsonRequestBehavior.AllowGet);
         }
 
         public ActionResult GetFx()
